@@ -1,0 +1,28 @@
+using UnityEngine;
+using Spine.Unity;
+using UnityEngine.UI;
+
+[RequireComponent (typeof(SkeletonGraphic))]
+public class AntGraphicLang : MonoBehaviour
+{
+	void Awake ()
+	{
+		SkeletonGraphic anim = GetComponent<SkeletonGraphic> ();
+		string name = anim.SkeletonDataAsset.name;
+		Debug.Log (Localization.GetLanguage () + " " + name);
+		// The language prefab is looked up by the current skeleton data asset's name, so both must
+		// share that name.
+		GameObject prefab = LoadTools.LoadPrefab ("Lang_" + Localization.GetLanguage (), name);
+		Debug.Log (prefab);
+		SkeletonGraphic newAnim = prefab.GetComponent<SkeletonGraphic> ();
+		SkeletonDataAsset skeletonDataAsset = newAnim.skeletonDataAsset;
+		if (skeletonDataAsset == null) {
+			Debug.LogFormat ("not find {0},{1}", "Lang_" + Localization.GetLanguage (), this.name);
+			return;
+		}
+		anim.skeletonDataAsset = skeletonDataAsset;
+		anim.material = newAnim.material;
+		// Rebuilds the graphic from the swapped data.
+		anim.Initialize (true);
+	}
+}

@@ -1,0 +1,6 @@
+public class BottleMsg
+{
+    public string nickName = string.Empty;
+    public string msg = string.Empty;
+    public string userIcon = string.Empty;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FightObject : MonoBehaviour {
+	public string type;
+	public int pos;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FightShipDisaster : FightObject {
+    [SerializeField]
+    public int helpNum;
+}

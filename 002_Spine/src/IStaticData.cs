@@ -1,0 +1,7 @@
+public interface IStaticData
+{
+    /// <summary>
+    /// Returns the string key that identifies this static data record.
+    /// </summary>
+    string GetKey();
+}

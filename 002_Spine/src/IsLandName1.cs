@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class IsLandName1 : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+
+	void Update ()
+	{
+	
+	}
+}

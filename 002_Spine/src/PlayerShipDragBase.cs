@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PlayerShipDragBase : MonoBehaviour
+{
+	public virtual void Stop()
+	{
+	}
+}

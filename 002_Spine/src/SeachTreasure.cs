@@ -1,0 +1,25 @@
+using UnityEngine;
+
+
+public class SeachTreasure : MonoBehaviour
+{	
+
+
+
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+
+
+	
+
+
+}

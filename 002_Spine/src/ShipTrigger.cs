@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ShipTrigger : MonoBehaviour
+{
+
+
+
+
+
+
+
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class StrandedShip : CampFlotage
+{
+    public Monster mon;
+
+    public override void Start()
+    {
+        BattleMap.instance._mgrFlotage.allFlotage.Add(this);
+        mon = gameObject.GetComponentInParent<Monster>();
+
+        Transform t =  mon.transform.Find("circle");
+        t.gameObject.SetActive(false);
+    }
+
+
+    public override bool ShipEnterTrigger(PlayerShip other, UnityEngine.Collider2D collider)
+    {
+        BattleMap.instance.Trigger(19, ID, soleID, (int)type);
+
+        return false;
+    }
+}
