@@ -1,8 +1,6 @@
-using HotFix;
 using Spine.Unity;
 using System;
 using UnityEngine;
-using XLua;
 
 public class AgaArea : Flotage
 {

@@ -1,6 +1,4 @@
-using BytesHelper.SceneMapData;
 using DG.Tweening;
-using Fast_Git_Plugin.GettingName;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
-using HotFix;
 using UnityEngine;
-using XLua;
 
 public class CampNode : CollisionModel
 {

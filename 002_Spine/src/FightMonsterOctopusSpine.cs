@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using Fight;
-using EventLib;
 
 public class FightMonsterOctopusSpine : FightShip {
 	public Animator skeletonAnimation;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EventLib;
 using DG.Tweening;
 using System.Collections.Generic;
 using Fight;

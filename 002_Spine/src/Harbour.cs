@@ -1,7 +1,5 @@
 using AI;
-using HotFix;
 using UnityEngine;
-using XLua;
 
 public class Harbour : CollisionModel
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using SLua;
-using LuaInterface;
 
 [UnityEngine.Scripting.Preserve]
 public class Lua_GameConfig : LuaObject

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// Tracks NPCs spawned under one root, keyed by name.

@@ -1,4 +1,3 @@
-using HotFix;
 using UnityEngine;
 
 public class Wave: MonoBehaviour

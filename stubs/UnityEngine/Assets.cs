@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine (UnityEngine): assets. Resources.Load reads the host's asset store
+// (Host.Prefab, Host.AddAsset, text files from Host.AddAssetFolder); missing art (sprites, textures,
+// clips) comes back as a blank placeholder.
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+
+        public TextAsset() : this(new byte[0]) { }
+
+        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
+
+        internal TextAsset(byte[] data) { this.data = data; }
+
+        public byte[] bytes { get { return data; } }
+
+        public string text { get { return Encoding.UTF8.GetString(data); } }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get { return 4; } }
+
+        public virtual int height { get { return 4; } }
+    }
+
+    public class Texture2D : Texture { }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture = new Texture2D();
+
+        public Rect rect { get { return new Rect(0f, 0f, texture.width, texture.height); } }
+    }
+
+    public sealed class AudioClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public static class Resources
+    {
+        public static T Load<T>(string path) where T : Object { return (T)Host.LoadAsset(path, typeof(T)); }
+
+        public static Object Load(string path) { return Host.LoadAsset(path, typeof(Object)); }
+    }
+}

@@ -1,0 +1,133 @@
+// Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour with
+// coroutines and Invoke. Host calls the messages (Awake, OnEnable, Start, Update, ...) by name.
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        [NonSerialized] internal GameObject go;
+
+        public GameObject gameObject { get { return go; } }
+
+        public Transform transform { get { return go.transform; } }
+
+        public override string name { get { return go.name; } set { go.name = value; } }
+
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+
+        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
+
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+
+        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+
+        public bool CompareTag(string value) { return go.CompareTag(value); }
+
+        public void SendMessage(string methodName) { go.SendMessage(methodName); }
+
+        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+    }
+
+    public class Behaviour : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        [NonSerialized] internal bool awoken, started, live;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                Host.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return m_Enabled && awoken && go.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
+
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo m = Host.FindMethod(GetType(), methodName);
+            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+            return Host.StartCoroutine(this, routine, methodName);
+        }
+
+        public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, c => c == routine); }
+
+        public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, c => c.routine == routine); }
+
+        public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.methodName == methodName); }
+
+        public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
+
+        public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
+
+        public void CancelInvoke() { Host.CancelInvoke(this, null); }
+
+        public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
+
+        public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal string methodName;
+        internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
+        internal object waiting;
+        internal float resumeTime;
+        internal int frame;
+        internal bool done;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current { get { return null; } }
+
+        public bool MoveNext() { return keepWaiting; }
+
+        public virtual void Reset() { }
+    }
+}
