@@ -38,6 +38,11 @@ public static class LoadTools
         return Resources.Load<Sprite>(module + "/" + name);
     }
 
+    public static AudioClip LoadAudioClip(string module, string name)
+    {
+        return Resources.Load<AudioClip>(module + "/" + name);
+    }
+
     public static TextAsset LoadTextAsset(string module, string name)
     {
         return Resources.Load<TextAsset>(module + "/" + name);
