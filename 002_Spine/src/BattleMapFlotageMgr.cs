@@ -156,7 +156,7 @@ public class BattleMapFlotageMgr
                 break;
             case SeaFloat.vortex:
             case SeaFloat.tornado:
-                flotage = obj.AddComponent<Vortex>();
+                flotage = obj.AddComponent<Tornado>();
                 flotage.size = 1;
                 break;
             case SeaFloat.falseFloat:

@@ -1,0 +1,9 @@
+/// <summary>
+/// 冻结方式: a FOREVER freeze is sticky, an unfreeze BY_LOCK cannot release it (PlayerShip.Freeze,
+/// SeaNpc.Freeze).
+/// </summary>
+public enum StopType
+{
+    FOREVER = 1,
+    BY_LOCK = 2
+}
