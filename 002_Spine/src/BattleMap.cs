@@ -745,7 +745,7 @@ public class BattleMap : MonoBehaviour {
         if (flog != null)
         {
             CampFlotage c = (CampFlotage)flog;
-            c.bigCircleCollider2D.enabled = false;
+            c.bigCircleCollider2D.enabled = stage;
         }
 
     }

@@ -26,6 +26,7 @@ public class BattleMapFlotageMgr
         Flotage flotage = mode.GetComponent<Flotage>();
         flotage.ID = id;
         flotage.soleID = soleID;
+        flotage.type = type;
         flotage.hide = hideInGame;
         flotage.position = position;
         flotage.Init();
@@ -39,6 +40,7 @@ public class BattleMapFlotageMgr
         Flotage flotage = mode.GetComponent<Flotage>();
         flotage.ID = id;
         flotage.soleID = soleID;
+        flotage.type = type;
         flotage.hide = false;
         // RandomPos uses size as its clearance radius, so size must be set first; AddFlotageToObj
         // sets it.

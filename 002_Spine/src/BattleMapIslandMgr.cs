@@ -86,7 +86,7 @@ public class BattleMapIslandMgr
         haven.Init();
         allHaven.Add(haven);
     }
-    public CampNode CreatCampNode(GameObject node, string id, string soleId, Vector3 position, float angle, float smallCircleSize, Vector3[] site)
+    public CampNode CreatCampNode(GameObject node, string id, string soleId, Vector3 position, float angle, float bigCircleSize, Vector3[] site)
     {
         node.transform.SetParent(root);
         CampNode campNode = node.GetComponent<CampNode>();
@@ -94,7 +94,7 @@ public class BattleMapIslandMgr
         campNode.soleID = soleId;
         campNode.position = position;
         campNode.angle = angle;
-        campNode.smallCircleSize = smallCircleSize;
+        campNode.bigCircle.radius = bigCircleSize;
 
         campNode.Init();
         // Sites are set after Init and only up to the shorter length: 3 sites and 5 points set 3.
@@ -105,7 +105,7 @@ public class BattleMapIslandMgr
         allCampNode.Add(campNode);
         return campNode;
     }
-    public Harbour CreatHarbour(GameObject node, string id, string soleId, Vector3 position, float angle, float smallCircleSize)
+    public Harbour CreatHarbour(GameObject node, string id, string soleId, Vector3 position, float angle, float bigCircleSize)
     {
         node.transform.SetParent(root);
         Harbour harbour = node.GetComponent<Harbour>();
@@ -113,7 +113,7 @@ public class BattleMapIslandMgr
         harbour.soleID = soleId;
         harbour.position = position;
         harbour.angle = angle;
-        harbour.smallCircleSize = smallCircleSize;
+        harbour.bigCircle.radius = bigCircleSize;
 
         harbour.Init();
         allHarbour.Add(harbour);
