@@ -597,6 +597,7 @@ public class BattleMap : MonoBehaviour {
         playerShip.shipInfo.SetData(playerShip.gameObject);
         
         playerShip.mode = mode;
+        playerShip.modeName = objName;
         playerShip.SetSpeed(speed);
         playerShip.hide = hide;
         playerShip.enabled = true;

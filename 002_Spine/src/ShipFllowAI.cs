@@ -9,10 +9,12 @@ public class ShipFllowAI : MonoBehaviour {
 	public float dis = 0.5f;
 	public ShipMove shipMove;
 	// Use this for initialization
+	void Awake ()
+	{
+		shipMove = gameObject.AddComponent<ShipMove>();
+	}
 	void Start ()
 	{
-
-		shipMove = gameObject.AddComponent<ShipMove>();
 		shipTarget.startMovement += StartMovement;
 		shipMove.reachedEndxPoint += ReachedNetxPoint;
 

@@ -35,7 +35,8 @@ static class Sea
         foreach (string p in new[] { "Sea/chushengqipao", "Sea/shuihua", "Sea/Shangmao", "BattleMapFloat/rewardBox", "BattleMapFloat/playerRewardBox", "BattleMapFloat/harbourAnchor", "SeaUI/IslandInfo", "Fx/fire" })
             Host.Prefab(p, null);
         Host.Prefab("SeaUI/PlayerShipInfo", go => go.AddComponent<PlayerShipInfo>());
-        Host.Prefab("ShipModel/ship1", go => Node("hull", go).AddComponent<MeshRenderer>().sharedMaterial = Mat());
+        foreach (string p in new[] { "ShipModel/ship1", "ShipModel/NewPlayerShip" })
+            Host.Prefab(p, go => Node("hull", go).AddComponent<MeshRenderer>().sharedMaterial = Mat());
         Host.Prefab("Sea/ship", go =>
         {
             go.AddComponent<Rigidbody2D>();
