@@ -33,7 +33,7 @@ public class Tornado : Flotage
             angle = -Mathf.PI - angle;
 
         if (pos.y >= 0 && pos.x >= 0)
-            angle = -Mathf.PI * 2 - angle;
+            angle = angle - Mathf.PI * 2;
 
         angle -= Mathf.PI * 4;
 
