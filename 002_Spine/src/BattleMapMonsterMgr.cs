@@ -66,6 +66,7 @@ public class BattleMapMonsterMgr
 
         tagCMapMonster _monster = mode.AddComponent<tagCMapMonster>();
         _monster.ID = id;
+        _monster.position = mode.transform.position;
         _monster.paths = path;
         _monster.moveType = 1;
         _monster.soleID = soleID;

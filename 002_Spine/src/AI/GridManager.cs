@@ -258,7 +258,7 @@ namespace AI
             // tempways.
             while (true)
             {
-                if (tempMaxX > maxWayX * tempX && tempMaxY > maxWayY * tempY)
+                if (tempMaxX * tempX > maxWayX && tempMaxY * tempY > maxWayY)
                 {
                     break;
                 }
