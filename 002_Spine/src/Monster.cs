@@ -70,7 +70,7 @@ public class Monster : SeaNpc
         }
         else
         {
-            if (pathIndex > 0 && pathIndex <= paths.Length)
+            if (pathIndex > 0 && pathIndex < paths.Length)
             {
                 moveOnPath.SetCurrentPathPoint(paths[pathIndex]);
                 transform.position = paths[pathIndex];

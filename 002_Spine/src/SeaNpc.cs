@@ -124,7 +124,7 @@ public class SeaNpc : CollisionModel
         else
         {
             moveOnPath.SetPath(paths);
-            if (pathIndex > 0 && pathIndex <= paths.Length)
+            if (pathIndex > 0 && pathIndex < paths.Length)
             {
                 moveOnPath.SetCurrentPathPoint(paths[pathIndex]);
                 transform.position = paths[pathIndex];

@@ -87,6 +87,7 @@ public class TradePlayer : SeaNpc
 			if (attitude != 1)
 			{
 				shipInfo.TriggerEnter();
+				playerDis = Mathf.Max(Vector3.Distance(other.transform.position, transform.position) - 0.56f, 0.001f);
 				BattleMap.instance.Trigger(4, ID, soleID, 3);
 			}
 		}
