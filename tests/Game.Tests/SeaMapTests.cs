@@ -142,6 +142,7 @@ static class Sea
             drag.zDepth = drag.minzDepth = -10;
             drag.maxzDepth = -6;
             drag.minFieldView = 30;
+            drag.scale = new Vector2(0.02f, 0.02f);
             map.cameraDrag = drag;
 
             // The sea quad; its collider (on "Ignore Raycast", out of the game's own 2D queries)
