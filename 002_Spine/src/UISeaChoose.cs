@@ -87,7 +87,7 @@ public class UISeaChoose : MonoBehaviour
 		if (changeAlpha != -1) {
 			if (sp > 0 && changeAlpha == 1) {
 				stage = 0;
-			} else if (changeAlpha == 0) {
+			} else if (sp < 0 && changeAlpha == 0) {
 				stage = 1;
 			}
 			return;

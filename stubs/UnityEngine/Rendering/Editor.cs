@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Gizmos and GUILayout, drawn only in the editor or
-// the immediate-mode GUI — nothing is drawn and no button is ever pressed.
+// the immediate-mode GUI — nothing is drawn; a button reports a click only in the GUI pass the host
+// runs for it (Host.ClickGuiButton).
 namespace UnityEngine
 {
     public static class Gizmos
@@ -17,6 +18,23 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static bool Button(string text) { return false; }
+        internal static string clicked;
+
+        public static bool Button(string text) { return text == clicked; }
+    }
+
+    public static partial class Host
+    {
+        // One GUI event pass (OnGUI on every live behaviour) in which the button labelled text is clicked.
+        public static void ClickGuiButton(string text)
+        {
+            GUILayout.clicked = text;
+            try
+            {
+                foreach (MonoBehaviour b in FindObjects<MonoBehaviour>())
+                    if (b.isActiveAndEnabled) Send(b, "OnGUI");
+            }
+            finally { GUILayout.clicked = null; }
+        }
     }
 }
