@@ -211,11 +211,22 @@ public class SeaMapTests
         Assert.InRange(corner.x, 7.5f, 8f);
         Assert.InRange(corner.y, 7f, 7.5f);
 
+        GameObject render = null;
+        Host.Load(() => render = Sea.Node("fog").AddComponent<BattleMapFogSystem>().objFOWRender = Sea.Node("fogRender", null, typeof(FOWRender)));
         Sea.Ship(new Vector3(3, 2, 0), "ship1");
-        map.SetWeather(5, "");
-        Assert.True(FOWSystem.instance.enableSystem && FOWSystem.instance.enableFog2);
-        Assert.True(FOWSystem.instance.IsVisible(new Vector3(3, 0, 2) + Vector3.right * 40));
-        Assert.False(FOWSystem.instance.IsVisible(new Vector3(3, 0, 2) + Vector3.right * 60));
+        map.AddPath("m1", new[] { new Vector3(-8, 2), new Vector3(-9, 2), new Vector3(-10, 2) });
+        Monster far = map.AddMonster("far", "farSole", "m1", 0, false, 0, Vector3.zero, 0, "ship1", 0);
+        map.SetWeather(0.5f, "");
+        map.CreatWarFog(0.5f);
+        Assert.True(FOWSystem.instance.enableSystem && FOWSystem.instance.enableFog2 && FOWSystem.instance.enableFog);
+        Assert.True(FOWSystem.instance.IsVisible(new Vector3(7, 0, 2)));
+        Assert.False(FOWSystem.instance.IsVisible(new Vector3(9, 0, 2)));
+        Host.Run(0.5f);
+        Assert.True(render.GetComponent<FOWRender>().isActive);
+        Assert.Equal(0, far.shipInfo.GetComponent<CanvasGroup>().alpha);
+        map.SetPlayerShipPosition(new Vector3(-5, 2), false);
+        Host.Run(0.5f);
+        Assert.Equal(1, far.shipInfo.GetComponent<CanvasGroup>().alpha);
 
         Host.Run(1f);
         float t = map.SeaTime;
