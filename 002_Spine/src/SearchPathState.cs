@@ -27,8 +27,13 @@ public class SearchPathState : State<SeaNpc>
     /// </summary>
     internal static Vector3 Sail(SeaNpc owner, MazePoint end)
     {
+        MazePoint start = GridManager.GetInstance().PosToMazePoint(owner.transform.position);
+        if (start.x == end.x && start.y == end.y)
+        {
+            return owner.transform.position;
+        }
         Vector3[] before = owner.moveOnPath.pathPoints;
-        owner.ActoMove(GridManager.GetInstance().PosToMazePoint(owner.transform.position), end);
+        owner.ActoMove(start, end);
         Vector3[] points = owner.moveOnPath.pathPoints;
         return points != before && points.Length > 0 ? points[points.Length - 1] : owner.transform.position;
     }
