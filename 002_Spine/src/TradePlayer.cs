@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class TradePlayer : SeaNpc
 {
-	public List<ViceFleet> allViceFleet;
+	public List<ViceFleet> allViceFleet = new List<ViceFleet>();
 	public GameObject tradeSign;
 	public string[] viceFleet;
 

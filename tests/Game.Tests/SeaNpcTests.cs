@@ -159,6 +159,9 @@ public class SeaNpcTests
         PlayerShip ship = Sea.Ship(new Vector3(10, 6));
         map.AddPath("pathpm1", Loop);
         TradePlayer t = map.AddTradePlayerr("tr1", "trSole", 1, "ship1", new[] { "ship1", "ship1" });
+        map.FreezeAll(true, (int)StopType.BY_LOCK);
+        Host.Step(0.02f);
+        map.FreezeAll(false, (int)StopType.BY_LOCK);
         Host.Run(2f);
         Assert.Equal(2, t.allViceFleet.Count);
         Assert.All(t.allViceFleet, f => Assert.InRange(Vector3.Distance(f.transform.position, t.transform.position), 0.5f, 1.2f));
