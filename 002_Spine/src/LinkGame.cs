@@ -152,6 +152,7 @@ public class LinkGame : MonoBehaviour
         gameOver = false;
         startGame = true;
         win = false;
+        tileA = null;
 
         gameTime = totalTime;
         objStart.SetActive(false);
@@ -248,13 +249,13 @@ public class LinkGame : MonoBehaviour
                 {
                     GameObject _tile = Instantiate(tilePrefab);
                     _tile.transform.SetParent(game);
-                    _tile.GetComponent<RectTransform>().anchoredPosition = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2) * width, 0);
+                    _tile.GetComponent<RectTransform>().anchoredPosition = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2f) * width, 0);
                     _tile.SetActive(true);
                     Tile tile = _tile.AddComponent<Tile>();
                     tile.x = i;
                     tile.y = j;
                     tile.transform.localScale = Vector3.zero;
-                    tile.pos = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2) * width, 0);
+                    tile.pos = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2f) * width, 0);
                     // A border tile's pos is pulled 50 units toward the board so that lines
                     // detouring around the edge stay close to it. Only pos moves, not the tile's
                     // own position.
@@ -269,19 +270,19 @@ public class LinkGame : MonoBehaviour
                 {
                     GameObject _tileBg = Instantiate(tileBg);
                     _tileBg.transform.SetParent(game);
-                    _tileBg.GetComponent<RectTransform>().anchoredPosition = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2) * width, 0);
+                    _tileBg.GetComponent<RectTransform>().anchoredPosition = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2f) * width, 0);
                     _tileBg.SetActive(true);
                     _tileBg.transform.localScale = Vector3.one;
 
                     GameObject _tile = Instantiate(tilePrefab);
                     _tile.transform.SetParent(game);
-                    _tile.GetComponent<RectTransform>().anchoredPosition = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2) * width, 0);
+                    _tile.GetComponent<RectTransform>().anchoredPosition = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2f) * width, 0);
                     _tile.SetActive(true);
                     Tile tile = _tile.AddComponent<Tile>();
                     tile.x = i;
                     tile.y = j;
                     tile.transform.localScale = Vector3.one;
-                    tile.pos = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2) * width, 0);
+                    tile.pos = new Vector3((i - (x - 1) / 2f) * width, (j - (y - 1) / 2f) * width, 0);
                     allTile[i, j] = tile;
                 }
                 // Names read "column+row", for example "3+5".
@@ -444,6 +445,8 @@ public class LinkGame : MonoBehaviour
             // seconds.
             if (!CheckGame(ref emptyTile, ref fullTile))
             {
+                if (tileA != null) tileA.SetTileTexture(0);
+                tileA = null;
                 while (emptyTile.Count > 0 && fullTile.Count > 0 && !gameOver)
                 {
                     actoSpawn = true;
@@ -464,6 +467,7 @@ public class LinkGame : MonoBehaviour
                     yield return new WaitForSeconds(0.1f);
                 }
                 actoSpawn = false;
+                StartCoroutine("Check");
             }
             else
             {
