@@ -160,7 +160,7 @@ public class NumberSumGame : MonoBehaviour
             if (tileB != null)
             {
                 // A second pick that sums to 36 with the first clears both tiles.
-                if (tileB.num + tileA.num == 36)
+                if (tileB != tileA && tileB.num + tileA.num == 36)
                 {
                     tileA.SetNum(0);
                     tileB.SetNum(0);

@@ -1,6 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): the tween core. A tween drives a value through getter/setter
-// closures; every engine frame (Host.BeforeLateUpdate) advances each playing tween by the frame's
-// (or the unscaled) delta time, through its delay, ease and loops, then completes and kills it.
+// closures; every engine frame (Host.BeforeUpdate: in the Update phase, before coroutines resume, as
+// DOTween's own component does) advances each playing tween by the frame's (or the unscaled) delta
+// time, through its delay, ease and loops, then completes and kills it.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -166,7 +167,7 @@ namespace DG.Tweening
             if (!hooked)
             {
                 hooked = true;
-                Host.BeforeLateUpdate += Update;
+                Host.BeforeUpdate += Update;
                 Host.Resetting += () =>
                 {
                     foreach (Tween old in tweens) old.active = false;

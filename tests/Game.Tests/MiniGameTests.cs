@@ -229,4 +229,317 @@ public class MiniGameTests
         Assert.Equal(16, s.game.tileNum);
         Assert.True(Selected(s[2, 1]));
     }
+
+    // ---- J25 bead riddle ----
+
+    [Fact]
+    public void BeadGameWinsOnlyWithTheBeadsStrungInOrder()
+    {
+        World.Reset();
+        BeadGame g = null;
+        Host.Load(() =>
+        {
+            Transform root = Ui("BeadGame", null).transform;
+            g = root.gameObject.AddComponent<BeadGame>();
+            g.beadPrefab = Ui("bead", root, typeof(Image), typeof(Button));
+            g.trans1 = Ui("ground", root).transform;
+            g.trans2 = Ui("string", root).transform;
+            g.info = Ui("info", root, typeof(Text)).GetComponent<Text>();
+            g.objGameOver = Ui("gameOver", root);
+        });
+        Host.Step(0.02f);
+        Bead[] beads = g.bead;
+        foreach (Bead b in beads) OnClick(b.gameObject, () => g.SelectTile(b.gameObject));
+        Assert.False(g.objGameOver.activeSelf);
+        Assert.Equal(6, beads.Select(b => b.index).Distinct().Count());
+        Assert.All(beads, b => Assert.Equal(g.trans1, b.transform.parent));
+        Assert.Equal(new float[] { -210, -126, -42, 42, 126, 210 }, beads.Select(b => b.GetComponent<RectTransform>().anchoredPosition.x).OrderBy(v => v));
+        // The riddle names all six colours, each bead's in its clue.
+        string[] names = { "红色", "黄色", "绿色", "蓝色", "黑色", "白色" };
+        Assert.StartsWith("我只记得\"", g.info.text);
+        Assert.EndsWith("请你吃麻辣烫", g.info.text);
+        Assert.All(names, n => Assert.Contains(n, g.info.text));
+        Assert.DoesNotContain("{", g.info.text);
+
+        foreach (int i in new[] { 1, 0, 2, 3, 4, 5 }) Host.Click(beads[i].gameObject);
+        Assert.All(beads, b => Assert.Equal(g.trans2, b.transform.parent));
+        Assert.Equal(-250 + 85, beads[0].GetComponent<RectTransform>().anchoredPosition.y);
+        Assert.False(g.objGameOver.activeSelf);
+        // A strung bead clicked again goes back to the ground, and the row re-centres.
+        Host.Click(beads[1].gameObject);
+        Host.Click(beads[0].gameObject);
+        Assert.Equal(g.trans1, beads[0].transform.parent);
+        Assert.Equal(42, beads[0].GetComponent<RectTransform>().anchoredPosition.x);
+        Assert.Equal(-250, beads[2].GetComponent<RectTransform>().anchoredPosition.y);
+        foreach (int i in new[] { 2, 3, 4, 5 }) Host.Click(beads[i].gameObject);
+        foreach (int i in new[] { 0, 1, 2, 3, 4, 5 }) Host.Click(beads[i].gameObject);
+        Assert.True(g.objGameOver.activeSelf);
+    }
+
+    // ---- J27 merge ----
+
+    static NumberGame NumberScene(int startTiles)
+    {
+        World.Reset();
+        NumberGame g = null;
+        Host.Load(() =>
+        {
+            Transform root = Ui("NumberGame", null).transform;
+            g = root.gameObject.AddComponent<NumberGame>();
+            g.game = Ui("game", root).transform;
+            g.tilePrefab = Ui("num", g.game, typeof(Image));
+            Ui("imgNum", g.tilePrefab.transform, typeof(Image));
+            Ui("texNum", g.tilePrefab.transform, typeof(Text));
+            g.dragArea = Ui("dragArea", root, typeof(Image));
+            g.width = 100;
+            g.startMin = startTiles;
+            g.startMax = startTiles + 1;
+        });
+        Host.Step(0.02f);
+        return g;
+    }
+
+    static int[] Row(NumberGame g, int row) { return Enumerable.Range(0, 4).Select(i => g.allNum[i, row].num).ToArray(); }
+
+    static int Tiles(NumberGame g) { return g.allNum.Cast<Number>().Count(n => n.num > 0); }
+
+    static void Swipe(NumberGame g, float dx, float dy)
+    {
+        Host.Drag(g.dragArea, new Vector2(500, 300), new Vector2(500 + dx, 300 + dy));
+    }
+
+    [Fact]
+    public void NumberGameSwipeSlidesMergesAndSpawns()
+    {
+        NumberGame g = NumberScene(2);
+        Number[] shown = g.allNum.Cast<Number>().Where(n => n.num > 0).ToArray();
+        Assert.Equal(2, shown.Length);
+        Assert.All(shown, n => Assert.Equal(Vector3.one, n.transform.localScale));
+        Assert.All(shown, n => Assert.Equal(Mathf.Pow(2, n.num).ToString(), n.texNum.text));
+        Assert.All(shown, n => Assert.Equal("Pirate_rank_00" + n.num, n.imgNum.sprite.name));
+        Assert.Equal(new Vector2(-150, 150), g.allNum[0, 3].rectTransform.anchoredPosition);
+        SetBoard(g, new[] { 1, 0, 0, 0 });
+        Swipe(g, 200, 20);
+        Swipe(g, 0, 200);
+        // The tile slides over 0.2 s; the second swipe came while it slid and is dropped.
+        Host.Run(0.1f);
+        Assert.InRange(g.allNum[0, 0].rectTransform.anchoredPosition.x, -140, 140);
+        Host.Run(0.2f);
+        Assert.Equal(1, g.allNum[3, 0].num);
+        Assert.Equal(2, Tiles(g));
+        Assert.All(g.allNum.Cast<Number>(), n => Assert.Equal(new Vector2((n.x - 1.5f) * 100, (n.y - 1.5f) * 100), n.rectTransform.anchoredPosition));
+        Assert.All(g.allNum.Cast<Number>(), n => Assert.Equal(n.num > 0 ? Vector3.one : Vector3.zero, n.transform.localScale));
+    }
+
+    // Sets the board: rows from the bottom, exponents (0 empty).
+    static void SetBoard(NumberGame g, params int[][] rows)
+    {
+        for (int j = 0; j < 4; j++)
+            for (int i = 0; i < 4; i++)
+            {
+                g.allNum[i, j].targetNum = j < rows.Length ? rows[j][i] : 0;
+                g.allNum[i, j].SetStage();
+            }
+    }
+
+    [Fact]
+    public void NumberGameMergesOncePerCellAndEdgeFirst()
+    {
+        NumberGame g = NumberScene(0);
+        // Right: 2 2 2 _ gives _ _ 2 4; 4 _ _ 4 gives one 8; 2 2 4 4 gives _ _ 4 8; 8 4 2 4 stays.
+        SetBoard(g, new[] { 1, 1, 1, 0 }, new[] { 2, 0, 0, 2 }, new[] { 1, 1, 2, 2 }, new[] { 3, 2, 1, 2 });
+        Swipe(g, 200, 0);
+        Host.Run(0.3f);
+        Assert.Equal(new[] { 1, 2 }, Row(g, 0).Skip(2));
+        Assert.Equal(3, Row(g, 1)[3]);
+        Assert.Equal(new[] { 2, 3 }, Row(g, 2).Skip(2));
+        Assert.Equal(new[] { 3, 2, 1, 2 }, Row(g, 3));
+        Assert.Equal(10, Tiles(g));
+        // Down on a column of 2 2 4 4 from the bottom: 4 8 _ _.
+        SetBoard(g, new[] { 1, 0, 0, 0 }, new[] { 1, 0, 0, 0 }, new[] { 2, 0, 0, 0 }, new[] { 2, 0, 0, 0 });
+        Swipe(g, 10, -200);
+        Host.Run(0.3f);
+        Assert.Equal(new[] { 2, 3 }, new[] { g.allNum[0, 0].num, g.allNum[0, 1].num });
+        Assert.Equal(3, Tiles(g));
+        // A swipe that moves nothing spawns nothing.
+        SetBoard(g, new[] { 1, 2, 0, 0 });
+        Swipe(g, -200, 0);
+        Host.Run(0.3f);
+        Assert.Equal(2, Tiles(g));
+    }
+
+    // ---- J28 sum to 36 ----
+
+    static NumberSumGame SumScene(int pairs, float totalTime = 120f)
+    {
+        World.Reset();
+        NumberSumGame g = null;
+        Host.Load(() =>
+        {
+            Transform root = Ui("NumberSumGame", null).transform;
+            g = root.gameObject.AddComponent<NumberSumGame>();
+            g.x = g.y = 4;
+            g.width = 100;
+            g.game = Ui("game", root).transform;
+            g.horLine = Ui("horLine", g.game, typeof(Image));
+            g.verLine = Ui("verLine", g.game, typeof(Image));
+            g.numPrefab = Ui("num", g.game, typeof(Image), typeof(Button));
+            Ui("text", g.numPrefab.transform, typeof(Text));
+            Ui("star", g.numPrefab.transform, typeof(Image)).SetActive(false);
+            g.texGameTime = Ui("time", root, typeof(Text)).GetComponent<Text>();
+            g.startCount = pairs;
+            g.totalTime = totalTime;
+        });
+        Host.Step(0.02f);
+        foreach (NumberSumGame.TileNum t in g.game.GetComponentsInChildren<NumberSumGame.TileNum>(true))
+            OnClick(t.gameObject, () => g.SelectTile(t.gameObject));
+        return g;
+    }
+
+    static NumberSumGame.TileNum[] Filled(NumberSumGame g)
+    {
+        return g.game.GetComponentsInChildren<NumberSumGame.TileNum>(true).Where(t => t.num > 0).ToArray();
+    }
+
+    static bool Star(NumberSumGame.TileNum t) { return t.star.gameObject.activeSelf; }
+
+    [Fact]
+    public void NumberSumGameClearsPairsOf36UntilTheBoardFills()
+    {
+        NumberSumGame g = SumScene(3);
+        NumberSumGame.TileNum[] filled = Filled(g);
+        Assert.Equal(6, filled.Length);
+        Assert.Equal(10, g.allEmptyNum.Count);
+        Assert.Equal(108, filled.Sum(t => t.num));
+        Assert.All(filled, t => Assert.Equal(t.num.ToString(), t.texNum.text));
+        NumberSumGame.TileNum a = filled[0];
+        NumberSumGame.TileNum b = filled.First(t => t != a && t.num + a.num == 36);
+        NumberSumGame.TileNum c = filled.First(t => t != a && t.num + a.num != 36);
+        // A pick that does not make 36 moves the star.
+        Host.Click(a.gameObject);
+        Host.Click(c.gameObject);
+        Assert.False(Star(a));
+        Assert.True(Star(c));
+        Host.Click(a.gameObject);
+        Host.Click(b.gameObject);
+        Assert.True(a.num == 0 && b.num == 0 && c.num > 0);
+        Assert.Equal(Vector3.zero, a.transform.localScale);
+        Assert.False(Star(a) || Star(b));
+        Assert.Equal(12, g.allEmptyNum.Count);
+        // New pairs come every few seconds until no cell is free.
+        Host.Run(3.1f);
+        Assert.Equal(6, Filled(g).Length);
+        Host.Run(30f, 0.1f);
+        Assert.True(g.gameOver);
+        Assert.Equal(16, Filled(g).Length);
+        Assert.Empty(g.allEmptyNum);
+        NumberSumGame.TileNum[] full = Filled(g);
+        Host.Click(full[0].gameObject);
+        Host.Click(full.First(t => t != full[0] && t.num + full[0].num == 36).gameObject);
+        Assert.Equal(16, Filled(g).Length);
+    }
+
+    [Fact]
+    public void NumberSumGameEndsOnTimeOrAnEmptyBoardAndNoCellPairsWithItself()
+    {
+        NumberSumGame g = SumScene(1, 5f);
+        NumberSumGame.TileNum[] pair = Filled(g);
+        NumberSumGame.TileNum t18 = g.allEmptyNum[0];
+        g.allEmptyNum.Remove(t18);
+        t18.SetNum(18);
+        Host.Click(t18.gameObject);
+        Host.Click(t18.gameObject);
+        Assert.Equal(18, t18.num);
+        Assert.Equal(13, g.allEmptyNum.Distinct().Count());
+        Host.Run(4f, 0.1f);
+        Assert.False(g.gameOver);
+        Host.Run(1.1f, 0.1f);
+        Assert.True(g.gameOver);
+        Assert.Equal("0.000", g.texGameTime.text);
+
+        g = SumScene(1);
+        pair = Filled(g);
+        Host.Click(pair[0].gameObject);
+        Host.Click(pair[1].gameObject);
+        Assert.Empty(Filled(g));
+        Host.Run(3.1f);
+        Assert.True(g.gameOver);
+        Assert.Empty(Filled(g));
+    }
+
+    // ---- J29 lights-out picture ----
+
+    static PicturePuzzleGame PuzzleScene()
+    {
+        World.Reset();
+        PicturePuzzleGame g = null;
+        Host.Load(() =>
+        {
+            Transform root = Ui("PicturePuzzleGame", null).transform;
+            g = root.gameObject.AddComponent<PicturePuzzleGame>();
+            g.game = Ui("game", root).transform;
+            g.picturePrefab = Ui("picture", g.game, typeof(Button));
+            PuzzlePicture p = g.picturePrefab.AddComponent<PuzzlePicture>();
+            p.img1 = Ui("img1", g.picturePrefab.transform, typeof(Image)).GetComponent<Image>();
+            p.img2 = Ui("img2", g.picturePrefab.transform, typeof(Image)).GetComponent<Image>();
+            g.img1 = Enumerable.Range(0, 16).Select(i => Resources.Load<Sprite>("Puzzle/a" + i)).ToArray();
+            g.img2 = Enumerable.Range(0, 16).Select(i => Resources.Load<Sprite>("Puzzle/b" + i)).ToArray();
+            g.objGameOver = Ui("gameOver", root);
+            g.objFail = Ui("fail", g.objGameOver.transform);
+            g.objWin = Ui("win", g.objGameOver.transform);
+            g.texGameTime = Ui("time", root, typeof(Text)).GetComponent<Text>();
+        });
+        Host.Step(0.02f);
+        foreach (PuzzlePicture p in g.allPicture) OnClick(p.gameObject, () => g.SelectPicture(p.gameObject));
+        return g;
+    }
+
+    static int[,] Stage(PicturePuzzleGame g) { return (int[,])g.stage.Clone(); }
+
+    static int Flipped(int[,] a, int[,] b) { return a.Cast<int>().Zip(b.Cast<int>(), (u, v) => u != v ? 1 : 0).Sum(); }
+
+    [Fact]
+    public void PicturePuzzleTapsFlipTheCrossAndAUniformBoardWins()
+    {
+        PicturePuzzleGame g = PuzzleScene();
+        Assert.False(g.objGameOver.activeSelf);
+        PuzzlePicture p12 = g.allPicture[1, 2];
+        Assert.Equal(9, p12.index);
+        Assert.Equal("b9", p12.img2.sprite.name);
+        Assert.All(g.allPicture.Cast<PuzzlePicture>(), p => Assert.Equal(p.stage == 1, p.img2.gameObject.activeSelf));
+        Assert.All(g.allPicture.Cast<PuzzlePicture>(), p => Assert.Equal(p.stage == 0, p.img1.gameObject.activeSelf));
+        // Centre, edge and corner taps flip 5, 4 and 3 tiles: the tile and its neighbours.
+        foreach (var (x, y, n) in new[] { (1, 2, 5), (3, 1, 4), (0, 0, 3) })
+        {
+            int[,] before = Stage(g);
+            Host.Click(g.allPicture[x, y].gameObject);
+            Assert.Equal(n, Flipped(before, g.stage));
+            Assert.NotEqual(before[x, y], g.stage[x, y]);
+            if (x < 3) Assert.NotEqual(before[x + 1, y], g.stage[x + 1, y]);
+            if (y > 0) Assert.NotEqual(before[x, y - 1], g.stage[x, y - 1]);
+        }
+        Assert.All(g.allPicture.Cast<PuzzlePicture>(), p => Assert.Equal(g.stage[p.x, p.y], p.stage));
+        // From a board all of one picture but one cross, that cross's tap wins.
+        foreach (PuzzlePicture p in g.allPicture) g.stage[p.x, p.y] = 1;
+        g.stage[2, 2] = g.stage[1, 2] = g.stage[3, 2] = g.stage[2, 1] = g.stage[2, 3] = 0;
+        Host.Click(g.allPicture[2, 2].gameObject);
+        Assert.True(g.gameOver);
+        Assert.True(g.objWin.activeSelf);
+        Assert.False(g.objFail.activeSelf);
+        Host.Step(0.02f);
+        Assert.True(g.objGameOver.activeSelf);
+    }
+
+    [Fact]
+    public void PicturePuzzleLosesAfterThirtySeconds()
+    {
+        PicturePuzzleGame g = PuzzleScene();
+        Host.Run(29f, 0.5f);
+        Assert.False(g.gameOver);
+        Host.Run(1.5f, 0.5f);
+        Assert.True(g.gameOver);
+        Assert.True(g.objGameOver.activeSelf && g.objFail.activeSelf);
+        Assert.False(g.objWin.activeSelf);
+        Assert.Equal("0", g.texGameTime.text);
+    }
 }
