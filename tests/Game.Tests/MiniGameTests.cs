@@ -5,6 +5,7 @@ using UnityEngine;
 using Random = UnityEngine.Random;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Spine.Unity;
 using Xunit;
 
 // The mini-games as a player plays them: each game's scene objects as its scene holds them, Start
@@ -541,5 +542,183 @@ public class MiniGameTests
         Assert.True(g.objGameOver.activeSelf && g.objFail.activeSelf);
         Assert.False(g.objWin.activeSelf);
         Assert.Equal("0", g.texGameTime.text);
+    }
+
+    // ---- J30 squirrel shooting ----
+
+    internal static SkeletonGraphic Spine(string name, Transform parent)
+    {
+        SkeletonGraphic s = Ui(name, parent).AddComponent<SkeletonGraphic>();
+        s.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+        return s;
+    }
+
+    static string Playing(SkeletonGraphic s) { return s.AnimationState.GetCurrent(0).Animation.Name; }
+
+    [Fact]
+    public void SquirrelShootingScoresHitsAndCostsLivesForMisses()
+    {
+        World.Reset();
+        UISquirrel g = null;
+        GameObject fire = null;
+        Host.Load(() =>
+        {
+            Transform root = Ui("UISquirrel", null).transform;
+            g = root.gameObject.AddComponent<UISquirrel>();
+            g.bottomNode = Ui("bottom", root).transform;
+            g.skeBattery = Spine("battery", g.bottomNode);
+            g.skeCannon = Spine("cannon", g.skeBattery.transform);
+            g.skeDoubleHit = Spine("doubleHit", root);
+            g.skeShell = Spine("shell", g.bottomNode);
+            BoxCollider shellBox = g.skeShell.gameObject.AddComponent<BoxCollider>();
+            shellBox.isTrigger = true;
+            shellBox.size = new Vector3(20, 20, 10);
+            g.skeShell.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            g.objSquirrel = Ui("squirrel", g.bottomNode);
+            Spine("spine", g.objSquirrel.transform);
+            g.objSquirrel.AddComponent<BoxCollider>().size = new Vector3(4000, 40, 10);
+            g.objRunway = Ui("runway", g.bottomNode);
+            g.fireBarNode = Ui("fireBar", root).transform;
+            g.fireBar = Ui("bar", g.fireBarNode, typeof(Image)).GetComponent<Image>();
+            g.fireEffectTween = Ui("effect", g.fireBarNode).AddComponent<DG.Tweening.DOTweenAnimation>();
+            g.texScore = Ui("score", root, typeof(Text)).GetComponent<Text>();
+            g.starBg = new Image[2];
+            g.star = new Image[2];
+            for (int i = 0; i < 2; i++)
+            {
+                g.starBg[i] = Ui("starBg", root, typeof(Image)).GetComponent<Image>();
+                g.star[i] = Ui("star", root, typeof(Image)).GetComponent<Image>();
+            }
+            g.life = 2;
+            g.squirrelSpeed = new float[] { 40 };
+            g.squirrelPosY = new float[] { 300, 450 };
+            g.min_x = -500;
+            g.max_x = 500;
+            g.min_y = 300;
+            g.max_y = 450;
+            g.runWayScore = new[] { 10, 20 };
+            g.speedScore = new[] { 5 };
+            g.doubleHitScore = new[] { 0, 100, 200 };
+            g.startMinNum = g.startMaxNum = 2;
+            g.squirreSpan = 1000;
+            g.cannonMoveSpeed = 100;
+            g.minSkeBattery_x = -300;
+            g.maxSkeBattery_x = 300;
+            g.shellSpeed = 325;
+            fire = Ui("fire", root);
+            OnClick(fire, g.Fire);
+        });
+        Host.Step(0.02f);
+        Assert.Same(g, UISquirrel.instance);
+        Squirrel[] squirrels = g.bottomNode.GetComponentsInChildren<Squirrel>();
+        Assert.Equal(2, squirrels.Length);
+        float[] x0 = squirrels.Select(q => q.transform.localPosition.x).ToArray();
+        float battery = g.skeBattery.transform.localPosition.x;
+        // Fire does nothing until the power bar is full.
+        Host.Click(fire);
+        Host.Run(1.1f);
+        Assert.Equal("ignition", Playing(g.skeCannon));
+        Assert.NotEqual(battery, g.skeBattery.transform.localPosition.x);
+        for (int i = 0; i < 2; i++)
+            Assert.Equal(squirrels[i].moveDir == 0 ? 44 : -44, squirrels[i].transform.localPosition.x - x0[i], 0);
+        Assert.All(squirrels, q => Assert.Equal("run", Playing(q.skeSquirrel)));
+
+        // One shell through both runways: two hits, the second a double hit.
+        Host.Click(fire);
+        Assert.Equal("FireStarter", Playing(g.skeCannon));
+        Host.Run(3.5f);
+        int score = squirrels.Sum(q => g.runWayScore[q.runWay]) + 5 + 5 + 100 + 200;
+        Assert.Equal(score, g.score);
+        Assert.Equal(score.ToString(), g.texScore.text);
+        Assert.True(g.skeDoubleHit.gameObject.activeSelf);
+        Assert.Equal("two", Playing(g.skeDoubleHit));
+        Assert.All(squirrels, q => Assert.False(q.gameObject.activeSelf || q.use));
+        Assert.Equal(2, g.life);
+
+        // Two shells that hit nothing: a life each, then Fire is refused.
+        for (int life = 1; life >= 0; life--)
+        {
+            Host.Click(fire);
+            Host.Run(3.5f);
+            Assert.Equal(life, g.life);
+            Assert.False(g.starBg[life].gameObject.activeSelf || g.star[life].gameObject.activeSelf);
+        }
+        Assert.True(g.lose);
+        Host.Click(fire);
+        Host.Run(1f);
+        Assert.Equal("ignition", Playing(g.skeCannon));
+        Assert.Equal(score, g.score);
+    }
+
+    // ---- J31 treasure dig ----
+
+    [Fact]
+    public void TreasureDigTellsHowFarAndFindsTheTreasure()
+    {
+        World.Reset();
+        UITreasure g = null;
+        GameObject area = null;
+        Host.Load(() =>
+        {
+            Transform root = Ui("UITreasure", null).transform;
+            g = root.gameObject.AddComponent<UITreasure>();
+            // The canvas is in screen pixels, bottom at the screen's lower left.
+            g.bottom = Ui("bottom", root).transform;
+            area = Ui("area", g.bottom);
+            g.polygonCollider2D = area.AddComponent<PolygonCollider2D>();
+            g.polygonCollider2D.points = new[] { new Vector2(0, 0), new Vector2(1136, 0), new Vector2(1136, 400), new Vector2(0, 400) };
+            OnClick(area, g.Search);
+            g.treasurePoint = Ui("treasure", root).transform;
+            g.npc1 = Spine("npc1", g.bottom);
+            g.npc2 = Spine("npc2", g.bottom);
+            g.npc1.rectTransform.anchoredPosition = g.npc2.rectTransform.anchoredPosition = new Vector2(568, 100);
+            g.skePoint = Spine("point", g.bottom);
+            g.skeHole = Spine("hole", g.bottom);
+            g.tipsNode = Ui("tips", root).transform;
+            g.tips1 = Ui("tip", root).transform;
+            Ui("text", g.tips1, typeof(Text));
+            g.tips1.gameObject.SetActive(false);
+            g.skeHole.gameObject.SetActive(false);
+            g.tips2 = Ui("tip2", root).transform;
+            g.radius = 0;
+            g.rate = 1;
+            g.size = 100;
+            g.digAnimationCount = 1;
+            g.speed = 2000;
+            g.angle = 30;
+        });
+        Host.Step(0.02f);
+        SkeletonGraphic npc = g.npc1.gameObject.activeSelf ? g.npc1 : g.npc2;
+        Assert.NotEqual(g.npc1.gameObject.activeSelf, g.npc2.gameObject.activeSelf);
+        // The treasure lies at screen (568, 174): its point is 146 below the centre.
+        Func<float, string> dig = x =>
+        {
+            float from = npc.transform.localPosition.x;
+            Host.Mouse(new Vector3(x, 174));
+            Host.Step(0.02f);
+            Host.Click(area);
+            Assert.Equal(1, g.stage);
+            Assert.Equal("run", Playing(npc));
+            Assert.Equal(Math.Sign(x - from), npc.transform.localScale.x);
+            Host.Run(2f);
+            Text[] tips = g.tipsNode.GetComponentsInChildren<Text>();
+            return g.stage == 3 ? "win" : tips[tips.Length - 1].text;
+        };
+        Assert.Equal("很远", dig(1130));
+        Assert.True(g.tips2.gameObject.activeSelf);
+        Assert.Equal("stand", Playing(npc));
+        Assert.Equal("不远", dig(918));
+        Assert.Equal("很近", dig(418));
+        // A click off the ground does nothing.
+        Host.Mouse(new Vector3(568, 500));
+        Host.Step(0.02f);
+        Host.Click(area);
+        Assert.Equal(0, g.stage);
+        Assert.Equal("win", dig(600));
+        Assert.Equal("win", Playing(npc));
+        Assert.False(g.tips2.gameObject.activeSelf);
+        Assert.Equal(4, g.bottom.GetComponentsInChildren<SkeletonGraphic>().Count(h => h.name.StartsWith("hole")));
+        Host.Click(area);
+        Assert.Equal(3, g.stage);
     }
 }
