@@ -98,8 +98,8 @@ public class PortCameraDrag : MonoBehaviour
 
     public void OnDragStart(Gesture gesture)
     {
-        // Only the first finger starts a drag, and only while cameraLock is false.
-        if (gesture.fingerIndex == 0 && !cameraLock)
+        // Only the first finger starts a drag, and only while cameraLock is false and this is enabled.
+        if (gesture.fingerIndex == 0 && !cameraLock && enabled)
         {
             mPressed = beginDrag = true;
         }

@@ -21,11 +21,11 @@ public class PortNpcTalk : MonoBehaviour
 
     void Update()
     {
-        transform.position = _target.transform.position + _offset;
+        if (_target != null) transform.position = _target.transform.position + _offset;
 
-        // The bubble is removed early once its NPC is hidden. CancelInvoke drops the pending timed
-        // destroy.
-        if (!_target.activeSelf)
+        // The bubble is removed early once its NPC is hidden or gone. CancelInvoke drops the pending
+        // timed destroy.
+        if (_target == null || !_target.activeSelf)
         {
             CancelInvoke();
             DestrySelf();
