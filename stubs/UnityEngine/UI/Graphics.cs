@@ -240,11 +240,13 @@ namespace UnityEngine.UI
     }
 
     // Text size is an estimate: a CJK character is fontSize wide, any other half of it, and a line
-    // is fontSize * lineSpacing high; rich-text tags take no room. The mesh is one quad per
+    // is fontSize * lineSpacing high; rich-text tags take no room but a quad tag, which takes a CJK
+    // character's room (its size and width are not read). The mesh is one quad per
     // visible character, laid out by alignment inside the rect.
     public class Text : MaskableGraphic, ILayoutElement
     {
-        static readonly Regex tags = new Regex("</?(b|i|size|color|material|quad)(=[^>]*)?>");
+        static readonly Regex tags = new Regex("</?(b|i|size|color|material)(=[^>]*)?>");
+        static readonly Regex quads = new Regex("<quad[^>]*>");
 
         [SerializeField] protected string m_Text = "";
         [SerializeField] Font m_Font;
@@ -272,7 +274,7 @@ namespace UnityEngine.UI
         string[] Lines()
         {
             string s = m_Text ?? "";
-            if (m_RichText) s = tags.Replace(s, "");
+            if (m_RichText) s = tags.Replace(quads.Replace(s, "\uFFFC"), "");
             return s.Replace("\r", "").Split('\n');
         }
 
