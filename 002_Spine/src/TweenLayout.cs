@@ -11,6 +11,8 @@ public class TweenLayout : MonoBehaviour
     private void Awake()
     {
         _element = GetComponent<LayoutElement>();
+        // Idle until Tween: an Update before any Tween would set the size to zero.
+        enabled = false;
     }
 
     // Update is called once per frame
