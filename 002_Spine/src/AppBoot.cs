@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The start: the boot object of the first scene. It reads the build config, sets the language,
-/// creates the SDK and HTTP objects, starts the Lua host and updates it every frame.
+/// creates the SDK and HTTP objects, starts the Lua host and updates it and the socket every frame.
 /// </summary>
 public class AppBoot : MonoBehaviour
 {
@@ -28,6 +28,7 @@ public class AppBoot : MonoBehaviour
         Localization.Set(language, text == null ? string.Empty : text.text);
 
         sound = gameObject.AddComponent<SoundManager>();
+        gameObject.AddComponent<HttpComponent>();
         // The Java side answers by the name of this object.
         new GameObject("SdkTool").AddComponent<SdkTool>();
 
@@ -45,6 +46,8 @@ public class AppBoot : MonoBehaviour
 
     void Update()
     {
+        // What the socket received is handed to SLuaMoudule's queues first.
+        SocketHelper.GetInstance().Update();
         slua.Update();
     }
 }

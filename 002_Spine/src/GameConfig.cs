@@ -47,7 +47,7 @@ public class GameConfig
 "JOB_BASE_NAME=YesCaptain_YK_TW\n" +
 "version=52645..1.3\n" +
 "Revision=1.3\n" +
-"serverIP=captain_product_backend.evdalix.example:8080\n" +
+"serverIP=127.0.0.1:8080\n" +
 "BundleType=Full\n" +
 "BuildBundle=true\n" +
 "assetIP=https://captain-cdn.evdalix.example/android/AssetBundles\n" +

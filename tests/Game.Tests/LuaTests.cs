@@ -1,0 +1,108 @@
+using System;
+using LorroDex;
+using SLua;
+using Stubs;
+using UnityEngine;
+using Xunit;
+
+public class LuaTests
+{
+    [Fact]
+    public void GameConfigIsReadAndWrittenFromLua()
+    {
+        Boot.Start();
+        object[] got = (object[])Boot.Lua("return GameConfig.Version, GameConfig.ServerIP, GameConfig.LanguageDefault");
+        Assert.Equal(new object[] { "1.3.0", "127.0.0.1:8080", "tw" }, got);
+        Assert.Equal("2.1.0", Boot.Lua("GameConfig.Revision = '2.1' return GameConfig.Version"));
+        Assert.Equal("2.1", GameConfig.Revision);
+    }
+
+    [Fact]
+    public void SocketTextStatePvpTextAndErrorsReachLuaNet()
+    {
+        Boot.Start();
+        SocketHelper socket = SocketHelper.GetInstance();
+        string[] pvp = null;
+        Action<string[]> onPvp = data => pvp = data;
+        socket.reciveEvent += onPvp;
+        try
+        {
+            int port;
+            using (GameServer server = new GameServer(0))
+            {
+                port = server.Port;
+                Boot.Lua("SocketHelper.GetInstance():Connect('127.0.0.1:" + port + "')");
+                Boot.Until(() => Boot.Logged("SocketStateChanged\t1"));
+                Boot.Lua("SocketHelper.GetInstance():Send('hello 你好')");
+                SocketHelper.SendMsg(PvpMsg.UpdatePos, "p1|3|4");
+                Boot.Until(() => Boot.Logged("ReceiveSocket\thello 你好") && Boot.Logged("ReceivePvpSocket\t32|p1|3|4"));
+                Assert.Equal(new[] { "32", "p1", "3", "4" }, pvp);
+            }
+            Boot.Until(() => Boot.Logged("SocketStateChanged\t0"));
+            SocketHelper.SendMsg(PvpMsg.Joingame, "p1|0|0");
+            Boot.Until(() => Boot.Logged("Error\tnot connected\t1|p1|0|0"));
+            socket.Connect("127.0.0.1:" + port);
+            Boot.Until(() => Host.Logs.Exists(line => line.StartsWith("SocketError\t")));
+        }
+        finally
+        {
+            socket.reciveEvent -= onPvp;
+            socket.Close();
+        }
+    }
+
+    [Fact]
+    public void SLuaMouduleHandsOneOfEachQueuePerFrame()
+    {
+        SLuaMoudule slua = Boot.Start().slua;
+        for (int i = 1; i <= 2; i++)
+        {
+            slua.ReceiveFromSocket("s" + i);
+            slua.ReceiveFromSocketState(i);
+            slua.ReceiveFromSocketError("e" + i);
+            slua.ReceiveFromPvpSocket("p" + i);
+            slua.NetError("n" + i, "d" + i);
+        }
+        Func<int, string[]> lines = i => new[] { "ReceiveSocket\ts" + i, "SocketStateChanged\t" + i, "SocketError\te" + i,
+            "ReceivePvpSocket\tp" + i, "Error\tn" + i + "\td" + i };
+        Host.Step(1f / 30f);
+        Assert.All(lines(1), line => Assert.True(Boot.Logged(line), line));
+        Assert.All(lines(2), line => Assert.False(Boot.Logged(line), line));
+        Host.Step(1f / 30f);
+        Assert.All(lines(2), line => Assert.True(Boot.Logged(line), line));
+    }
+
+    [Fact]
+    public void UiCallsClicksAndLongPressesReachLua()
+    {
+        AppBoot boot = Boot.Start();
+        LuaTable panel = (LuaTable)Boot.Lua("return { name = 'bag' }");
+        boot.slua.UIStart(panel);
+        boot.slua.SpaceStart(panel);
+        GameObject button = new GameObject("btnBag");
+        button.AddComponent<ClickEvent>();
+        Host.Click(button);
+        new GameObject("ui").AddComponent<HideUIControl>();
+        Host.Key(KeyCode.Space, true);
+        Host.Run(6f);
+        Assert.True(Boot.Logged("StartUI\tbag") && Boot.Logged("StartSpace\tbag") && Boot.Logged("Call\tClickEvent\tbtnBag"));
+        Assert.Single(Host.Logs, "UIHide");
+    }
+
+    [Fact]
+    public void LuaReachesAClassWithoutWrapperPassesCallbacksAndMissesHiddenMembers()
+    {
+        Boot.Start();
+        DestroyCallbackComponent panel = new GameObject("panel").AddComponent<DestroyCallbackComponent>();
+        SdkTool sdk = GameObject.Find("SdkTool").GetComponent<SdkTool>();
+        LuaFunction f = (LuaFunction)Boot.Lua(@"return function(panel, sdk)
+            panel:SetCall(function() print('panel closed') end)
+            local hidden = AntDrag.draging == nil and sdk.OnLoginComplete == nil
+            return LorroDex.SdkTool.isActive, sdk.name, hidden, (pcall(function() AntDrag.draging = true end))
+        end");
+        Assert.Equal(new object[] { true, "SdkTool", true, false }, (object[])f.call(panel, sdk));
+        UnityEngine.Object.Destroy(panel.gameObject);
+        Host.Step(1f / 30f);
+        Assert.True(Boot.Logged("panel closed"));
+    }
+}
