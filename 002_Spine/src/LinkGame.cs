@@ -153,6 +153,7 @@ public class LinkGame : MonoBehaviour
         startGame = true;
         win = false;
         tileA = null;
+        warningSound = false;
 
         gameTime = totalTime;
         objStart.SetActive(false);

@@ -229,6 +229,12 @@ public class MiniGameTests
         s.Click(2, 1);
         Assert.Equal(16, s.game.tileNum);
         Assert.True(Selected(s[2, 1]));
+        // The clock sounds again once less than 30 s are left.
+        AudioSource audio = AppBoot.instance.sound.GetComponent<AudioSource>();
+        Host.Run(89f, 0.5f);
+        Assert.False(audio.isPlaying);
+        Host.Run(1.5f, 0.5f);
+        Assert.True(audio.isPlaying);
     }
 
     // ---- J25 bead riddle ----
