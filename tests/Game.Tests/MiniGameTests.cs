@@ -211,6 +211,14 @@ public class MiniGameTests
     {
         Link s = LinkScene();
         Host.Click(s.start);
+        // After 10 s with no match a pair is hinted; picking one of it drops the hint.
+        Host.Run(10.6f, 0.1f);
+        Tile[] hint = s.cells.Cast<Tile>().Where(t => t.GetComponent<Image>().color.Equals(Color.yellow)).ToArray();
+        Assert.Equal(2, hint.Length);
+        Assert.Equal(hint[0].idTex, hint[1].idTex);
+        Host.Click(hint[0].gameObject);
+        Assert.All(hint, t => Assert.Equal(Color.white, t.GetComponent<Image>().color));
+        Host.Click(hint[0].gameObject);
         s.Click(1, 1);
         Host.Run(121f, 0.5f);
         Assert.True(s.game.gameOver);
