@@ -104,4 +104,48 @@ public class SeaUiTests
         Assert.Equal(1, info.ways[15, 10]);
         Assert.Equal(0, info.ways[3, 3]);
     }
+
+    [Fact]
+    public void WorldMapZoomsPansAndTellsLua()
+    {
+        Boot.Start();
+        Host.Prefab("map/MapImgItem", go => go.AddComponent<Image>());
+        UIMap map = null;
+        Host.Load(() =>
+        {
+            GameObject go = Sea.Node("uimap");
+            map = go.AddComponent<UIMap>();
+            map.rootMap = Sea.Node("root", go).transform;
+            map.boxMap = Sea.Node("box", go, typeof(RectTransform)).GetComponent<RectTransform>();
+            map.imgMap = Sea.Node("img", go).AddComponent<Image>();
+            map.imgMap.rectTransform.sizeDelta = new Vector2(4096, 4096);
+        });
+        Assert.Equal(64, map.rootMap.childCount);
+        Assert.Equal(new Vector3(1792, -1792), map.rootMap.GetChild(63).localPosition);
+        Host.Step(1f / 30);
+        Assert.Equal(3.09f, map.imgMap.rectTransform.localScale.x);
+        Assert.Contains("Call\tUIMapShow\t", Host.Logs);
+        Host.Run(0.6f);
+        Assert.Equal(0, map.imgMap.color.a);
+
+        // Leaving the big map first brings the picture back, then the wheel zooms out.
+        Host.Scroll(-1);
+        Host.Run(0.6f);
+        Assert.Equal(1, map.imgMap.color.a);
+        Host.Scroll(-1);
+        Host.Step(1f / 30);
+        Assert.Equal(2.84f, map.imgMap.rectTransform.localScale.x, 3);
+        Host.Drag(map.gameObject, Vector2.zero, new Vector2(9000, -9000));
+        Assert.Equal(new Vector2(4096 * 2.84f / 2 - 568, 320 - 4096 * 2.84f / 2), map.imgMap.rectTransform.anchoredPosition);
+        Host.Step(1f / 30);
+        Assert.Equal(map.imgMap.rectTransform.anchoredPosition - new Vector2(20, -23), map.boxMap.anchoredPosition);
+
+        Host.Touch(0, new Vector2(100, 100), TouchPhase.Began);
+        Host.Touch(1, new Vector2(200, 100), TouchPhase.Began);
+        Host.Step(1f / 30);
+        Host.Touch(1, new Vector2(300, 100), TouchPhase.Moved);
+        Host.Step(1f / 30);
+        Assert.Equal(3.09f, map.imgMap.rectTransform.localScale.x);
+        Assert.Equal(2, Host.Logs.FindAll(l => l == "Call\tUIMapShow\t").Count);
+    }
 }
