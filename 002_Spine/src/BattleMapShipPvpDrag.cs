@@ -46,6 +46,7 @@ public class BattleMapShipPvpDrag : MonoBehaviour {
             return;
         }
        	if (_stepNeedTime == 0) {
+            _stepTime = 0;
             _stepNeedTime = (_listPath[1] - _listPath[0]).magnitude / shipMove.speed;
         }
         MoveStep (Time.deltaTime);
@@ -169,6 +170,7 @@ public class BattleMapShipPvpDrag : MonoBehaviour {
         }
     }
     protected virtual void DragNewLine () {
+        _stepNeedTime = 0;
         _listPath.Clear ();
         customLine.Clear ();
     }

@@ -99,7 +99,7 @@ public class NpcPvpShip : CollisionModel {
             }
             else if (code == 37)
             {
-                shipMove.SetSpeed(float.Parse(arrReceiveData[2]));
+                shipMove.SetSpeed(float.Parse(arrReceiveData[2]) / 100f);
             }
             else if (code == 32)
             {

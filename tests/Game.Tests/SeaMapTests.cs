@@ -85,9 +85,9 @@ static class Sea
         Host.Prefab(path, go => { go.AddComponent<T>(); go.AddComponent<CircleCollider2D>().radius = radius; });
     }
 
-    public static BattleMap Build(bool seaData = true)
+    public static BattleMap Build(bool seaData = true, bool reset = true)
     {
-        World.Reset();
+        if (reset) World.Reset();
         Prefabs();
         BattleMap map = null;
         Host.Load(() =>
@@ -148,13 +148,14 @@ static class Sea
             // The sea quad; its collider (on "Ignore Raycast", out of the game's own 2D queries)
             // is what a camera drag starts on.
             GameObject sea = Node("sea", root);
+            sea.transform.position = Vector3.forward;
             sea.AddComponent<MeshRenderer>().sharedMaterial = Mat();
             sea.AddComponent<BoxCollider2D>();
             sea.layer = 2;
             map.sea = sea.transform;
             drag.viewTarget = sea;
         });
-        LuaState lua = new LuaState();
+        LuaState lua = reset ? new LuaState() : LuaState.main;
         lua.doBuffer(Encoding.UTF8.GetBytes("function OnSea(t, k, v, g) print('T', t, k, v, g) end"), "sea");
         map.SetTriggerCallback(lua.getFunction("OnSea"));
         Map = map;

@@ -70,11 +70,13 @@ namespace UnityEngine
 
         public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers); }
 
+        // Of several colliders at the point, the one with the lowest z, as in Unity.
         public static Collider2D OverlapPoint(Vector2 point, int layerMask)
         {
+            Collider2D best = null;
             foreach (Collider2D c in colliders)
-                if (InMask(c, layerMask) && c.Shape().Contains(point) && Live(c)) return c;
-            return null;
+                if (InMask(c, layerMask) && c.Shape().Contains(point) && Live(c) && (best == null || c.transform.position.z < best.transform.position.z)) best = c;
+            return best;
         }
 
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return Linecast(start, end, DefaultRaycastLayers); }
