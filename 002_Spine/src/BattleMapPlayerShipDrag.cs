@@ -22,7 +22,7 @@ public class BattleMapPlayerShipDrag : PlayerShipDragBase
 
     void Awake()
     {
-        ship = GetComponent<PlayerShip>();
+        ship = GetComponentInParent<PlayerShip>();
         mask = 1 << LayerMask.NameToLayer("MapIsland");
     }
 
@@ -69,7 +69,7 @@ public class BattleMapPlayerShipDrag : PlayerShipDragBase
         {
             Stop();
             dragging = true;
-            route.Add(transform.position);
+            route.Add(ship.transform.position);
         }
     }
 
@@ -79,7 +79,7 @@ public class BattleMapPlayerShipDrag : PlayerShipDragBase
         {
             return;
         }
-        Vector3 point = gesture.GetTouchToWorldPoint(transform.position);
+        Vector3 point = gesture.GetTouchToWorldPoint(ship.transform.position);
         Vector3 last = route[route.Count - 1];
         RaycastHit2D hit = Physics2D.Linecast(last, point, mask);
         if (hit.collider != null)
