@@ -14,8 +14,8 @@ public class AntGraphicLang : MonoBehaviour
 		// share that name.
 		GameObject prefab = LoadTools.LoadPrefab ("Lang_" + Localization.GetLanguage (), name);
 		Debug.Log (prefab);
-		SkeletonGraphic newAnim = prefab.GetComponent<SkeletonGraphic> ();
-		SkeletonDataAsset skeletonDataAsset = newAnim.skeletonDataAsset;
+		SkeletonGraphic newAnim = prefab == null ? null : prefab.GetComponent<SkeletonGraphic> ();
+		SkeletonDataAsset skeletonDataAsset = newAnim == null ? null : newAnim.skeletonDataAsset;
 		if (skeletonDataAsset == null) {
 			Debug.LogFormat ("not find {0},{1}", "Lang_" + Localization.GetLanguage (), this.name);
 			return;

@@ -13,7 +13,7 @@ public class ScreenImage : MonoBehaviour {
         int designHeight = 640;
 
         if (designWidth > Screen.width) {
-            widthScale = Mathf.Max( designWidth / (float)Screen.width, designHeight / (float) Screen.height );
+            widthScale = Mathf.Max( Screen.width / (float) designWidth, Screen.height / (float) designHeight );
         } else {
             // Cover scaling: 2048×1536 gives max(1.80, 2.40) = 2.40.
             widthScale = Mathf.Max( Screen.width / (float) designWidth, Screen.height / (float) designHeight );

@@ -234,6 +234,32 @@ public class PortTests
     }
 
     [Fact]
+    public void TaskIndicatePointsTheShipAndSeaDialogBoxSizesTiltsAndScales()
+    {
+        BattleMap map = Sea.Build();
+        PlayerShip ship = Sea.Ship(Vector3.zero);
+        Host.Load(() =>
+        {
+            GameObject task = new GameObject("task");
+            task.transform.position = new Vector3(0, 5);
+            task.AddComponent<TaskIndicate>().type = 2;
+        });
+        Host.Step(0.02f);
+        Assert.True(ship.objIndicate[1].activeSelf);
+        Assert.InRange(Vector3.Angle(Vector3.up, ship.objIndicate[1].transform.right), 0f, 0.01f);
+
+        DialogBox say = map.Talk("self", "hello", 2, 0).GetComponent<DialogBox>();
+        say.updateScale = true;
+        Assert.Equal(new Vector2(5 * 7 + 30, 20 + 14), say.bg.rectTransform.sizeDelta);
+        Assert.Equal(new Vector2(0.73f, 0), say.bg.rectTransform.pivot);
+        map.CameraZoomIn(2);
+        Host.Run(1f);
+        Transform cam = map.cameraSea.transform;
+        Assert.Equal(30, say.transform.localEulerAngles.x, 1);
+        Assert.Equal((say.transform.position.z - cam.position.z) / 50, say.transform.localScale.x, 4);
+    }
+
+    [Fact]
     public void TalkMessageFromLuaShowsTimedLinesFollowsAndGoes()
     {
         World.Reset();

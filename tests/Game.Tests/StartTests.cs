@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using LorroDex;
 using SLua;
+using Spine.Unity;
 using Stubs;
 using UnityEngine;
 using UnityEngine.UI;
@@ -162,6 +163,60 @@ public class StartTests
         Host.Step(1f / 30f);
         Assert.Equal("開始遊戲", start.text);
         Assert.Equal("no_such_key", unknown.text);
+    }
+
+    static T Asset<T>(string name) where T : ScriptableObject, new()
+    {
+        T a = ScriptableObject.CreateInstance<T>();
+        a.name = name;
+        return a;
+    }
+
+    [Fact]
+    public void LanguageComponentsSwapInTheLanguageBundlesAssets()
+    {
+        Boot.Start();
+        Sprite twSprite = new Sprite();
+        Host.AddAsset("Lang_tw/btn_start", twSprite);
+        AtlasAsset cnAtlas = Asset<AtlasAsset>("hero"), common = Asset<AtlasAsset>("common"), twAtlas = Asset<AtlasAsset>("hero");
+        SkeletonDataAsset hero = Asset<SkeletonDataAsset>("hero"), twHero = Asset<SkeletonDataAsset>("hero");
+        SkeletonDataAsset title = Asset<SkeletonDataAsset>("title"), twTitle = Asset<SkeletonDataAsset>("title"), none = Asset<SkeletonDataAsset>("none");
+        hero.atlasAssets = new[] { cnAtlas, common };
+        twHero.atlasAssets = new[] { twAtlas };
+        Host.AddAsset("Lang_tw/hero", twHero);
+        Material twMat = new Material(Shader.Find("Standard"));
+        Host.Prefab("Lang_tw/title", go => { SkeletonGraphic g = go.AddComponent<SkeletonGraphic>(); g.skeletonDataAsset = twTitle; g.material = twMat; });
+        Image image = null;
+        SkeletonAnimation[] anims = new SkeletonAnimation[2];
+        SkeletonGraphic[] graphics = new SkeletonGraphic[2];
+        Host.Load(() =>
+        {
+            image = new GameObject("image").AddComponent<Image>();
+            image.sprite = new Sprite { name = "btn_start" };
+            image.gameObject.AddComponent<AntImageLang>();
+            for (int i = 0; i < 2; i++)
+            {
+                anims[i] = new GameObject("anim" + i).AddComponent<SkeletonAnimation>();
+                anims[i].skeletonDataAsset = i == 0 ? hero : none;
+                anims[i].gameObject.AddComponent<AntSkeletonLang>();
+                graphics[i] = new GameObject("graphic" + i, typeof(RectTransform)).AddComponent<SkeletonGraphic>();
+                graphics[i].skeletonDataAsset = i == 0 ? title : none;
+                graphics[i].gameObject.AddComponent<AntGraphicLang>();
+            }
+        });
+        Host.Step(1f / 30f);
+        Assert.Same(twSprite, image.sprite);
+        // A patched copy: the atlas of the same name replaced, the shared asset untouched.
+        Assert.Equal(new[] { twAtlas, common }, anims[0].skeletonDataAsset.atlasAssets);
+        Assert.Same(cnAtlas, hero.atlasAssets[0]);
+        Assert.True(anims[0].valid);
+        Assert.Same(twTitle, graphics[0].skeletonDataAsset);
+        Assert.Same(twMat, graphics[0].material);
+        // Nothing of that name in the language bundle: the object keeps its own and says so.
+        Assert.Same(none, anims[1].skeletonDataAsset);
+        Assert.Same(none, graphics[1].skeletonDataAsset);
+        Assert.True(Boot.Logged("not find Lang_tw,anim1") && Boot.Logged("not find Lang_tw,graphic1"));
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]

@@ -100,6 +100,29 @@ public class UITests
         Assert.Empty(panel.GetComponentsInChildren<Image>());
     }
 
+    [Fact]
+    public void J37_ALinkWithInlineClickMovesTheSeaCameraToTheMonster()
+    {
+        BattleMap map = Sea.Build();
+        map.AddPath("m1", new[] { new Vector3(-6, -3), new Vector3(-6, 3) });
+        map.AddMonster("mon1", "monSole", "m1", 1, false, 0, Vector3.zero, 0, "ship1", 0);
+        InlineClick click = null;
+        Host.Load(() => click = UI("Chat", null, 400, 40, typeof(InlineText), typeof(InlineClick)).GetComponent<InlineClick>());
+        InlineText text = click.GetComponent<InlineText>();
+        text.fontSize = 20;
+        text.SetText("Look: <a href=monSole>Kraken</a>");
+        Transform cam = map.cameraSea.transform;
+        // A disabled InlineClick leaves the camera alone.
+        click.enabled = false;
+        Host.Click(text.gameObject, new Vector2(-200 + 60 + 5, 10));
+        Host.Run(0.6f);
+        Assert.Equal(new Vector3(0, 0, -10), cam.position);
+        click.enabled = true;
+        Host.Click(text.gameObject, new Vector2(-200 + 60 + 5, 10));
+        Host.Run(0.6f);
+        Assert.Equal(new Vector3(-6, -3, -10), cam.position);
+    }
+
     static string LuaLog() { return (string)LuaSvr.mainState.getObject("log"); }
 
     const string HookDrag = @"local drag, drop = ...
@@ -301,6 +324,20 @@ public class UITests
         Assert.Equal("gone;", LuaLog());
         Assert.Equal(0.055f, cam.rect.x, 3);
         Assert.Equal(0.89f, cam.rect.width, 3);
+    }
+
+    [Fact]
+    public void J40_ScreenImageCoversTheScreenUnderTheRootCanvasScale()
+    {
+        AppBoot boot = Boot.Start();
+        boot.RootUI.transform.localScale = Vector3.one * 0.5f;
+        Host.SetScreen(568, 320);
+        GameObject narrow = UI("Bg", null, 1136, 640, typeof(ScreenImage));
+        Host.SetScreen(2048, 1536);
+        GameObject wide = UI("Bg", null, 1136, 640, typeof(ScreenImage));
+        // 1136 x 640 times the canvas scale times this: 0.5 / 0.5 and max(1.8, 2.4) / 0.5.
+        Assert.Equal(1f, narrow.transform.localScale.x, 4);
+        Assert.Equal(4.8f, wide.transform.localScale.x, 4);
     }
 
     [Fact]
