@@ -35,7 +35,7 @@ public enum PvpMsg
     WithWuzi,
     CreateCampNode = 40,
     /// <summary>
-    /// UseCard is 101, and the entries below run on to FightBeginTime at 124. Inserting a line here
+    /// UseCard is 101, and the entries below run on to ServerTime at 129. Inserting a line here
     /// renumbers every later code.
     /// </summary>
     UseCard = 101,
@@ -61,5 +61,10 @@ public enum PvpMsg
     WeaponRepairClick,
     DisasterRelief,
     SpecialBall,
-    FightBeginTime
+    FightBeginTime,
+    BeginFight,
+    SkillCDFull,
+    BuffHurtState,
+    AttributeChange,
+    ServerTime
 }

@@ -28,7 +28,7 @@ public class UIDangerShow : MonoBehaviour {
         for (int i = 0; i < arrUI2.Length; i++)
         {
             arrUI2[i].enabled = false;
-            Color c = arrUI2[i].topColor;
+            Color c = arrUI2[i].bottomColor;
             c.a = 0.5f * value;
             arrUI2[i].bottomColor = c;
             arrUI2[i].enabled = true;

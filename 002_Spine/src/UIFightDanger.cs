@@ -100,7 +100,7 @@ public class UIFightDanger : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
         _run = false;
         objZone.SetActive(false);
 
-        if (Mathf.Abs(tfFinger.localEulerAngles.z - tfArea.localEulerAngles.z) < 7)
+        if (Mathf.Abs(Mathf.DeltaAngle(tfFinger.localEulerAngles.z, tfArea.localEulerAngles.z)) < 7)
         {
             AppBoot.instance.sound.PlaySound("SE_qtesuccess");
 

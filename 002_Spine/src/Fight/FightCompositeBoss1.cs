@@ -25,6 +25,7 @@ namespace Fight
 
         public override void GetReport(float time, ref List<FightReport> listReport)
         {
+            base.GetReport(time, ref listReport);
             if(time > _skillTime1 + 6)
             {
                 _skillTime1 = time;

@@ -48,7 +48,7 @@ namespace Fight
         public void UseCard(string skillId)
         {
             FightCompositeSkill fightCompositeSkill = null;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < listSkill.Count; i++)
             {
                 if (listSkill[i].skillId == skillId)
                 {

@@ -60,6 +60,7 @@ namespace Fight
         public virtual void StartFight()
         {
             hp = Mathf.FloorToInt(attribute.hp * hpBound);
+            mp = attribute.mp;
             foreach (var keyValuePair in dicWeapont)
             {
                 if (Random.Range(0, 100) < 5 * (1 - attribute.drunkenDefense))
@@ -705,7 +706,7 @@ namespace Fight
                     attributePlus.damageReduction += addValue;
                     break;
                 case "MPRecoverySpeed":
-                    attribute.mpSpeed += addValue;
+                    attributePlus.mpSpeed += addValue;
                     break;
 
                 case "ballFire":
@@ -770,7 +771,7 @@ namespace Fight
                     break;
 
                 case "shield":
-                    attributePlus.shield += (int)addValue;
+                    shield = Mathf.Max(0, shield + (int)addValue);
                     break;
 
                 case "immortal":
@@ -789,7 +790,7 @@ namespace Fight
         {
             foreach (var keyValuePair in dicWeapont)
             {
-                keyValuePair.Value.ballNum++;
+                keyValuePair.Value.ballNum += v;
                 _listReport.Add(keyValuePair.Value.GetInfoReport());
             }
         }

@@ -15,6 +15,7 @@ namespace Fight
         {
             _listReport = new List<FightReport>();
             dicPlayer = new Dictionary<string, FightCompositeRole>();
+            SocketHelper.GetInstance().reciveEvent += AddReport;
         }
 
         public void AddPlayer(FightCompositeRole v, bool isMain)
