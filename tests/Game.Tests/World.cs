@@ -18,6 +18,8 @@ public static class World
     public static void Reset()
     {
         Host.Reset();
+        // The game keeps one server connection; the last test's ends with its world.
+        SocketHelper.GetInstance().Close();
         Host.AddAssetFolder(Path.Combine(Root, "002_Spine", "Assets"));
     }
 }
