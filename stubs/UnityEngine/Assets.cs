@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         readonly byte[] data;
 
-        public TextAsset() : this(new byte[0]) { }
-
         public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
 
         internal TextAsset(byte[] data) { this.data = data; }
@@ -44,7 +42,5 @@ namespace UnityEngine
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object { return (T)Host.LoadAsset(path, typeof(T)); }
-
-        public static Object Load(string path) { return Host.LoadAsset(path, typeof(Object)); }
     }
 }

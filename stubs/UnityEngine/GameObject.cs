@@ -18,8 +18,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -144,8 +142,6 @@ namespace UnityEngine
 
         public bool CompareTag(string value) { return tag == value; }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -176,14 +172,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Host.SceneObjects())
-                if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
     }
 }

@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string method;
-            public float time, repeat;
+            public float time;
         }
 
         public static void Reset()
@@ -323,7 +323,7 @@ namespace UnityEngine
             if (mb != null)
             {
                 StopCoroutines(mb, co => true);
-                CancelInvoke(mb, null);
+                CancelInvoke(mb);
             }
         }
 
@@ -368,7 +368,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            Coroutine c = new Coroutine { owner = owner, methodName = methodName };
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
@@ -424,19 +424,14 @@ namespace UnityEngine
                 if (c.owner == (object)owner && match(c)) Finish(c);
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+            invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(i => i.owner == (object)owner && i.method == method);
+            invokes.RemoveAll(i => i.owner == (object)owner);
         }
 
         static void RunInvokes()
@@ -444,15 +439,14 @@ namespace UnityEngine
             foreach (Invocation i in invokes.ToArray())
             {
                 if (i.time > Time.time || !invokes.Contains(i)) continue;
-                if (i.repeat > 0f) i.time += i.repeat;
-                else invokes.Remove(i);
+                invokes.Remove(i);
                 if (i.owner.destroyed || !i.owner.gameObject.activeInHierarchy) continue;
                 MethodInfo m = FindMethod(i.owner.GetType(), i.method);
                 if (m != null) Call(i.owner, m, null);
             }
         }
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
             GameObject source = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -474,12 +468,7 @@ namespace UnityEngine
                 Transform rt = root.transform;
                 root.name = source.name + "(Clone)";
                 if (parent != null) rt.SetParent(parent, false);
-                if (position.HasValue)
-                {
-                    rt.position = position.Value;
-                    rt.rotation = rotation.Value;
-                }
-                else if (worldPositionStays || (parent == null && source.transform.parent != null))
+                if (worldPositionStays || (parent == null && source.transform.parent != null))
                 {
                     rt.position = source.transform.position;
                     rt.rotation = source.transform.rotation;

@@ -14,12 +14,11 @@ namespace UnityEngine
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pendingDown = new HashSet<KeyCode>(), pendingUp = new HashSet<KeyCode>();
         static readonly List<Touch> touchList = new List<Touch>();
         static readonly Dictionary<int, Touch> pendingTouches = new Dictionary<int, Touch>();
@@ -34,19 +33,11 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index) { return touchList[index]; }
 
-        public static Touch[] touches { get { return touchList.ToArray(); } }
-
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? scroll : 0f; }
 
@@ -58,13 +49,12 @@ namespace UnityEngine
 
         internal static void SetTouch(int finger, Vector2 position, TouchPhase phase)
         {
-            pendingTouches[finger] = new Touch { fingerId = finger, position = position, phase = phase, tapCount = 1 };
+            pendingTouches[finger] = new Touch { fingerId = finger, position = position, phase = phase };
         }
 
         internal static void BeginFrame()
         {
             down.Clear();
-            up.Clear();
             touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
             for (int i = 0; i < touchList.Count; i++)
             {
@@ -88,7 +78,7 @@ namespace UnityEngine
             }
             pendingTouches.Clear();
             foreach (KeyCode k in pendingDown) if (keys.Add(k)) down.Add(k);
-            foreach (KeyCode k in pendingUp) if (keys.Remove(k)) up.Add(k);
+            foreach (KeyCode k in pendingUp) keys.Remove(k);
             pendingDown.Clear();
             pendingUp.Clear();
             mouse = pendingMouse;
@@ -98,7 +88,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            keys.Clear(); down.Clear(); up.Clear(); pendingDown.Clear(); pendingUp.Clear();
+            keys.Clear(); down.Clear(); pendingDown.Clear(); pendingUp.Clear();
             touchList.Clear(); pendingTouches.Clear();
             mouse = pendingMouse = Vector3.zero;
             scroll = pendingScroll = 0f;

@@ -7,15 +7,10 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int lastId;
-
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objectName;
-        [NonSerialized] readonly int instanceId = ++lastId;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-
-        public int GetInstanceID() { return instanceId; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -31,7 +26,7 @@ namespace UnityEngine
 
         public override bool Equals(object other) { return other == null ? destroyed : ReferenceEquals(this, other); }
 
-        public override int GetHashCode() { return instanceId; }
+        public override int GetHashCode() { return base.GetHashCode(); }
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -47,33 +42,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Host.Clone(original, null, false, null, null);
+            return (T)Host.Clone(original, null, false);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Host.Clone(original, parent, false, null, null);
+            return (T)Host.Clone(original, parent, false);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            return (T)Host.Clone(original, parent, worldPositionStays, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Host.Clone(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Host.Clone(original, parent, false, position, rotation);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
+            return (T)Host.Clone(original, parent, worldPositionStays);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

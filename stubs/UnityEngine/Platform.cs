@@ -53,8 +53,6 @@ namespace UnityEngine
             return values.TryGetValue(key, out v) ? v as string : defaultValue;
         }
 
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-
         public static void DeleteAll() { values.Clear(); }
 
         public static void Save() { }
@@ -75,8 +73,6 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(LogType.Log, message); }
-
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
 
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 

@@ -13,7 +13,7 @@ namespace UnityEngine
 
         int mask;
 
-        public int value { get { return mask; } set { mask = value; } }
+        public int value { get { return mask; } }
 
         // -1 for an unknown name.
         public static int NameToLayer(string layerName)
