@@ -51,7 +51,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && awoken && go.activeInHierarchy; } }
+        public bool isActiveAndEnabled { get { return !destroyed && m_Enabled && awoken && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

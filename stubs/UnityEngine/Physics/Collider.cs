@@ -75,7 +75,7 @@ namespace UnityEngine
 
         internal static void Register(Collider c) { colliders.Add(c); }
 
-        static bool Live(Component c) { return !c.destroyed && ((Collider)c).isActiveAndEnabled; }
+        static bool Live(Component c) { return ((Collider)c).isActiveAndEnabled; }
 
         sealed class Shape
         {

@@ -48,14 +48,14 @@ namespace UnityEngine
 
         static bool Live(Collider2D c)
         {
-            if (c.destroyed || !c.isActiveAndEnabled) return false;
+            if (!c.isActiveAndEnabled) return false;
             Rigidbody2D body = c.attachedRigidbody;
             return body == null || body.simulated;
         }
 
         static bool InMask(Collider2D c, int layerMask)
         {
-            return !c.destroyed && c.isActiveAndEnabled && (layerMask & (1 << c.gameObject.layer)) != 0;
+            return c.isActiveAndEnabled && (layerMask & (1 << c.gameObject.layer)) != 0;
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return OverlapCircleAll(point, radius, DefaultRaycastLayers); }
