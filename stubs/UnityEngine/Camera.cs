@@ -1,10 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine): Camera with orthographic and perspective
-// projection between world, viewport and screen; Camera.main is the enabled camera tagged MainCamera.
+// Stand-in for the Unity engine (UnityEngine): Camera with perspective projection between world,
+// viewport and screen (orthographicSize is only held); Camera.main is the enabled camera tagged MainCamera.
 namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
@@ -28,7 +27,7 @@ namespace UnityEngine
         // Half extents of the view at distance z in front of the camera.
         Vector2 HalfSize(float z)
         {
-            float h = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float h = z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             return new Vector2(h * aspect, h);
         }
 
