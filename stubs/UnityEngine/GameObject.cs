@@ -30,7 +30,7 @@ namespace UnityEngine
                 if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
-        void Attach(Component c)
+        internal void Attach(Component c)
         {
             c.go = this;
             components.Add(c);
@@ -80,12 +80,6 @@ namespace UnityEngine
             trans.destroyed = true;
             trans = t;
             return t;
-        }
-
-        internal void AttachClone(Component c, Transform t)
-        {
-            if (t != null) { ReplaceTransform(t); return; }
-            Attach(c);
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

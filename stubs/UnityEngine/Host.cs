@@ -482,18 +482,17 @@ namespace UnityEngine
         static GameObject CloneTree(Transform source, Dictionary<object, object> map)
         {
             GameObject src = source.gameObject;
-            GameObject go = new GameObject(src.name);
+            GameObject go = source is RectTransform ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
             go.layer = src.layer;
             go.tag = src.tag;
             go.SetActiveQuiet(src.activeSelf);
-            if (source is RectTransform) go.AttachClone(null, new RectTransform());
             map[src] = go;
             map[source] = go.transform;
             foreach (Component c in src.components)
             {
                 if (c is Transform || c.destroyed) continue;
                 Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
-                go.AttachClone(copy, null);
+                go.Attach(copy);
                 map[c] = copy;
             }
             foreach (Transform child in source.children)
