@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public static float unscaledTime { get; private set; }
 
-        public static float realtimeSinceStartup { get; private set; }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
 
         public static int frameCount { get; private set; }
 
@@ -24,7 +24,6 @@ namespace UnityEngine
             deltaTime = dt * timeScale;
             time += deltaTime;
             unscaledTime += dt;
-            realtimeSinceStartup += dt;
             frameCount++;
         }
 
@@ -32,7 +31,7 @@ namespace UnityEngine
         {
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;
+            deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
             frameCount = 0;
         }
     }
