@@ -21,7 +21,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         static readonly List<string> assetFolders = new List<string>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static float fixedTime;
 
         // Other stand-ins join the frame here: physics after each fixed step, input-driven and
@@ -335,13 +335,12 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + ":" + name;
             MethodInfo found;
-            if (methods.TryGetValue(key, out found)) return found;
+            if (methods.TryGetValue((type, name), out found)) return found;
             for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition) { found = m; break; }
-            methods[key] = found;
+            methods[(type, name)] = found;
             return found;
         }
 
