@@ -14,13 +14,17 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform = RuntimePlatform.Android;
 
-        static Application() { Reset(); }
+        static Application()
+        {
+            Directory.CreateDirectory(persistentDataPath);
+            Reset();
+        }
 
         public static string dataPath { get; private set; }
 
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
-        public static string persistentDataPath { get; private set; }
+        public static readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-persistent");
 
         public static void Quit() { Host.QuitRequested = true; }
 
@@ -28,8 +32,6 @@ namespace UnityEngine
         {
             platform = RuntimePlatform.Android;
             dataPath = Path.Combine(Path.GetTempPath(), "game-data");
-            persistentDataPath = Path.Combine(Path.GetTempPath(), "game-persistent");
-            Directory.CreateDirectory(persistentDataPath);
         }
 
         internal static void SetDataPath(string path) { dataPath = path; }
@@ -43,14 +45,14 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        static readonly Dictionary<string, string> values = new Dictionary<string, string>();
 
         public static void SetString(string key, string value) { values[key] = value; }
 
         public static string GetString(string key, string defaultValue = "")
         {
-            object v;
-            return values.TryGetValue(key, out v) ? v as string : defaultValue;
+            string v;
+            return values.TryGetValue(key, out v) ? v : defaultValue;
         }
 
         public static void DeleteAll() { values.Clear(); }
