@@ -18,20 +18,14 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(data); } }
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get { return 4; } }
-
-        public virtual int height { get { return 4; } }
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture { }
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture = new Texture2D();
-
-        public Rect rect { get { return new Rect(0f, 0f, texture.width, texture.height); } }
+        // Placeholder art is 4x4.
+        public Rect rect { get { return new Rect(0f, 0f, 4f, 4f); } }
     }
 
     public sealed class AudioClip : Object
