@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the 2D colliders (circle, box, polygon) and
 // Rigidbody2D. A collider's shape is placed in the world through its Transform (position, rotation,
-// lossy scale) and cached until the transform or the shape changes. Rigidbody2D only holds its
-// settings: no motion, gravity or collision response is simulated.
+// lossy scale) and cached until the transform or the shape changes. Rigidbody2D only marks a body
+// for trigger messages: no motion, gravity or collision response is simulated.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +10,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         [SerializeField] bool m_IsTrigger;
-        [SerializeField] Vector2 m_Offset;
         [NonSerialized] internal bool dirty = true;
         [NonSerialized] Link[] links = new Link[0];
         [NonSerialized] Shape2D shape = new Shape2D();
@@ -26,8 +25,6 @@ namespace UnityEngine
         protected Collider2D() { Physics2D.Register(this); }
 
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-
-        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; dirty = true; } }
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
@@ -78,7 +75,7 @@ namespace UnityEngine
 
         internal override void Build(Shape2D s, Vector3 position, Quaternion rotation, Vector3 scale)
         {
-            s.SetCircle(World(offset, position, rotation, scale), m_Radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y)));
+            s.SetCircle(position, m_Radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y)));
         }
     }
 
@@ -90,11 +87,11 @@ namespace UnityEngine
 
         internal override void Build(Shape2D s, Vector3 position, Quaternion rotation, Vector3 scale)
         {
-            Vector2 h = m_Size * 0.5f, o = offset;
+            Vector2 h = m_Size * 0.5f;
             s.SetPath(new[]
             {
-                World(o + new Vector2(-h.x, -h.y), position, rotation, scale), World(o + new Vector2(h.x, -h.y), position, rotation, scale),
-                World(o + new Vector2(h.x, h.y), position, rotation, scale), World(o + new Vector2(-h.x, h.y), position, rotation, scale),
+                World(new Vector2(-h.x, -h.y), position, rotation, scale), World(new Vector2(h.x, -h.y), position, rotation, scale),
+                World(new Vector2(h.x, h.y), position, rotation, scale), World(new Vector2(-h.x, h.y), position, rotation, scale),
             });
         }
     }
@@ -112,23 +109,10 @@ namespace UnityEngine
         internal override void Build(Shape2D s, Vector3 position, Quaternion rotation, Vector3 scale)
         {
             Vector2[] world = new Vector2[m_Points.Length];
-            for (int i = 0; i < world.Length; i++) world[i] = World(offset + m_Points[i], position, rotation, scale);
+            for (int i = 0; i < world.Length; i++) world[i] = World(m_Points[i], position, rotation, scale);
             s.SetPath(world);
         }
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
-    public sealed class Rigidbody2D : Component
-    {
-        public RigidbodyType2D bodyType;
-        public bool simulated = true;
-        public bool useFullKinematicContacts;
-
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-    }
+    public sealed class Rigidbody2D : Component { }
 }

@@ -3,14 +3,15 @@
 // the enter message, a kept one stay, a lost one (apart, disabled, inactive or destroyed) exit.
 // As in Unity, a trigger collider's message goes to its own object and its rigidbody's object, the
 // other side's to its rigidbody's object (or its own when it has none); disabled scripts get them too.
+using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
     sealed class TriggerPair
     {
-        internal Component a, b, bodyA, bodyB;
+        internal Behaviour a, b;
+        internal Component bodyA, bodyB;
         internal bool triggerA, triggerB;
     }
 
@@ -28,9 +29,29 @@ namespace UnityEngine
 
         internal void Reset() { last.Clear(); }
 
-        // live tells whether a collider still takes part (a message sent earlier in this step may
-        // have switched it off).
-        internal void Update(List<TriggerPair> now, System.Predicate<Component> live)
+        // One fixed step: the pairs of enabled colliders with a trigger on one side, a rigidbody on
+        // either side (not the same one on both) and overlapping shapes.
+        internal void Step<C, S>(List<C> colliders, Func<C, S> shape, Func<S, S, bool> overlap, Func<C, bool> isTrigger, Func<C, Component> body) where C : Behaviour
+        {
+            colliders.RemoveAll(c => c.destroyed);
+            List<C> live = colliders.FindAll(c => c.isActiveAndEnabled);
+            Component[] bodies = live.ConvertAll(c => body(c)).ToArray();
+            S[] shapes = live.ConvertAll(c => shape(c)).ToArray();
+            List<TriggerPair> now = new List<TriggerPair>();
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    C a = live[i], b = live[j];
+                    if (!isTrigger(a) && !isTrigger(b) || bodies[i] == null && bodies[j] == null) continue;
+                    if (ReferenceEquals(bodies[i], bodies[j])) continue;
+                    if (!overlap(shapes[i], shapes[j])) continue;
+                    now.Add(new TriggerPair { a = a, b = b, bodyA = bodies[i], bodyB = bodies[j], triggerA = isTrigger(a), triggerB = isTrigger(b) });
+                }
+            Update(now);
+        }
+
+        // A pair whose collider a message sent earlier in this step switched off is dropped.
+        void Update(List<TriggerPair> now)
         {
             HashSet<(Component, Component)> was = new HashSet<(Component, Component)>();
             foreach (TriggerPair p in last) was.Add((p.a, p.b));
@@ -38,7 +59,7 @@ namespace UnityEngine
             List<TriggerPair> next = new List<TriggerPair>();
             foreach (TriggerPair p in now)
             {
-                if (!live(p.a) || !live(p.b)) continue;
+                if (!p.a.isActiveAndEnabled || !p.b.isActiveAndEnabled) continue;
                 kept.Add((p.a, p.b));
                 next.Add(p);
                 Send(p, was.Contains((p.a, p.b)) ? stay : enter);
@@ -63,14 +84,7 @@ namespace UnityEngine
 
         static void SendTo(GameObject go, string message, Component other)
         {
-            if (go == null || !go.activeInHierarchy) return;
-            foreach (Component c in go.components.ToArray())
-            {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb == null) continue;
-                MethodInfo m = Host.FindMethod(mb.GetType(), message);
-                if (m != null) Host.Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { other });
-            }
+            if (go.activeInHierarchy) go.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
