@@ -53,8 +53,6 @@ namespace UnityEngine
         }
 
         // Rotation whose local z axis is forward and local y axis lies towards upwards.
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             forward = Vector3.Normalize(forward);
