@@ -2,7 +2,7 @@
 // whose currentActivity is the game's activity holding the SDK, and android.widget.Toast. The
 // activity answers the SDK calls as the SDK would, with UnityPlayer.UnitySendMessage to the
 // "SdkTool" object: sign-in gives an account id, init a device token; billing always answers
-// unpaid (OnPayFail). Both classes are registered with the Java bridge at every Host.Reset.
+// unpaid (OnPayFail). Both classes are registered with the Java bridge once, when the assembly loads.
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -16,14 +16,6 @@ namespace com.unity3d.player
         [ModuleInitializer]
 #pragma warning restore CA2255
         internal static void Install()
-        {
-            // Registering first makes the bridge add its own reset handler (which clears the
-            // classes) before ours, so ours registers them again after every clear.
-            Register();
-            Host.Resetting += Register;
-        }
-
-        static void Register()
         {
             Host.RegisterJavaClass("com.unity3d.player.UnityPlayer", new UnityPlayer());
             Host.RegisterJavaClass("android.widget.Toast", typeof(android.widget.Toast));
