@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Animator — a holder of parameters and of the current
-// state's name and time, with no poses. Play switches state at the Animator's next update (before
+// Stand-in for the Unity engine (UnityEngine): Animator — a holder of integer parameters and of the
+// current state's name and time, with no poses. Play switches state at the Animator's next update (before
 // LateUpdate), calling OnStateExit/OnStateEnter of the StateMachineBehaviours the host attached to
 // the states of its RuntimeAnimatorController (Host.AddAnimatorState); a state with a length and a
 // next state moves on when the length has passed. Names no controller lists are states of their own.
@@ -33,9 +33,6 @@ namespace UnityEngine
     {
         internal string name;
 
-        public float length;
-        public float normalizedTime;
-
         public bool IsName(string name) { return this.name == name; }
     }
 
@@ -43,16 +40,26 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController;
 
-        [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        // Every Animator made since the last Host.Reset; destroyed ones are dropped each frame.
+        static readonly List<Animator> all = new List<Animator>();
+
+        [NonSerialized] readonly Dictionary<string, int> parameters = new Dictionary<string, int>();
         [NonSerialized] RuntimeAnimatorController.State current, pending;
         [NonSerialized] float time;
 
-        static Animator() { Host.BeforeLateUpdate += UpdateAll; }
+        static Animator()
+        {
+            Host.BeforeLateUpdate += UpdateAll;
+            Host.Resetting += all.Clear;
+        }
+
+        public Animator() { all.Add(this); }
 
         static void UpdateAll()
         {
-            foreach (Animator a in Host.FindObjects<Animator>())
-                if (a.enabled && !a.destroyed) a.Tick(Time.deltaTime);
+            all.RemoveAll(a => a.destroyed);
+            foreach (Animator a in all.ToArray())
+                if (a.isActiveAndEnabled) a.Tick(Time.deltaTime);
         }
 
         void Tick(float dt)
@@ -98,15 +105,12 @@ namespace UnityEngine
 
         AnimatorStateInfo Info()
         {
-            if (current == null) return new AnimatorStateInfo();
-            return new AnimatorStateInfo { name = current.name, length = current.length, normalizedTime = time / current.length };
+            return current == null ? new AnimatorStateInfo() : new AnimatorStateInfo { name = current.name };
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(); }
 
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 
         // A normalizedTime of -Infinity keeps the state running if it is already the current one.
         public void Play(string stateName, int layer, float normalizedTime)
@@ -116,27 +120,13 @@ namespace UnityEngine
             time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * pending.length;
         }
 
-        T Get<T>(string name)
-        {
-            object v;
-            return parameters.TryGetValue(name, out v) && v is T ? (T)v : default(T);
-        }
-
         public void SetInteger(string name, int value) { parameters[name] = value; }
 
-        public int GetInteger(string name) { return Get<int>(name); }
-
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-
-        public float GetFloat(string name) { return Get<float>(name); }
-
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-
-        public bool GetBool(string name) { return Get<bool>(name); }
-
-        public void SetTrigger(string name) { parameters[name] = true; }
-
-        public void ResetTrigger(string name) { parameters.Remove(name); }
+        public int GetInteger(string name)
+        {
+            int v;
+            return parameters.TryGetValue(name, out v) ? v : 0;
+        }
     }
 
     public static partial class Host
