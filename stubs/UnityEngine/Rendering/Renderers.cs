@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
 
         Material Instance(int i)
         {
@@ -44,12 +43,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-        }
-
         public Material[] materials
         {
             get
@@ -59,7 +52,7 @@ namespace UnityEngine
             }
             set
             {
-                sharedMaterials = value;
+                m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
                 instances.AddRange(m_Materials);
             }
         }
@@ -71,7 +64,6 @@ namespace UnityEngine
 
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
 
         public SpriteRenderer()
         {
@@ -88,18 +80,7 @@ namespace UnityEngine
     {
         [SerializeField] Vector3[] m_Positions = { Vector3.zero, Vector3.forward };
 
-        public float startWidth = 1f, endWidth = 1f;
-        public bool useWorldSpace = true;
-
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
-        }
-
-        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
+        public int positionCount { set { Array.Resize(ref m_Positions, Math.Max(0, value)); } }
 
         public void SetPositions(Vector3[] positions)
         {
@@ -118,28 +99,6 @@ namespace UnityEngine
 
     public sealed class MeshFilter : Component
     {
-        [SerializeField] Mesh m_Mesh;
-        [NonSerialized] bool owned;
-
-        public Mesh sharedMesh
-        {
-            get { return m_Mesh; }
-            set { m_Mesh = value; owned = false; }
-        }
-
-        // As in Unity: the first read makes this filter its own copy of the shared mesh.
-        public Mesh mesh
-        {
-            get
-            {
-                if (!owned)
-                {
-                    m_Mesh = m_Mesh == null ? new Mesh() : m_Mesh.Copy();
-                    owned = true;
-                }
-                return m_Mesh;
-            }
-            set { m_Mesh = value; owned = true; }
-        }
+        public Mesh mesh;
     }
 }
