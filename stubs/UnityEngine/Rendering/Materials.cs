@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Material and Shader — plain holders. A material keeps
-// its named properties (colours, floats, textures, texture offsets and scales) in a table.
+// its named properties (colours, floats, texture offsets and scales) in a table.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,35 +33,17 @@ namespace UnityEngine
             return m_Properties.TryGetValue(name, out v) && v is T ? (T)v : fallback;
         }
 
-        public bool HasProperty(string name) { return m_Properties.ContainsKey(name); }
-
         public void SetColor(string name, Color value) { m_Properties[name] = value; }
-
-        public Color GetColor(string name) { return Get(name, Color.white); }
 
         public void SetFloat(string name, float value) { m_Properties[name] = value; }
 
         public float GetFloat(string name) { return Get(name, 0f); }
 
-        public void SetTexture(string name, Texture value) { m_Properties[name] = value; }
-
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-
-        public void SetTextureOffset(string name, Vector2 value) { m_Properties[name + "_ST.offset"] = value; }
-
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
-
         public void SetTextureScale(string name, Vector2 value) { m_Properties[name + "_ST.scale"] = value; }
-
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
 
         public Color color { get { return Get("_Color", Color.white); } set { SetColor("_Color", value); } }
 
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { return Get("_MainTex_ST.offset", Vector2.zero); } set { m_Properties["_MainTex_ST.offset"] = value; } }
     }
 
     public sealed class Shader : Object
