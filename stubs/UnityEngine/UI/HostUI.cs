@@ -22,43 +22,35 @@ namespace UnityEngine
                     uiResetHooked = true;
                     Resetting += () => uiPointer = null;
                 }
-                return uiPointer ?? (uiPointer = new PointerEventData(EventSystem.current));
+                return uiPointer ?? (uiPointer = new PointerEventData());
             }
         }
 
         // Finger down on go: enter, pointer down (to go or the first parent handling it), potential drag.
-        public static PointerEventData PointerDown(GameObject go, Vector2 position)
+        public static void PointerDown(GameObject go, Vector2 position)
         {
             PointerEventData d = UIPointer;
-            d.Reset();
             d.position = position;
-            d.pressPosition = position;
             d.delta = Vector2.zero;
             d.eligibleForClick = true;
             d.dragging = false;
-            d.useDragThreshold = true;
             d.button = PointerEventData.InputButton.Left;
             MoveOver(d, go);
             GameObject pressed = ExecuteEvents.ExecuteHierarchy(go, d, ExecuteEvents.pointerDownHandler);
             if (pressed == null) pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
-            float now = Time.unscaledTime;
-            d.clickCount = pressed != null && pressed == d.lastPress && now - d.clickTime < 0.3f ? d.clickCount + 1 : 1;
-            d.clickTime = now;
             d.pointerPress = pressed;
-            d.rawPointerPress = go;
             d.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(go);
             if (d.pointerDrag != null) ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.initializePotentialDrag);
-            return d;
         }
 
         // Finger moves to position over go (null: over nothing): exit/enter, then begin drag and drag.
-        public static PointerEventData PointerMove(GameObject go, Vector2 position)
+        public static void PointerMove(GameObject go, Vector2 position)
         {
             PointerEventData d = UIPointer;
             d.delta = position - d.position;
             d.position = position;
             MoveOver(d, go);
-            if (!d.IsPointerMoving() || d.pointerDrag == null) return d;
+            if (!d.IsPointerMoving() || d.pointerDrag == null) return;
             if (!d.dragging)
             {
                 ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.beginDragHandler);
@@ -69,15 +61,13 @@ namespace UnityEngine
                 ExecuteEvents.Execute(d.pointerPress, d, ExecuteEvents.pointerUpHandler);
                 d.eligibleForClick = false;
                 d.pointerPress = null;
-                d.rawPointerPress = null;
             }
             ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.dragHandler);
-            return d;
         }
 
         // Finger up over go (null: over nothing): pointer up, then click if go leads to the pressed
         // object, or drop on go's hierarchy after a drag; end drag; exit.
-        public static PointerEventData PointerUp(GameObject go, Vector2 position)
+        public static void PointerUp(GameObject go, Vector2 position)
         {
             PointerEventData d = UIPointer;
             d.delta = position - d.position;
@@ -90,29 +80,27 @@ namespace UnityEngine
                 ExecuteEvents.ExecuteHierarchy(go, d, ExecuteEvents.dropHandler);
             d.eligibleForClick = false;
             d.pointerPress = null;
-            d.rawPointerPress = null;
             if (d.pointerDrag != null && d.dragging) ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.endDragHandler);
             d.dragging = false;
             d.pointerDrag = null;
             MoveOver(d, null);
-            return d;
         }
 
         // A tap: PointerDown then PointerUp on go.
-        public static PointerEventData Click(GameObject go, Vector2 position = default(Vector2))
+        public static void Click(GameObject go, Vector2 position = default(Vector2))
         {
             PointerDown(go, position);
-            return PointerUp(go, position);
+            PointerUp(go, position);
         }
 
         // Press on go at from, move in equal steps to to (over dropTarget on the last step), release
         // over dropTarget.
-        public static PointerEventData Drag(GameObject go, Vector2 from, Vector2 to, GameObject dropTarget = null, int steps = 4)
+        public static void Drag(GameObject go, Vector2 from, Vector2 to, GameObject dropTarget = null, int steps = 4)
         {
             PointerDown(go, from);
             for (int i = 1; i <= steps; i++)
                 PointerMove(i == steps ? dropTarget : go, Vector2.Lerp(from, to, i / (float)steps));
-            return PointerUp(dropTarget, to);
+            PointerUp(dropTarget, to);
         }
 
         // Hovering: the pointer moves over go (its hierarchy gets enter) or off it (exit).
@@ -122,7 +110,7 @@ namespace UnityEngine
         {
             PointerEventData d = UIPointer;
             if (d.pointerEnter != null && go != null && d.pointerEnter.transform.IsChildOf(go.transform)) MoveOver(d, null);
-            else MoveOver(new PointerEventData(EventSystem.current) { pointerEnter = go, position = d.position }, null);
+            else MoveOver(new PointerEventData { pointerEnter = go, position = d.position }, null);
         }
 
         // Exit for the old hovered chain and enter for the new one, below their common parent.
@@ -136,14 +124,12 @@ namespace UnityEngine
             {
                 if (t.gameObject == common) break;
                 ExecuteEvents.Execute(t.gameObject, d, ExecuteEvents.pointerExitHandler);
-                d.hovered.Remove(t.gameObject);
             }
             d.pointerEnter = target;
             foreach (Transform t in ExecuteEvents.Chain(target))
             {
                 if (t.gameObject == common) break;
                 ExecuteEvents.Execute(t.gameObject, d, ExecuteEvents.pointerEnterHandler);
-                d.hovered.Add(t.gameObject);
             }
         }
 
