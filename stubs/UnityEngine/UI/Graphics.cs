@@ -2,7 +2,7 @@
 // VertexHelper, mesh effects and layout elements. As the canvas does, a graphic marked dirty
 // rebuilds its vertices before LateUpdate (or when meshVertices is read): OnPopulateMesh, then
 // ModifyMesh of every IMeshModifier on the object (disabled effects too; they check IsActive).
-// Drawing itself is not done: fonts, sprites and materials are plain data.
+// Drawing itself is not done: sprites and materials are plain data.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -15,32 +15,15 @@ namespace UnityEngine.UI
         void ModifyMesh(VertexHelper verts);
     }
 
-    public interface ILayoutElement
-    {
-        void CalculateLayoutInputHorizontal();
-        void CalculateLayoutInputVertical();
-        float minWidth { get; }
-        float preferredWidth { get; }
-        float flexibleWidth { get; }
-        float minHeight { get; }
-        float preferredHeight { get; }
-        float flexibleHeight { get; }
-        int layoutPriority { get; }
-    }
+    // Only named by the Lua delegate table; no layout is done.
+    public interface ILayoutElement { }
 
-    public interface ILayoutIgnorer
-    {
-        bool ignoreLayout { get; }
-    }
-
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
         readonly List<UIVertex> verts = new List<UIVertex>();
         readonly List<int> indices = new List<int>();
 
         public int currentVertCount { get { return verts.Count; } }
-
-        public int currentIndexCount { get { return indices.Count; } }
 
         public void Clear() { verts.Clear(); indices.Clear(); }
 
@@ -48,26 +31,9 @@ namespace UnityEngine.UI
 
         public void SetUIVertex(UIVertex vertex, int i) { verts[i] = vertex; }
 
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
-        {
-            UIVertex v = UIVertex.simpleVert;
-            v.position = position;
-            v.color = color;
-            v.uv0 = uv0;
-            verts.Add(v);
-        }
-
         public void AddVert(UIVertex v) { verts.Add(v); }
 
         public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
-
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = currentVertCount;
-            foreach (UIVertex v in verts) AddVert(v);
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
-        }
 
         // Three vertices per triangle.
         public void AddUIVertexTriangleStream(List<UIVertex> verts)
@@ -83,11 +49,7 @@ namespace UnityEngine.UI
             foreach (int i in indices) stream.Add(verts[i]);
         }
 
-        public void Dispose() { Clear(); }
-
         internal List<UIVertex> Vertices { get { return verts; } }
-
-        internal List<int> Indices { get { return indices; } }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -103,37 +65,18 @@ namespace UnityEngine.UI
 
         [SerializeField] protected Material m_Material;
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_RaycastTarget = true;
         [NonSerialized] readonly List<UIVertex> builtVertices = new List<UIVertex>();
-        [NonSerialized] readonly List<int> builtIndices = new List<int>();
         [NonSerialized] bool built;
         [NonSerialized] Rect builtRect;
 
         public virtual Color color { get { return m_Color; } set { if (m_Color.Equals(value)) return; m_Color = value; SetVerticesDirty(); } }
 
-        public virtual Material material { get { return m_Material; } set { if (m_Material == value) return; m_Material = value; SetMaterialDirty(); } }
-
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-
         // The last rebuilt mesh (rebuilt first if dirty or if the rect changed since).
         public IReadOnlyList<UIVertex> meshVertices { get { EnsureBuilt(); return builtVertices; } }
-
-        public IReadOnlyList<int> meshIndices { get { EnsureBuilt(); return builtIndices; } }
-
-        public virtual void SetAllDirty()
-        {
-            SetLayoutDirty();
-            SetVerticesDirty();
-            SetMaterialDirty();
-        }
-
-        public virtual void SetLayoutDirty() { }
-
-        public virtual void SetMaterialDirty() { }
 
         public virtual void SetVerticesDirty()
         {
@@ -143,7 +86,7 @@ namespace UnityEngine.UI
 
         public virtual void SetNativeSize() { }
 
-        protected override void OnEnable() { SetAllDirty(); }
+        protected override void OnEnable() { SetVerticesDirty(); }
 
         protected override void OnDisable() { dirty.Remove(this); }
 
@@ -160,10 +103,10 @@ namespace UnityEngine.UI
         internal static void AddQuad(VertexHelper vh, Vector2 min, Vector2 max, Color32 c)
         {
             int start = vh.currentVertCount;
-            vh.AddVert(new Vector3(min.x, min.y), c, new Vector2(0f, 0f));
-            vh.AddVert(new Vector3(min.x, max.y), c, new Vector2(0f, 1f));
-            vh.AddVert(new Vector3(max.x, max.y), c, new Vector2(1f, 1f));
-            vh.AddVert(new Vector3(max.x, min.y), c, new Vector2(1f, 0f));
+            vh.AddVert(new UIVertex { position = new Vector3(min.x, min.y), color = c });
+            vh.AddVert(new UIVertex { position = new Vector3(min.x, max.y), color = c });
+            vh.AddVert(new UIVertex { position = new Vector3(max.x, max.y), color = c });
+            vh.AddVert(new UIVertex { position = new Vector3(max.x, min.y), color = c });
             vh.AddTriangle(start, start + 1, start + 2);
             vh.AddTriangle(start + 2, start + 3, start);
         }
@@ -187,8 +130,6 @@ namespace UnityEngine.UI
             catch (Exception e) { Debug.LogException(e); }
             builtVertices.Clear();
             builtVertices.AddRange(vh.Vertices);
-            builtIndices.Clear();
-            builtIndices.AddRange(vh.Indices);
         }
 
         internal static void RebuildDirty()
@@ -201,17 +142,14 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
-    public class Image : MaskableGraphic, ILayoutElement
+    public class Image : MaskableGraphic
     {
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1f;
 
-        public Sprite sprite { get { return m_Sprite; } set { if (m_Sprite == value) return; m_Sprite = value; SetAllDirty(); } }
+        public Sprite sprite { get { return m_Sprite; } set { if (m_Sprite == value) return; m_Sprite = value; SetVerticesDirty(); } }
 
         public float fillAmount
         {
@@ -225,56 +163,33 @@ namespace UnityEngine.UI
             RectTransform rt = rectTransform;
             rt.anchorMax = rt.anchorMin;
             rt.sizeDelta = m_Sprite.rect.size;
-            SetAllDirty();
+            SetVerticesDirty();
         }
-
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-        public virtual float minWidth { get { return 0f; } }
-        public virtual float preferredWidth { get { return m_Sprite == null ? 0f : m_Sprite.rect.width; } }
-        public virtual float flexibleWidth { get { return -1f; } }
-        public virtual float minHeight { get { return 0f; } }
-        public virtual float preferredHeight { get { return m_Sprite == null ? 0f : m_Sprite.rect.height; } }
-        public virtual float flexibleHeight { get { return -1f; } }
-        public virtual int layoutPriority { get { return 0; } }
     }
 
     // Text size is an estimate: a CJK character is fontSize wide, any other half of it, and a line
-    // is fontSize * lineSpacing high; rich-text tags take no room but a quad tag, which takes a CJK
-    // character's room (its size and width are not read). The mesh is one quad per
-    // visible character, laid out by alignment inside the rect.
-    public class Text : MaskableGraphic, ILayoutElement
+    // is fontSize high; rich-text tags take no room but a quad tag, which takes a CJK character's
+    // room (its size and width are not read). The mesh is one quad per visible character, laid out
+    // from the rect's top left corner.
+    public class Text : MaskableGraphic
     {
         static readonly Regex tags = new Regex("</?(b|i|size|color|material)(=[^>]*)?>");
         static readonly Regex quads = new Regex("<quad[^>]*>");
 
         [SerializeField] protected string m_Text = "";
-        [SerializeField] Font m_Font;
         [SerializeField] int m_FontSize = 14;
-        [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] bool m_RichText = true;
-        [SerializeField] float m_LineSpacing = 1f;
 
         public virtual string text
         {
             get { return m_Text; }
-            set { value = value ?? ""; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); SetLayoutDirty(); }
+            set { value = value ?? ""; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); }
         }
 
-        public Font font { get { return m_Font; } set { if (m_Font == value) return; m_Font = value; SetAllDirty(); } }
-
-        public int fontSize { get { return m_FontSize; } set { if (m_FontSize == value) return; m_FontSize = value; SetVerticesDirty(); SetLayoutDirty(); } }
-
-        public TextAnchor alignment { get { return m_Alignment; } set { if (m_Alignment == value) return; m_Alignment = value; SetVerticesDirty(); } }
-
-        public bool supportRichText { get { return m_RichText; } set { if (m_RichText == value) return; m_RichText = value; SetVerticesDirty(); } }
-
-        public float lineSpacing { get { return m_LineSpacing; } set { if (m_LineSpacing == value) return; m_LineSpacing = value; SetVerticesDirty(); } }
+        public int fontSize { get { return m_FontSize; } set { if (m_FontSize == value) return; m_FontSize = value; SetVerticesDirty(); } }
 
         string[] Lines()
         {
-            string s = m_Text ?? "";
-            if (m_RichText) s = tags.Replace(quads.Replace(s, "\uFFFC"), "");
+            string s = tags.Replace(quads.Replace(m_Text ?? "", "\uFFFC"), "");
             return s.Replace("\r", "").Split('\n');
         }
 
@@ -287,16 +202,6 @@ namespace UnityEngine.UI
             return w;
         }
 
-        float LineHeight { get { return m_FontSize * m_LineSpacing; } }
-
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-        public virtual float minWidth { get { return 0f; } }
-        public virtual float flexibleWidth { get { return -1f; } }
-        public virtual float minHeight { get { return 0f; } }
-        public virtual float flexibleHeight { get { return -1f; } }
-        public virtual int layoutPriority { get { return 0; } }
-
         public virtual float preferredWidth
         {
             get
@@ -307,7 +212,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual float preferredHeight { get { return string.IsNullOrEmpty(m_Text) ? 0f : Lines().Length * LineHeight; } }
+        public virtual float preferredHeight { get { return string.IsNullOrEmpty(m_Text) ? 0f : Lines().Length * m_FontSize; } }
 
         protected override void OnPopulateMesh(VertexHelper vh)
         {
@@ -315,45 +220,32 @@ namespace UnityEngine.UI
             if (string.IsNullOrEmpty(m_Text)) return;
             string[] lines = Lines();
             Rect r = GetPixelAdjustedRect();
-            int a = (int)m_Alignment;
-            float top = r.yMax - (r.height - lines.Length * LineHeight) * (a / 3) * 0.5f;
             Color32 c = color;
             for (int l = 0; l < lines.Length; l++)
             {
-                float x = r.xMin + (r.width - Width(lines[l])) * (a % 3) * 0.5f;
-                float y1 = top - l * LineHeight;
+                float x = r.xMin;
+                float y1 = r.yMax - l * m_FontSize;
                 foreach (char ch in lines[l])
                 {
                     float w = Advance(ch);
-                    if (!char.IsWhiteSpace(ch)) AddQuad(vh, new Vector2(x, y1 - LineHeight), new Vector2(x + w, y1), c);
+                    if (!char.IsWhiteSpace(ch)) AddQuad(vh, new Vector2(x, y1 - m_FontSize), new Vector2(x + w, y1), c);
                     x += w;
                 }
             }
         }
     }
 
-    public class LayoutElement : UIBehaviour, ILayoutElement, ILayoutIgnorer
+    public class LayoutElement : UIBehaviour
     {
-        [SerializeField] bool m_IgnoreLayout;
-        [SerializeField] float m_MinWidth = -1f;
-        [SerializeField] float m_MinHeight = -1f;
         [SerializeField] float m_PreferredWidth = -1f;
         [SerializeField] float m_PreferredHeight = -1f;
         [SerializeField] float m_FlexibleWidth = -1f;
         [SerializeField] float m_FlexibleHeight = -1f;
-        [SerializeField] int m_LayoutPriority = 1;
 
-        public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
-        public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
-        public virtual float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
         public virtual float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
         public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
-        public virtual float flexibleWidth { get { return m_FlexibleWidth; } set { m_FlexibleWidth = value; } }
-        public virtual float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
-        public virtual int layoutPriority { get { return m_LayoutPriority; } set { m_LayoutPriority = value; } }
-
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
+        public virtual float flexibleWidth { get { return m_FlexibleWidth; } }
+        public virtual float flexibleHeight { get { return m_FlexibleHeight; } }
     }
 
     public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
