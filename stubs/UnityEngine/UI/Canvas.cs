@@ -1,37 +1,12 @@
 // Stand-in for the Unity engine (UnityEngine.UI, UI types of namespace UnityEngine): Canvas,
-// CanvasGroup, RectTransformUtility (screen point to a rect's local plane), UIVertex, Font and
-// TextAnchor.
+// CanvasGroup, RectTransformUtility (screen point to a rect's local plane) and UIVertex.
 using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public float scaleFactor = 1f;
-        public int sortingOrder;
-        public bool overrideSorting;
-
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                {
-                    Canvas c = t.GetComponent<Canvas>();
-                    if (c != null) root = c;
-                }
-                return root;
-            }
-        }
-
         // Rebuilds every graphic marked dirty now rather than before LateUpdate.
         public static void ForceUpdateCanvases() { Graphic.RebuildDirty(); }
     }
@@ -82,29 +57,6 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Vector4 tangent;
         public Color32 color;
-        public Vector2 uv0;
-        public Vector2 uv1;
-        public Vector2 uv2;
-        public Vector2 uv3;
-
-        public static UIVertex simpleVert = new UIVertex
-        {
-            position = Vector3.zero, normal = Vector3.back, tangent = new Vector4(1f, 0f, 0f, -1f),
-            color = new Color32(255, 255, 255, 255), uv0 = Vector2.zero, uv1 = Vector2.zero, uv2 = Vector2.zero, uv3 = Vector2.zero
-        };
     }
-
-    public class Font : Object
-    {
-        public Font() { }
-
-        public Font(string name) { this.name = name; }
-
-        public int fontSize;
-    }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }

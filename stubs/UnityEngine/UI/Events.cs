@@ -8,9 +8,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -25,16 +23,12 @@ namespace UnityEngine.Events
 
         // A copy, so listeners may add or remove listeners while being called.
         protected Delegate[] Listeners() { return Calls.ToArray(); }
-
-        public void RemoveAllListeners() { Calls.Clear(); }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-
-        public void RemoveListener(UnityAction call) { Remove(call); }
 
         public void Invoke() { foreach (Delegate d in Listeners()) ((UnityAction)d)(); }
     }
@@ -44,19 +38,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
 
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-
         public void Invoke(T0 arg0) { foreach (Delegate d in Listeners()) ((UnityAction<T0>)d)(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-
-        public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in Listeners()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
     }
 
     [Serializable]
