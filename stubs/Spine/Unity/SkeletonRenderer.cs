@@ -79,11 +79,6 @@ namespace Spine.Unity
             if (!string.IsNullOrEmpty(_animationName)) animationState.SetAnimation(0, _animationName, loop);
         }
 
-        public void ClearState()
-        {
-            if (animationState != null) animationState.ClearTracks();
-        }
-
         void Update()
         {
             if (!valid) return;
