@@ -34,29 +34,14 @@ namespace Spine
 
         public SkeletonData Data { get { return data; } }
 
-        public ExposedList<Slot> Slots { get { return slots; } }
-
         public Skin Skin { get { return skin; } }
 
         public Bone RootBone { get { return bones.Count == 0 ? null : bones.Items[0]; } }
 
+        // Bones keep their setup pose (they are not animated here); slots take their setup attachments.
         public void SetToSetupPose()
         {
-            foreach (Bone bone in bones) bone.SetToSetupPose();
-            SetSlotsToSetupPose();
-        }
-
-        public void SetSlotsToSetupPose()
-        {
             foreach (Slot slot in slots) slot.SetToSetupPose();
-        }
-
-        public Bone FindBone(string boneName)
-        {
-            if (boneName == null) throw new ArgumentNullException("boneName");
-            foreach (Bone bone in bones)
-                if (bone.data.name == boneName) return bone;
-            return null;
         }
 
         public int FindSlotIndex(string slotName)
@@ -137,25 +122,12 @@ namespace Spine
         internal BoneData data;
         internal Skeleton skeleton;
         internal Bone parent;
-        internal float x, y, rotation, scaleX, scaleY;
 
         public Bone(BoneData data, Skeleton skeleton, Bone parent)
         {
             this.data = data;
             this.skeleton = skeleton;
             this.parent = parent;
-            SetToSetupPose();
-        }
-
-        public BoneData Data { get { return data; } }
-
-        public void SetToSetupPose()
-        {
-            x = data.x;
-            y = data.y;
-            rotation = data.rotation;
-            scaleX = data.scaleX;
-            scaleY = data.scaleY;
         }
     }
 
@@ -171,10 +143,6 @@ namespace Spine
             this.bone = bone;
             SetToSetupPose();
         }
-
-        public SlotData Data { get { return data; } }
-
-        public Bone Bone { get { return bone; } }
 
         public Attachment Attachment { get { return attachment; } set { attachment = value; } }
 

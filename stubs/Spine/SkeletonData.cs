@@ -32,7 +32,6 @@ namespace Spine
         // long), skin or slot it is asked for, so the code waiting on animations still runs.
         internal const float PlaceholderDuration = 1f;
 
-        internal string name;
         internal ExposedList<BoneData> bones = new ExposedList<BoneData>();
         internal ExposedList<SlotData> slots = new ExposedList<SlotData>();
         internal ExposedList<Skin> skins = new ExposedList<Skin>();
@@ -40,19 +39,11 @@ namespace Spine
         internal ExposedList<Animation> animations = new ExposedList<Animation>();
         internal bool placeholder;
 
-        public string Name { get { return name; } }
-
-        public ExposedList<SlotData> Slots { get { return slots; } }
-
         public ExposedList<Skin> Skins { get { return skins; } }
 
-        public Skin DefaultSkin { get { return defaultSkin; } }
-
-        public ExposedList<Animation> Animations { get { return animations; } }
-
-        internal static SkeletonData Placeholder(string name)
+        internal static SkeletonData Placeholder()
         {
-            SkeletonData data = new SkeletonData { name = name, placeholder = true };
+            SkeletonData data = new SkeletonData { placeholder = true };
             data.bones.Add(new BoneData(0, "root", null));
             data.defaultSkin = new Skin("default");
             data.skins.Add(data.defaultSkin);
@@ -65,12 +56,6 @@ namespace Spine
             foreach (BoneData bone in bones)
                 if (bone.name == boneName) return bone;
             return null;
-        }
-
-        public SlotData FindSlot(string slotName)
-        {
-            int index = FindSlotIndex(slotName);
-            return index < 0 ? null : slots.Items[index];
         }
 
         public int FindSlotIndex(string slotName)
@@ -120,8 +105,6 @@ namespace Spine
             this.name = name;
             this.parent = parent;
         }
-
-        public string Name { get { return name; } }
     }
 
     public class SlotData
@@ -139,10 +122,6 @@ namespace Spine
             this.name = name;
             this.boneData = boneData;
         }
-
-        public string Name { get { return name; } }
-
-        public string AttachmentName { get { return attachmentName; } }
     }
 
     public class Animation
@@ -157,21 +136,19 @@ namespace Spine
         }
 
         public string Name { get { return name; } }
-
-        public float Duration { get { return duration; } }
     }
 
     // Reads the parts of a skeleton JSON export the code uses (skins as the 3.6 object form or the
-    // later array form). Positions and sizes are multiplied by scale, as the runtime does.
+    // later array form). Bone positions are multiplied by scale, as the runtime does.
     static class SkeletonJson
     {
-        internal static SkeletonData Read(string json, float scale, string name)
+        internal static SkeletonData Read(string json, float scale)
         {
             JsonDocumentOptions options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
             using (JsonDocument doc = JsonDocument.Parse(json.TrimStart('\uFEFF'), options))
             {
                 JsonElement root = doc.RootElement, list;
-                SkeletonData data = new SkeletonData { name = name };
+                SkeletonData data = new SkeletonData();
                 if (root.TryGetProperty("bones", out list))
                     foreach (JsonElement map in list.EnumerateArray())
                     {
@@ -199,13 +176,13 @@ namespace Spine
                 if (root.TryGetProperty("skins", out list))
                 {
                     if (list.ValueKind == JsonValueKind.Object)
-                        foreach (JsonProperty skin in list.EnumerateObject()) ReadSkin(data, skin.Name, skin.Value, scale);
+                        foreach (JsonProperty skin in list.EnumerateObject()) ReadSkin(data, skin.Name, skin.Value);
                     else
                         foreach (JsonElement skin in list.EnumerateArray())
                         {
                             JsonElement attachments;
                             if (!skin.TryGetProperty("attachments", out attachments)) attachments = default(JsonElement);
-                            ReadSkin(data, Text(skin, "name"), attachments, scale);
+                            ReadSkin(data, Text(skin, "name"), attachments);
                         }
                 }
                 if (root.TryGetProperty("animations", out list))
@@ -215,7 +192,7 @@ namespace Spine
             }
         }
 
-        static void ReadSkin(SkeletonData data, string name, JsonElement attachments, float scale)
+        static void ReadSkin(SkeletonData data, string name, JsonElement attachments)
         {
             Skin skin = new Skin(name);
             if (attachments.ValueKind == JsonValueKind.Object)
@@ -224,28 +201,17 @@ namespace Spine
                     int slotIndex = data.FindSlotIndex(slot.Name);
                     if (slotIndex < 0) throw new Exception("Slot not found: " + slot.Name);
                     foreach (JsonProperty entry in slot.Value.EnumerateObject())
-                        skin.AddAttachment(slotIndex, entry.Name, ReadAttachment(entry.Value, entry.Name, scale));
+                        skin.AddAttachment(slotIndex, entry.Name, ReadAttachment(entry.Value, entry.Name));
                 }
             data.skins.Add(skin);
             if (name == "default") data.defaultSkin = skin;
         }
 
-        static Attachment ReadAttachment(JsonElement map, string key, float scale)
+        static Attachment ReadAttachment(JsonElement map, string key)
         {
             string name = Text(map, "name") ?? key;
             string type = Text(map, "type") ?? "region";
-            if (type != "region") return new OtherAttachment(name);
-            return new RegionAttachment(name)
-            {
-                Path = Text(map, "path") ?? name,
-                X = Number(map, "x", 0f) * scale,
-                Y = Number(map, "y", 0f) * scale,
-                Rotation = Number(map, "rotation", 0f),
-                ScaleX = Number(map, "scaleX", 1f),
-                ScaleY = Number(map, "scaleY", 1f),
-                Width = Number(map, "width", 32f) * scale,
-                Height = Number(map, "height", 32f) * scale
-            };
+            return type == "region" ? new RegionAttachment(name) : new OtherAttachment(name);
         }
 
         // The animation lasts until its last keyframe: the largest "time" in any of its timelines.

@@ -7,37 +7,20 @@ namespace Spine.Unity.Modules.AttachmentTools
 {
     public static class AttachmentRegionExtensions
     {
-        public static void SetPositionOffset(this RegionAttachment regionAttachment, Vector2 offset)
-        {
-            regionAttachment.X = offset.x;
-            regionAttachment.Y = offset.y;
-        }
+        // The offset only moves the drawn quad; nothing is drawn here.
+        public static void SetPositionOffset(this RegionAttachment regionAttachment, Vector2 offset) { }
 
         public static RegionAttachment ToRegionAttachment(this AtlasRegion region, string attachmentName, float scale = 0.01f, float rotation = 0f)
         {
-            return new RegionAttachment(attachmentName)
-            {
-                Path = region.name,
-                RendererObject = region,
-                Width = region.width * scale,
-                Height = region.height * scale,
-                Rotation = rotation
-            };
+            return new RegionAttachment(attachmentName) { RendererObject = region, Rotation = rotation };
         }
     }
 
     public static class SpriteAtlasRegionExtensions
     {
-        // Sizes use Unity's default 100 pixels per unit.
         public static RegionAttachment ToRegionAttachmentPMAClone(this Sprite sprite, Shader shader)
         {
-            return new RegionAttachment(sprite.name ?? "sprite")
-            {
-                Path = sprite.name,
-                RendererObject = sprite,
-                Width = sprite.rect.width / 100f,
-                Height = sprite.rect.height / 100f
-            };
+            return new RegionAttachment(sprite.name ?? "sprite") { RendererObject = sprite };
         }
     }
 

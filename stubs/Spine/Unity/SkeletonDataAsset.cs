@@ -49,9 +49,7 @@ namespace Spine.Unity
             if (skeletonData != null) return skeletonData;
             try
             {
-                skeletonData = skeletonJSON == null
-                    ? SkeletonData.Placeholder(name)
-                    : SkeletonJson.Read(skeletonJSON.text, scale, Path.GetFileNameWithoutExtension(skeletonJSON.name ?? ""));
+                skeletonData = skeletonJSON == null ? SkeletonData.Placeholder() : SkeletonJson.Read(skeletonJSON.text, scale);
             }
             catch (Exception e)
             {
@@ -91,7 +89,7 @@ namespace Spine.Unity
 
         public Atlas GetAtlas()
         {
-            if (atlas == null) atlas = new Atlas(new StringReader(atlasFile == null ? "" : atlasFile.text), "", null);
+            if (atlas == null) atlas = new Atlas(new StringReader(atlasFile == null ? "" : atlasFile.text));
             return atlas;
         }
     }

@@ -2,7 +2,6 @@
 // "SkeletonUtility-Root" child, nested as the bones are and placed at the bones' setup pose (local
 // position, rotation, scale); each carries a SkeletonUtilityBone naming its bone. Bones are not
 // animated here, so following them keeps that pose.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,28 +22,23 @@ namespace Spine.Unity
                 boneRoot = new GameObject("SkeletonUtility-Root").transform;
                 boneRoot.SetParent(transform, false);
             }
-            return skeleton == null || skeleton.RootBone == null ? null : Spawn(skeleton, skeleton.RootBone, boneRoot, mode, pos, rot, sca);
+            return skeleton == null || skeleton.RootBone == null ? null : Spawn(skeleton, skeleton.RootBone, boneRoot);
         }
 
-        GameObject Spawn(Skeleton skeleton, Bone bone, Transform parent, SkeletonUtilityBone.Mode mode, bool pos, bool rot, bool sca)
+        GameObject Spawn(Skeleton skeleton, Bone bone, Transform parent)
         {
-            GameObject go = new GameObject(bone.data.name);
+            BoneData data = bone.data;
+            GameObject go = new GameObject(data.name);
             Transform t = go.transform;
             t.SetParent(parent, false);
-            t.localPosition = new Vector3(bone.x, bone.y, 0f);
-            t.localRotation = Quaternion.Euler(0f, 0f, bone.rotation);
-            t.localScale = new Vector3(bone.scaleX, bone.scaleY, 1f);
+            t.localPosition = new Vector3(data.x, data.y, 0f);
+            t.localRotation = Quaternion.Euler(0f, 0f, data.rotation);
+            t.localScale = new Vector3(data.scaleX, data.scaleY, 1f);
             SkeletonUtilityBone utilityBone = go.AddComponent<SkeletonUtilityBone>();
-            utilityBone.skeletonUtility = this;
-            utilityBone.bone = bone;
-            utilityBone.boneName = bone.data.name;
-            utilityBone.mode = mode;
-            utilityBone.position = pos;
-            utilityBone.rotation = rot;
-            utilityBone.scale = sca;
+            utilityBone.boneName = data.name;
             utilityBones.Add(utilityBone);
             foreach (Bone child in skeleton.bones)
-                if (child.parent == bone) Spawn(skeleton, child, t, mode, pos, rot, sca);
+                if (child.parent == bone) Spawn(skeleton, child, t);
             return go;
         }
     }
@@ -54,9 +48,5 @@ namespace Spine.Unity
         public enum Mode { Follow, Override }
 
         public string boneName;
-        public Mode mode;
-        public bool position, rotation, scale;
-        public SkeletonUtility skeletonUtility;
-        [NonSerialized] public Bone bone;
     }
 }
