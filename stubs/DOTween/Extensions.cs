@@ -1,6 +1,5 @@
-// Stand-in for DOTween (DG.Tweening): the chained settings (SetEase, SetDelay, SetUpdate, SetLoops,
-// SetAutoKill, OnComplete), the controls on a tween (Kill, Pause, Play, Restart, IsComplete; a null
-// tween is ignored) and the DO* shortcuts on Transform, RectTransform and Image, each a tween with
+// Stand-in for DOTween (DG.Tweening): the chained settings (SetEase, SetDelay, SetUpdate,
+// OnComplete), the controls on a tween (Kill, Pause, Play, IsComplete; a null tween is ignored) and the DO* shortcuts on Transform, RectTransform and Image, each a tween with
 // its object as target so DOKill(target) finds it.
 using System;
 using DG.Tweening.Core;
@@ -30,22 +29,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
-        {
-            if (t != null)
-            {
-                t.loops = loops == 0 ? 1 : loops;
-                t.loopType = loopType;
-            }
-            return t;
-        }
-
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
-        {
-            if (t != null) t.autoKill = autoKillOnCompletion;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t != null) t.onComplete = action;
@@ -70,11 +53,6 @@ namespace DG.Tweening
         {
             if (t != null && t.active && !t.complete) t.playing = true;
             return t;
-        }
-
-        public static void Restart(this Tween t, bool includeDelay = true)
-        {
-            if (t != null) t.DoRestart(includeDelay);
         }
 
         // A killed tween answers false.

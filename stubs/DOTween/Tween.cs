@@ -1,7 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): the tween core. A tween drives a value through getter/setter
 // closures; every engine frame (Host.BeforeUpdate: in the Update phase, before coroutines resume, as
 // DOTween's own component does) advances each playing tween by the frame's (or the unscaled) delta
-// time, through its delay, ease and loops, then completes and kills it.
+// time, through its delay and ease, then completes and kills it.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -12,18 +12,14 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InBack, OutBack, InOutBack }
-
-    public enum LoopType { Restart, Yoyo }
+    public enum Ease { Linear, InSine, OutQuad, InCubic, OutCubic }
 
     public abstract class Tween
     {
         internal object target;
         internal float duration, delay, delayElapsed, position;
-        internal int loops = 1, completedLoops;
-        internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool independent, autoKill = true, active = true, playing = true, started, complete;
+        internal bool independent, active = true, playing = true, started, complete;
         internal TweenCallback onComplete;
 
         // Reads the start value when the tween first plays (after its delay).
@@ -48,7 +44,7 @@ namespace DG.Tweening
             Goto(position + dt);
         }
 
-        // Moves to a time inside the current loop (later times roll over into the next loops).
+        // Moves to a time, stopping at the end: there the tween completes and is killed.
         internal void Goto(float to)
         {
             if (!started)
@@ -56,78 +52,32 @@ namespace DG.Tweening
                 started = true;
                 Startup();
             }
-            position = to;
-            bool done = false;
-            while (position >= duration)
-            {
-                if (loops >= 0 && completedLoops + 1 >= loops)
-                {
-                    position = duration;
-                    done = true;
-                    break;
-                }
-                if (duration <= 0f)
-                {
-                    position = 0f;
-                    break;
-                }
-                position -= duration;
-                completedLoops++;
-            }
-            float p = duration <= 0f ? 1f : position / duration;
-            if (loopType == LoopType.Yoyo && completedLoops % 2 == 1) p = 1f - p;
-            Render(p);
+            bool done = to >= duration;
+            position = done ? duration : to;
+            Render(duration <= 0f ? 1f : position / duration);
             if (!done) return;
             complete = true;
             playing = false;
             if (onComplete != null) onComplete();
-            if (autoKill) DoKill(false);
+            DoKill(false);
         }
 
         internal void DoKill(bool completeFirst)
         {
             if (!active) return;
-            if (completeFirst && !complete)
-            {
-                if (loops > 0) completedLoops = loops - 1;
-                Goto(duration);
-            }
+            if (completeFirst && !complete) Goto(duration);
             active = false;
             DOTween.tweens.Remove(this);
         }
 
-        internal void DoRestart(bool includeDelay)
-        {
-            if (!active) return;
-            position = 0f;
-            completedLoops = 0;
-            complete = false;
-            playing = true;
-            if (includeDelay) delayElapsed = 0f;
-            if (started) Render(0f);
-        }
-
         internal static float Evaluate(Ease ease, float p)
         {
-            const float s = 1.70158f, s2 = s * 1.525f;
             switch (ease)
             {
                 case Ease.InSine: return 1f - (float)Math.Cos(p * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(p * Math.PI / 2);
-                case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * p) - 1f);
-                case Ease.InQuad: return p * p;
                 case Ease.OutQuad: return -p * (p - 2f);
-                case Ease.InOutQuad: return p < 0.5f ? 2f * p * p : -1f + (4f - 2f * p) * p;
                 case Ease.InCubic: return p * p * p;
                 case Ease.OutCubic: p -= 1f; return p * p * p + 1f;
-                case Ease.InOutCubic: return p < 0.5f ? 4f * p * p * p : (p - 1f) * (2f * p - 2f) * (2f * p - 2f) + 1f;
-                case Ease.InBack: return p * p * ((s + 1f) * p - s);
-                case Ease.OutBack: p -= 1f; return p * p * ((s + 1f) * p + s) + 1f;
-                case Ease.InOutBack:
-                    p *= 2f;
-                    if (p < 1f) return 0.5f * p * p * ((s2 + 1f) * p - s2);
-                    p -= 2f;
-                    return 0.5f * (p * p * ((s2 + 1f) * p + s2) + 2f);
                 default: return p;
             }
         }
@@ -140,7 +90,16 @@ namespace DG.Tweening
     public static class DOTween
     {
         internal static readonly List<Tween> tweens = new List<Tween>();
-        static bool hooked;
+
+        static DOTween()
+        {
+            Host.BeforeUpdate += Update;
+            Host.Resetting += () =>
+            {
+                foreach (Tween old in tweens) old.active = false;
+                tweens.Clear();
+            };
+        }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
@@ -164,16 +123,6 @@ namespace DG.Tweening
 
         internal static Tweener Add(Tweener t, float duration)
         {
-            if (!hooked)
-            {
-                hooked = true;
-                Host.BeforeUpdate += Update;
-                Host.Resetting += () =>
-                {
-                    foreach (Tween old in tweens) old.active = false;
-                    tweens.Clear();
-                };
-            }
             t.duration = duration;
             tweens.Add(t);
             return t;
