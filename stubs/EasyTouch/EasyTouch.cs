@@ -7,12 +7,10 @@ using UnityEngine;
 public class ECamera
 {
     public Camera camera;
-    public bool guiCamera;
 
-    public ECamera(Camera cam, bool gui)
+    public ECamera(Camera cam)
     {
         camera = cam;
-        guiCamera = gui;
     }
 }
 
@@ -36,15 +34,9 @@ public class Gesture
 
 public class EasyTouch
 {
-    public delegate void SimpleTapHandler(Gesture gesture);
-    public delegate void DragStartHandler(Gesture gesture);
-    public delegate void DragHandler(Gesture gesture);
-    public delegate void DragEndHandler(Gesture gesture);
+    public delegate void GestureHandler(Gesture gesture);
 
-    public static event SimpleTapHandler On_SimpleTap;
-    public static event DragStartHandler On_DragStart;
-    public static event DragHandler On_Drag;
-    public static event DragEndHandler On_DragEnd;
+    public static event GestureHandler On_SimpleTap, On_DragStart, On_Drag, On_DragEnd;
 
     // A touch that stays within this many pixels of where it began is not a drag; one that also
     // ends within LongTapTime seconds is a simple tap.
@@ -89,7 +81,7 @@ public class EasyTouch
 
     public static void AddCamera(Camera cam, bool guiCam = false)
     {
-        instance.touchCameras.Add(new ECamera(cam, guiCam));
+        instance.touchCameras.Add(new ECamera(cam));
     }
 
     public static void RemoveCamera(Camera cam)
@@ -145,20 +137,21 @@ public class EasyTouch
             if (!f.dragging && (t.position - f.start).magnitude > StationaryTolerance)
             {
                 f.dragging = true;
-                Raise(f, t, g => { if (On_DragStart != null) On_DragStart(g); });
+                Raise(On_DragStart, f, t);
             }
-            else if (f.dragging && t.deltaPosition != Vector2.zero) Raise(f, t, g => { if (On_Drag != null) On_Drag(g); });
+            else if (f.dragging && t.deltaPosition != Vector2.zero) Raise(On_Drag, f, t);
             if (!ended) continue;
             fingers.Remove(t.fingerId);
-            if (f.dragging) Raise(f, t, g => { if (On_DragEnd != null) On_DragEnd(g); });
+            if (f.dragging) Raise(On_DragEnd, f, t);
             else if (t.phase == TouchPhase.Ended && Time.realtimeSinceStartup - f.startTime < LongTapTime)
-                Raise(f, t, g => { if (On_SimpleTap != null) On_SimpleTap(g); });
+                Raise(On_SimpleTap, f, t);
         }
     }
 
     // A handler's exception is logged, as the engine would, and detection goes on.
-    static void Raise(Finger f, Touch t, System.Action<Gesture> send)
+    static void Raise(GestureHandler handler, Finger f, Touch t)
     {
+        if (handler == null) return;
         Gesture g = new Gesture
         {
             fingerIndex = t.fingerId,
@@ -166,7 +159,7 @@ public class EasyTouch
             deltaPosition = t.deltaPosition,
             pickedObject = f.picked ? f.picked : null
         };
-        try { send(g); }
+        try { handler(g); }
         catch (System.Exception e) { Debug.LogException(e); }
     }
 }
