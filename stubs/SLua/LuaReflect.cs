@@ -14,7 +14,8 @@ namespace SLua
     internal static class LuaReflect
     {
         const BindingFlags Flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
-        static MethodInfo[] adapters;
+        // The adapter found for each delegate type (null: none fits).
+        static readonly Dictionary<Type, MethodInfo> adapterOf = new Dictionary<Type, MethodInfo>();
 
         static bool hidden(MemberInfo m)
         {
@@ -61,6 +62,7 @@ namespace SLua
         static LuaCSFunction method(MethodBase[] overloads, int from, bool isStatic)
         {
             MethodBase[] ms = overloads.OrderBy(m => m.GetParameters().Length).ToArray();
+            ParameterInfo[][] pss = ms.Select(m => m.GetParameters()).ToArray();
             return l =>
             {
                 try
@@ -68,9 +70,10 @@ namespace SLua
                     KLua lua = KLua.FromIntPtr(l);
                     object self = isStatic ? null : LuaObject.checkSelf(l);
                     int n = lua.GetTop() - from + 1;
-                    foreach (MethodBase m in ms)
+                    for (int k = 0; k < ms.Length; k++)
                     {
-                        ParameterInfo[] ps = m.GetParameters();
+                        MethodBase m = ms[k];
+                        ParameterInfo[] ps = pss[k];
                         if (!fits(lua, ps, from, n)) continue;
                         object[] args = new object[ps.Length];
                         for (int i = 0; i < ps.Length; i++)
@@ -145,15 +148,9 @@ namespace SLua
         {
             MethodInfo invoke = type.GetMethod("Invoke");
             Type[] want = invoke.GetParameters().Select(p => p.ParameterType).ToArray();
-            if (adapters == null)
-                adapters = typeof(LuaDelegation).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-            foreach (MethodInfo m in adapters)
-            {
-                Type[] have = m.GetParameters().Select(p => p.ParameterType).ToArray();
-                if (m.ReturnType == invoke.ReturnType && have.Length == want.Length + 1 && have[0] == typeof(LuaFunction)
-                    && have.Skip(1).SequenceEqual(want))
-                    return Delegate.CreateDelegate(type, f, m);
-            }
+            MethodInfo adapter;
+            if (!adapterOf.TryGetValue(type, out adapter)) adapterOf[type] = adapter = findAdapter(invoke.ReturnType, want);
+            if (adapter != null) return Delegate.CreateDelegate(type, f, adapter);
             ParameterExpression[] ps = want.Select(t => Expression.Parameter(t)).ToArray();
             Expression body = Expression.Call(Expression.Constant(f), typeof(LuaFunction).GetMethod("call"),
                 Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object)))));
@@ -161,6 +158,18 @@ namespace SLua
                 body = Expression.Convert(Expression.Call(typeof(LuaReflect).GetMethod("cast", BindingFlags.Static | BindingFlags.NonPublic),
                     body, Expression.Constant(invoke.ReturnType)), invoke.ReturnType);
             return Expression.Lambda(type, body, ps).Compile();
+        }
+
+        static MethodInfo findAdapter(Type returnType, Type[] want)
+        {
+            foreach (MethodInfo m in typeof(LuaDelegation).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                Type[] have = m.GetParameters().Select(p => p.ParameterType).ToArray();
+                if (m.ReturnType == returnType && have.Length == want.Length + 1 && have[0] == typeof(LuaFunction)
+                    && have.Skip(1).SequenceEqual(want))
+                    return m;
+            }
+            return null;
         }
 
         static object cast(object v, Type t)
