@@ -210,6 +210,8 @@ public class MiniGameTests
     public void LinkGameTimeOutLosesAndARetryStartsClean()
     {
         Link s = LinkScene();
+        // Some boards start stuck and are reshuffled, which puts the hint off past 10 s.
+        Random.InitState(104);
         Host.Click(s.start);
         // After 10 s with no match a pair is hinted; picking one of it drops the hint.
         Host.Run(10.6f, 0.1f);
