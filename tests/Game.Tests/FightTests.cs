@@ -13,10 +13,8 @@ using Xunit;
 public class FightTests
 {
     // The Lua side as the game's scripts drive a fight: InitFight, the report callback, StartFight.
-    const string MainLua = @"
-Net = { SocketStateChanged = print, ReceivePvpSocket = print, Error = print }
+    const string FightLua = @"
 Fight = { log = {} }
-function main() end
 function Fight.Start(f, t, json)
     Fight.log = {}
     f:SetReportFunction(function(r)
@@ -27,7 +25,6 @@ function Fight.Start(f, t, json)
     f:StartFight()
 end
 function Fight.Log() return table.concat(Fight.log, ',') end
-function Fight.Call(f, name, ...) return f[name](f, ...) end
 function Fight.Card(card, icon, f, id)
     card.dragEndHandler = function() f:CaskSkill(id) icon:SetTime(4, 4) end
 end
@@ -100,8 +97,8 @@ end
     // The prefabs and scene objects the fight scene holds; returns the Fight3D.
     static Fight3D Scene()
     {
-        World.Reset();
-        Host.AddAsset("Lua/main.bytes", new TextAsset(MainLua));
+        Boot.Start();
+        Boot.Lua(FightLua);
         SkeletonDataAsset blank = Skeleton(null);
         Host.AddAsset("RoleNpc/WalkingOnGunner_001", blank);
         Host.AddAsset("RoleNpc/Gunner_002", blank);
@@ -169,7 +166,6 @@ end
         Fight3D fight = null;
         Host.Load(() =>
         {
-            new GameObject("AppBoot").AddComponent<AppBoot>();
             Camera cam = new GameObject("CameraFight").AddComponent<Camera>();
             cam.transform.position = new Vector3(0, 0, -20);
             fight = new GameObject("Fight3D").AddComponent<Fight3D>();
@@ -276,10 +272,10 @@ end
         Assert.NotNull((object)boy);
         Assert.EndsWith("die:m1:", Log());
         SkeletonAnimation enemy = fight.rootEnemy.GetComponentInChildren<SkeletonAnimation>();
-        Assert.Equal("death", enemy.state.GetCurrent(0).Animation.Name);
+        Assert.Equal("death", MiniGameTests.Playing(enemy.state));
         Assert.Equal(0, fight.rootFightItems.childCount);
         Host.Run(8f);
-        Assert.All(ship.dicWeapon.Values, w => Assert.Equal("win", w.rightRole.state.GetCurrent(0).Animation.Name));
+        Assert.All(ship.dicWeapon.Values, w => Assert.Equal("win", MiniGameTests.Playing(w.rightRole.state)));
         Assert.Equal(1f, Time.timeScale);
     }
 
@@ -343,13 +339,13 @@ end
         Assert.True(qte == null);
         Assert.True(Entries("disasterRelief:p1").Length > reliefs);
 
-        LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "PauseFight");
+        Boot.Call(fight, "PauseFight");
         float time = fight.fc.GetTime();
         string log = Log();
         Host.Run(3f);
         Assert.Equal(time, fight.fc.GetTime());
         Assert.Equal(log, Log());
-        LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "PlayFight");
+        Boot.Call(fight, "PlayFight");
         Host.Run(3f);
         Assert.True(fight.fc.GetTime() > time + 2.9f);
         Assert.NotEqual(log, Log());
@@ -455,7 +451,7 @@ end
         int pos = reload[reload.Length - 1] - '0';
         FightShipWeaponModel weapon = fight.rootShip.GetComponentInChildren<FightShipModel>().data.dicWeapon[pos];
         Assert.Equal(0, weapon.ballNum);
-        LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "DisasterRelief", "weaponReload", pos);
+        Boot.Call(fight, "DisasterRelief", "weaponReload", pos);
         Host.Run(4.9f);
         Assert.Equal(0, weapon.ballNum);
         Host.Run(0.2f);
@@ -485,7 +481,7 @@ end
         Host.Run(1.1f);
         FightShipModel ship = fight.rootShip.GetComponentInChildren<FightShipModel>();
         int[] before = ship.data.dicWeapon.Values.Select(w => w.ballNum).ToArray();
-        LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "CaskSkill", "Skill103");
+        Boot.Call(fight, "CaskSkill", "Skill103");
         Host.Run(0.7f);
         Assert.Contains("skillDone:p1:Skill103", Log());
         Assert.Equal(before.Select(n => n + 3), ship.data.dicWeapon.Values.Select(w => w.ballNum));
@@ -557,17 +553,6 @@ end
         Assert.Empty(Host.Exceptions);
     }
 
-    // Steps frames until done holds: the server's lines arrive on other threads.
-    static void Until(System.Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            System.Threading.Thread.Sleep(10);
-            Host.Step(1 / 30f);
-        }
-        Assert.True(done());
-    }
-
     // Reads the room's lines until one that starts with the code's number and matches the rest.
     static void Expect(StreamReader room, PvpMsg code, string rest)
     {
@@ -591,7 +576,7 @@ end
                 StreamReader room = new StreamReader(client.GetStream());
                 StreamWriter send = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
                 SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
-                Until(() => Host.Logs.Contains("1"));
+                Boot.Until(() => Boot.Logged("SocketStateChanged\t1"));
                 Start(fight, FightJson("Monster1"), 30);
                 Expect(room, PvpMsg.StartFight, "p1|0");
                 // The server sends "name|fields" lines; frames step until what they make is seen. Frames
@@ -601,7 +586,7 @@ end
                 {
                     foreach (string line in lines)
                         send.WriteLine((int)System.Enum.Parse<PvpMsg>(line.Substring(0, line.IndexOf('|'))) + line.Substring(line.IndexOf('|')));
-                    Until(seen);
+                    Boot.Until(seen);
                 }
                 Server(() => fight.rootFightItems.GetComponentInChildren<FightAttacker>() != null,
                     PvpMsg.ServerTime + "|" + Time.realtimeSinceStartup, PvpMsg.BeginFight + "|p1|3000|3000|5|m1|2000|2000|5", PvpMsg.Attack + "|m1|p1|0||1|2|900|0");
@@ -612,7 +597,7 @@ end
                 Assert.Equal("playerInfo:p1:5.0,playerInfo:m1:5.0,hurt:p1:83,skillCast:m1:Skill101,skillQueue:m1:5.0,skillDone:m1:Skill101,"
                     + "buffAdd:p1:Buff_burn,buffHurt:p1:Buff_burn,attrChange:p1:attack,disaster:p1:fire1", Log());
 
-                LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "CaskSkill", "Skill102");
+                Boot.Call(fight, "CaskSkill", "Skill102");
                 Expect(room, PvpMsg.UseCard, "p1|Skill102");
                 UIFightDanger qte = fight.rootUI.GetComponentInChildren<UIFightDanger>();
                 Host.PointerDown(qte.gameObject, Vector2.zero);

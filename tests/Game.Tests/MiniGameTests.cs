@@ -26,15 +26,6 @@ public class MiniGameTests
         (go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(call);
     }
 
-    // The boot object of the first scene, with a minimal Lua main script; extra Lua is appended.
-    internal static AppBoot Boot(string lua = "")
-    {
-        Host.AddAsset("Lua/main.bytes", new TextAsset("function main() end Net={} UI={} Event={} Space3D={} " + lua));
-        AppBoot boot = new GameObject("AppBoot").AddComponent<AppBoot>();
-        Host.Step(0.02f);
-        return boot;
-    }
-
     // ---- J26 link pairs ----
 
     class Link
@@ -50,8 +41,7 @@ public class MiniGameTests
     // A 6 by 6 board (4 by 4 tiles inside the empty ring) in a 440 by 440 rect.
     static Link LinkScene()
     {
-        World.Reset();
-        Boot();
+        Boot.Start();
         Link s = new Link();
         Host.Load(() =>
         {
@@ -569,7 +559,8 @@ public class MiniGameTests
         return s;
     }
 
-    static string Playing(SkeletonGraphic s) { return s.AnimationState.GetCurrent(0).Animation.Name; }
+    // The animation a skeleton plays on its first track.
+    internal static string Playing(Spine.AnimationState state) { return state.GetCurrent(0).Animation.Name; }
 
     [Fact]
     public void SquirrelShootingScoresHitsAndCostsLivesForMisses()
@@ -633,21 +624,21 @@ public class MiniGameTests
         // Fire does nothing until the power bar is full.
         Host.Click(fire);
         Host.Run(1.1f);
-        Assert.Equal("ignition", Playing(g.skeCannon));
+        Assert.Equal("ignition", Playing(g.skeCannon.AnimationState));
         Assert.NotEqual(battery, g.skeBattery.transform.localPosition.x);
         for (int i = 0; i < 2; i++)
             Assert.Equal(squirrels[i].moveDir == 0 ? 44 : -44, squirrels[i].transform.localPosition.x - x0[i], 0);
-        Assert.All(squirrels, q => Assert.Equal("run", Playing(q.skeSquirrel)));
+        Assert.All(squirrels, q => Assert.Equal("run", Playing(q.skeSquirrel.AnimationState)));
 
         // One shell through both runways: two hits, the second a double hit.
         Host.Click(fire);
-        Assert.Equal("FireStarter", Playing(g.skeCannon));
+        Assert.Equal("FireStarter", Playing(g.skeCannon.AnimationState));
         Host.Run(3.5f);
         int score = squirrels.Sum(q => g.runWayScore[q.runWay]) + 5 + 5 + 100 + 200;
         Assert.Equal(score, g.score);
         Assert.Equal(score.ToString(), g.texScore.text);
         Assert.True(g.skeDoubleHit.gameObject.activeSelf);
-        Assert.Equal("two", Playing(g.skeDoubleHit));
+        Assert.Equal("two", Playing(g.skeDoubleHit.AnimationState));
         Assert.All(squirrels, q => Assert.False(q.gameObject.activeSelf || q.use));
         Assert.Equal(2, g.life);
 
@@ -662,7 +653,7 @@ public class MiniGameTests
         Assert.True(g.lose);
         Host.Click(fire);
         Host.Run(1f);
-        Assert.Equal("ignition", Playing(g.skeCannon));
+        Assert.Equal("ignition", Playing(g.skeCannon.AnimationState));
         Assert.Equal(score, g.score);
     }
 
@@ -714,7 +705,7 @@ public class MiniGameTests
             Host.Step(0.02f);
             Host.Click(area);
             Assert.Equal(1, g.stage);
-            Assert.Equal("run", Playing(npc));
+            Assert.Equal("run", Playing(npc.AnimationState));
             Assert.Equal(Math.Sign(x - from), npc.transform.localScale.x);
             Host.Run(2f);
             Text[] tips = g.tipsNode.GetComponentsInChildren<Text>();
@@ -722,7 +713,7 @@ public class MiniGameTests
         };
         Assert.Equal("很远", dig(1130));
         Assert.True(g.tips2.gameObject.activeSelf);
-        Assert.Equal("stand", Playing(npc));
+        Assert.Equal("stand", Playing(npc.AnimationState));
         Assert.Equal("不远", dig(918));
         Assert.Equal("很近", dig(418));
         // A click off the ground does nothing.
@@ -731,7 +722,7 @@ public class MiniGameTests
         Host.Click(area);
         Assert.Equal(0, g.stage);
         Assert.Equal("win", dig(600));
-        Assert.Equal("win", Playing(npc));
+        Assert.Equal("win", Playing(npc.AnimationState));
         Assert.False(g.tips2.gameObject.activeSelf);
         Assert.Equal(4, g.bottom.GetComponentsInChildren<SkeletonGraphic>().Count(h => h.name.StartsWith("hole")));
         Host.Click(area);

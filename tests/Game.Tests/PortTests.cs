@@ -12,14 +12,6 @@ using Random = UnityEngine.Random;
 // The port scene as the Lua scripts and the player drive it.
 public class PortTests
 {
-    // Lua calls obj:name(...) as the scripts do.
-    static object Lua(object obj, string name, params object[] args)
-    {
-        List<object> all = new List<object> { obj, name };
-        all.AddRange(args);
-        return LuaSvr.mainState.getTable("Space3D").invoke("Call", all.ToArray());
-    }
-
     class Port
     {
         public PortSpace space;
@@ -31,9 +23,8 @@ public class PortTests
     // A fresh start of the game (the camera's saved x is unset), then the port scene.
     static Port PortScene()
     {
-        World.Reset();
+        Boot.Start();
         typeof(PortCameraDrag).GetField("LastPosition", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Vector3.zero);
-        Boot("function Space3D.Call(o, name, ...) return o[name](o, ...) end");
         SkeletonDataAsset data = ScriptableObject.CreateInstance<SkeletonDataAsset>();
         Host.Prefab("Port3D/Sailor", go => go.AddComponent<SkeletonAnimation>().skeletonDataAsset = data);
         Host.Prefab("Port3D/PortNpcTalk", go => go.AddComponent<PortNpcTalk>().txt = Ui("txt", go.transform, typeof(Text)).GetComponent<Text>());
@@ -59,8 +50,6 @@ public class PortTests
 
     static void Near(Vector3 want, Vector3 got) { Assert.True((want - got).magnitude < 1e-3f, want + " vs " + got); }
 
-    static string Playing(GameObject npc) { return npc.GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name; }
-
     // Finger 0 pressed at x, moved by the steps, released unless hold.
     static void Swipe(float x, bool hold, params float[] steps)
     {
@@ -83,52 +72,52 @@ public class PortTests
         Port p = PortScene();
         Random.InitState(5);
         Vector3 lo = new Vector3(0, 0, 0), hi = new Vector3(10, 0, 5);
-        GameObject npc = (GameObject)Lua(p.space, "AddNpc", "Port3D", "Sailor", 20, lo, hi, new Vector3(5, 0, 2));
+        GameObject npc = (GameObject)Boot.Call(p.space, "AddNpc", "Port3D", "Sailor", 20, lo, hi, new Vector3(5, 0, 2));
         Assert.Equal(p.space.tfRootNpc, npc.transform.parent);
         Assert.Equal(9, npc.layer);
         Assert.Equal(new Vector3(5, 0, 2), npc.transform.position);
-        Assert.Same(npc, Lua(p.space, "GetNpc", "Sailor"));
-        Assert.Same(p.barman, Lua(p.space, "GetNpc", "Barman"));
-        Assert.Null(Lua(p.space, "GetNpc", "Nobody"));
+        Assert.Same(npc, Boot.Call(p.space, "GetNpc", "Sailor"));
+        Assert.Same(p.barman, Boot.Call(p.space, "GetNpc", "Barman"));
+        Assert.Null(Boot.Call(p.space, "GetNpc", "Nobody"));
 
         // It faces the camera, then walks to random points in its box and rests between walks.
         Host.Step(0.02f);
         Near(p.cam.transform.forward, npc.transform.forward);
-        Assert.Equal("walk", Playing(npc));
+        Assert.Equal("walk", Playing(npc.GetComponent<SkeletonAnimation>().state));
         HashSet<string> seen = new HashSet<string>();
         for (int i = 0; i < 300; i++)
         {
             Host.Step(0.05f);
             Vector3 at = npc.transform.position;
             Assert.True(at.x >= -1e-3f && at.x <= 10.001f && at.z >= -1e-3f && at.z <= 5.001f);
-            seen.Add(Playing(npc));
+            seen.Add(Playing(npc.GetComponent<SkeletonAnimation>().state));
         }
         Assert.Subset(new HashSet<string> { "walk", "stand", "stand1" }, seen);
         Assert.Contains("walk", seen);
         Assert.Contains("stand", seen);
 
         // A talk bubble under the UI root follows the NPC and goes after its time.
-        GameObject bubble = (GameObject)Lua(p.space, "NpcTalk", "Sailor", "你好", 2, new Vector3(0, 2, 0));
+        GameObject bubble = (GameObject)Boot.Call(p.space, "NpcTalk", "Sailor", "你好", 2, new Vector3(0, 2, 0));
         Assert.Equal("你好", bubble.GetComponent<PortNpcTalk>().txt.text);
         Assert.Equal(p.space.tfRootUI, bubble.transform.parent);
         Host.Run(1f);
         Near(npc.transform.position + new Vector3(0, 2, 0), bubble.transform.position);
         Host.Run(1.1f);
         Assert.True(bubble == null);
-        Assert.Null(Lua(p.space, "NpcTalk", "Nobody", "?", 2, Vector3.zero));
+        Assert.Null(Boot.Call(p.space, "NpcTalk", "Nobody", "?", 2, Vector3.zero));
 
         // Paused it stands still; played it carries on.
-        Lua(p.space, "PauseNpc", "Sailor");
+        Boot.Call(p.space, "PauseNpc", "Sailor");
         Vector3 still = npc.transform.position;
         Host.Run(1f);
         Assert.Equal(still, npc.transform.position);
-        Assert.Equal("stand", Playing(npc));
-        Lua(p.space, "PlayNpc", "Sailor");
+        Assert.Equal("stand", Playing(npc.GetComponent<SkeletonAnimation>().state));
+        Boot.Call(p.space, "PlayNpc", "Sailor");
         Assert.False(npc.GetComponent<PortNpcIdle>().IsStop);
 
         // Looking at it flies the camera there and stops dragging until the reset.
         Vector3 home = p.cam.transform.position;
-        Lua(p.space, "LookAtNpc", "Sailor");
+        Boot.Call(p.space, "LookAtNpc", "Sailor");
         Vector3 view = npc.transform.position + new Vector3(-3.5f, 7, -13);
         Host.Run(0.6f);
         Near(view, p.cam.transform.position);
@@ -136,18 +125,18 @@ public class PortTests
         Swipe(500, false, 20, 100, 100);
         Host.Run(0.6f);
         Near(view, p.cam.transform.position);
-        Lua(p.space, "LookAtNpcReset", "Sailor");
+        Boot.Call(p.space, "LookAtNpcReset", "Sailor");
         Host.Run(0.6f);
         Near(home, p.cam.transform.position);
         Assert.True(p.drag.enabled);
 
         // Deleted, it is gone, and so is a bubble still over it.
-        bubble = (GameObject)Lua(p.space, "NpcTalk", "Sailor", "再见", 5, Vector3.up);
-        Lua(p.space, "DelNpc", "Sailor");
+        bubble = (GameObject)Boot.Call(p.space, "NpcTalk", "Sailor", "再见", 5, Vector3.up);
+        Boot.Call(p.space, "DelNpc", "Sailor");
         Host.Step(0.02f);
         Host.Step(0.02f);
         Assert.True(npc == null && bubble == null);
-        Assert.Null(Lua(p.space, "GetNpc", "Sailor"));
+        Assert.Null(Boot.Call(p.space, "GetNpc", "Sailor"));
     }
 
     [Fact]
@@ -225,7 +214,7 @@ public class PortTests
         for (int i = 0; i < 300; i++)
         {
             Host.Step(0.1f);
-            seen.Add(ske.state.GetCurrent(0).Animation.Name);
+            seen.Add(Playing(ske.state));
         }
         Assert.Equal(new HashSet<string> { "work", "sleep" }, seen);
         Object.Destroy(cam.gameObject);
@@ -262,9 +251,8 @@ public class PortTests
     [Fact]
     public void TalkMessageFromLuaShowsTimedLinesFollowsAndGoes()
     {
-        World.Reset();
-        Boot("function Space3D.Call(o, name, ...) return o[name](o, ...) end "
-            + "function Space3D.Talk(m) m:TalkMore({0, 3}, {'Ahoy', 'Land!'}, {2, 1}) end");
+        Boot.Start();
+        Boot.Lua("function Space3D.Talk(m) m:TalkMore({0, 3}, {'Ahoy', 'Land!'}, {2, 1}) end");
         Host.Prefab("UI/TalkMessage", go =>
         {
             UITalkMessage m = go.AddComponent<UITalkMessage>();
@@ -278,11 +266,11 @@ public class PortTests
         GameObject target = new GameObject("captain");
         target.transform.position = new Vector3(100, 50, 0);
         Host.Step(0.02f);
-        Lua(msg, "SetData", "Anne", "AtlasHead", "head_3", Color.red);
+        Boot.Call(msg, "SetData", "Anne", "AtlasHead", "head_3", Color.red);
         Assert.Equal("Anne", msg.txtName.text);
         Assert.Equal("head_3", msg.imgHead.sprite.name);
         Assert.Equal(Color.red, msg.txt.color);
-        Lua(msg, "FollowTarget", target, new Vector3(0, 80, 0));
+        Boot.Call(msg, "FollowTarget", target, new Vector3(0, 80, 0));
         // "Ahoy" from 0 s for 2 s, "Land!" from 3 s for 1 s, then the message goes.
         LuaSvr.mainState.getTable("Space3D").invoke("Talk", msg);
         Host.Step(0.05f);
@@ -300,7 +288,7 @@ public class PortTests
         Assert.True(msg == null);
 
         UITalkMessage other = LoadTools.LoadGameObject("UI", "TalkMessage").GetComponent<UITalkMessage>();
-        Lua(other, "DelayDestroy", 1f);
+        Boot.Call(other, "DelayDestroy", 1f);
         Host.Run(0.9f);
         Assert.False(other == null);
         Host.Run(0.2f);

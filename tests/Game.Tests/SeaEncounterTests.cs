@@ -4,11 +4,6 @@ using Xunit;
 
 public class SeaEncounterTests
 {
-    // The events as "type key genre" (the value, a soleID, left out where it is generated).
-    static string[] Kinds() { return Sea.Events().Select(e => { string[] p = e.Split(' '); return p[0] + " " + p[1] + " " + p[3]; }).ToArray(); }
-
-    static void Put(float x, float y) { Sea.Map.SetPlayerShipPosition(new Vector3(x, y), false); Host.Step(0.02f); }
-
     [Fact]
     public void SailIntoMapObjects()
     {
@@ -23,7 +18,7 @@ public class SeaEncounterTests
         Host.Step(0.02f);
         Sea.Drag(Sea.Screen(new Vector3(-10, 0)), Sea.Screen(new Vector3(-9, 0)), Sea.Screen(new Vector3(0, 0)), Sea.Screen(new Vector3(8, 0)));
         Host.Run(12f);
-        Assert.Equal(new[] { "2 trig1 -1", "8 trig1 -1", "11 box1 0", "13 box1 0", "14 nil 1", "11 alga1 12" }, Kinds());
+        Assert.Equal(new[] { "2 trig1 -1", "8 trig1 -1", "11 box1 0", "13 box1 0", "14 nil 1", "11 alga1 12" }, Sea.Kinds());
         // The alga area stops the ship inside it.
         Assert.InRange(ship.transform.position.x, 2.5f, 3.5f);
         Assert.Empty(Host.Exceptions);
@@ -38,18 +33,18 @@ public class SeaEncounterTests
         map.AddHarbour("Camp", "harbour", "h1", "hSole", new Vector3(0, 8), 0, 3);
         map.AddSeaPort("Port", "haven", "port1", new Vector3(-8, -5), false, 3);
         Host.Step(0.02f);
-        Put(3.2f, 0);
-        Put(2f, 0);
-        Put(3.2f, 8);
-        Put(2f, 8);
+        Sea.Put(3.2f, 0);
+        Sea.Put(2f, 0);
+        Sea.Put(3.2f, 8);
+        Sea.Put(2f, 8);
         map.SetHavenIndex("port1");
-        Put(-8, -5);
+        Sea.Put(-8, -5);
         // The right edge spans x 15..17: back inside, then out past it.
-        Put(14.9f, 0);
-        Put(14, 0);
-        Put(15.5f, 0);
-        Put(18, 0);
-        Assert.Equal(new[] { "18 camp1 2", "18 camp1 1", "20 h1 2", "20 h1 1", "14 nil 2", "15 edge4 4", "15 edge4 8", "15 edge4 4", "15 edge4 -4" }, Kinds());
+        Sea.Put(14.9f, 0);
+        Sea.Put(14, 0);
+        Sea.Put(15.5f, 0);
+        Sea.Put(18, 0);
+        Assert.Equal(new[] { "18 camp1 2", "18 camp1 1", "20 h1 2", "20 h1 1", "14 nil 2", "15 edge4 4", "15 edge4 8", "15 edge4 4", "15 edge4 -4" }, Sea.Kinds());
     }
 
     [Fact]
@@ -60,7 +55,7 @@ public class SeaEncounterTests
         PlayerShip ship = Sea.Ship(new Vector3(-10, 0));
         map.AddFlotage("Float", "tornado", "t1", "tSole", (int)SeaFloat.tornado, new Vector3(2, 2), false);
         Host.Step(0.02f);
-        Put(2 + 1.732f, 3);
+        Sea.Put(2 + 1.732f, 3);
         // The spiral starts where the ship is, then winds it into the centre.
         Assert.InRange(Vector3.Distance(ship.transform.position, new Vector3(3.732f, 3)), 0f, 0.2f);
         Host.Run(3f);
@@ -68,7 +63,7 @@ public class SeaEncounterTests
         Host.Run(8f);
         Assert.True(ship.hidePlayerShip);
         Assert.False(ship.shipDrag.enabled);
-        Assert.Equal("11 t1 5", Kinds().Last());
+        Assert.Equal("11 t1 5", Sea.Kinds().Last());
     }
 
     [Fact]
@@ -90,12 +85,12 @@ public class SeaEncounterTests
         Assert.True(box == null);
 
         Transform fake = map.rootTrigger.GetComponentInChildren<FalseFlotage>().transform;
-        Put(0, -5.6f);
+        Sea.Put(0, -5.6f);
         Host.Run(0.2f);
         Assert.InRange(Vector3.Distance(fake.position, ship.transform.position), 0f, 0.5f);
         Host.Run(0.2f);
         Assert.True(fake == null);
-        Assert.Equal(new[] { "11 f1 6" }, Kinds());
+        Assert.Equal(new[] { "11 f1 6" }, Sea.Kinds());
     }
 
     [Fact]
@@ -114,9 +109,9 @@ public class SeaEncounterTests
         Monster m = map.AddMonster("mon1", "monSole", "m1", 0, false, 0, Vector3.zero, 1, "stranded", 0);
         Host.Step(0.02f);
         Assert.False(m.transform.Find("circle").gameObject.activeSelf);
-        Put(1.9f, 0);
-        Put(0.2f, 0);
-        Put(5, -5.1f);
-        Assert.Equal(new[] { "19 c1 7", "11 c1 7", "21 c1 7", "19 wreck 0", "13 c1 7", "13 c1 7" }, Kinds().Where(k => !k.StartsWith("7 ")));
+        Sea.Put(1.9f, 0);
+        Sea.Put(0.2f, 0);
+        Sea.Put(5, -5.1f);
+        Assert.Equal(new[] { "19 c1 7", "11 c1 7", "21 c1 7", "19 wreck 0", "13 c1 7", "13 c1 7" }, Sea.Kinds().Where(k => !k.StartsWith("7 ")));
     }
 }

@@ -175,6 +175,12 @@ static class Sea
         return Host.Logs.Where(l => l.StartsWith("T\t")).Select(l => l.Substring(2).Replace('\t', ' ')).ToList();
     }
 
+    // The events as "type key genre" (the value, a soleID, left out where it is generated).
+    public static string[] Kinds() { return Events().Select(e => { string[] p = e.Split(' '); return p[0] + " " + p[1] + " " + p[3]; }).ToArray(); }
+
+    // The player's ship set down at (x, y), and a frame.
+    public static void Put(float x, float y) { Map.SetPlayerShipPosition(new Vector3(x, y), false); Host.Step(0.02f); }
+
     // One finger: down at a, moved to each point in turn, lifted at the last; a frame each.
     public static void Drag(params Vector2[] points)
     {

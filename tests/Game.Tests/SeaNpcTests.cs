@@ -7,10 +7,6 @@ public class SeaNpcTests
 {
     static readonly Vector3[] Loop = { new Vector3(-6, -3), new Vector3(-6, 3), new Vector3(0, 3), new Vector3(0, -3) };
 
-    static string[] Kinds() { return Sea.Events().Select(e => { string[] p = e.Split(' '); return p[0] + " " + p[1] + " " + p[3]; }).ToArray(); }
-
-    static void Put(float x, float y) { Sea.Map.SetPlayerShipPosition(new Vector3(x, y), false); Host.Step(0.02f); }
-
     [Fact]
     public void MonsterPatrolsAlertsFightsAndDies()
     {
@@ -22,15 +18,15 @@ public class SeaNpcTests
         Assert.InRange(m.transform.position.y, 0.5f, 1.5f);
         Assert.InRange(m.transform.position.x, -6.5f, -5.5f);
 
-        Put(m.transform.position.x + 1.6f, m.transform.position.y);
+        Sea.Put(m.transform.position.x + 1.6f, m.transform.position.y);
         Assert.True(m.shipInfo.obgAlert.activeSelf);
-        Put(m.transform.position.x, m.transform.position.y);
+        Sea.Put(m.transform.position.x, m.transform.position.y);
         Assert.False(ship.shipMove.startMove);
         map.KillDesigneeMonster("monSole", true);
         Host.Run(3.5f);
         Assert.NotNull(map.rootMonster.Find("rewardBox(Clone)"));
         Assert.True(m == null);
-        Assert.Equal(new[] { "7 mon1 1", "4 mon1 1", "1 mon1 0", "6 mon1 -1", "3 mon1 1" }, Kinds().Distinct());
+        Assert.Equal(new[] { "7 mon1 1", "4 mon1 1", "1 mon1 0", "6 mon1 -1", "3 mon1 1" }, Sea.Kinds().Distinct());
         Assert.Empty(Host.Exceptions);
     }
 
@@ -93,7 +89,7 @@ public class SeaNpcTests
         Host.Run(2f);
         Assert.NotEqual(start, m.transform.position);
 
-        Put(m.transform.position.x - 1, m.transform.position.y + 1);
+        Sea.Put(m.transform.position.x - 1, m.transform.position.y + 1);
         Host.Step(0.02f);
         Assert.IsType<EscapeStage>(m.GetFSM().CurrentState());
         for (int i = 0; i < 1800 && m.GetFSM().CurrentState() is EscapeStage; i++) Host.Step(1f / 60);
@@ -138,17 +134,17 @@ public class SeaNpcTests
         map.AddPath("pathp1", Loop);
         OffLinePlayer p = map.AddOffLinePlayer("off1", "offSole", 1, "ship1", 0);
         Host.Run(1f);
-        Put(p.transform.position.x + 1.7f, p.transform.position.y);
+        Sea.Put(p.transform.position.x + 1.7f, p.transform.position.y);
         Assert.IsType<PursueState>(p.GetFSM().CurrentState());
         Host.Run(2f, 1f / 60);
         Assert.False(p.moveOnPath.startMove);
-        Put(p.transform.position.x + 5, p.transform.position.y);
+        Sea.Put(p.transform.position.x + 5, p.transform.position.y);
         Host.Step(0.02f);
         Assert.IsType<SearchPathState>(p.GetFSM().CurrentState());
         map.KillOfflinePlayer("offSole");
         Host.Run(3.5f);
         Assert.NotNull(map.rootMonster.Find("playerRewardBox(Clone)"));
-        Assert.Equal(new[] { "17 off1 -1", "4 off1 2", "6 off1 -1", "1 off1 1", "3 off1 2" }, Kinds().Distinct());
+        Assert.Equal(new[] { "17 off1 -1", "4 off1 2", "6 off1 -1", "1 off1 1", "3 off1 2" }, Sea.Kinds().Distinct());
         Assert.Empty(Host.Exceptions);
     }
 
@@ -165,18 +161,18 @@ public class SeaNpcTests
         Host.Run(2f);
         Assert.Equal(2, t.allViceFleet.Count);
         Assert.All(t.allViceFleet, f => Assert.InRange(Vector3.Distance(f.transform.position, t.transform.position), 0.5f, 1.2f));
-        Put(t.transform.position.x + 1.7f, t.transform.position.y);
-        Put(t.transform.position.x + 1.2f, t.transform.position.y);
+        Sea.Put(t.transform.position.x + 1.7f, t.transform.position.y);
+        Sea.Put(t.transform.position.x + 1.2f, t.transform.position.y);
         Assert.InRange(t.shipInfo.imgAlert.fillAmount, 0.2f, 0.5f);
         ViceFleet escort = t.allViceFleet[0];
-        Put(escort.transform.position.x, escort.transform.position.y);
+        Sea.Put(escort.transform.position.x, escort.transform.position.y);
         Vector3 held = t.transform.position;
         Host.Run(0.5f);
         Assert.Equal(held, t.transform.position);
         map.KillTrader("trSole");
         Host.Step(0.02f);
         Assert.True(escort == null && t == null);
-        Assert.Equal(new[] { "4 tr1 3", "6 tr1 -1", "1 tr1 1", "3 tr1 2" }, Kinds().Distinct());
+        Assert.Equal(new[] { "4 tr1 3", "6 tr1 -1", "1 tr1 1", "3 tr1 2" }, Sea.Kinds().Distinct());
         Assert.Empty(Host.Exceptions);
     }
 
@@ -222,10 +218,10 @@ public class SeaNpcTests
         map.ChangeFlagColor("monSole", 255, 0, 0, 128);
         Assert.Equal(new Color(1, 0, 0, 128 / 255f), m.shipInfo.imgCircle.color);
         map.SetAttitudeForNpcToPlayer("monSole", 1);
-        Put(m.transform.position.x, m.transform.position.y);
+        Sea.Put(m.transform.position.x, m.transform.position.y);
         map.KillAllMonster(false);
         Host.Step(0.02f);
         Assert.True(m == null);
-        Assert.DoesNotContain(Kinds(), k => k.StartsWith("1 ") || k.StartsWith("4 ") || k.StartsWith("3 "));
+        Assert.DoesNotContain(Sea.Kinds(), k => k.StartsWith("1 ") || k.StartsWith("4 ") || k.StartsWith("3 "));
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -42,6 +43,13 @@ function main() print('main') end";
     }
 
     public static object Lua(string code) { return LuaSvr.mainState.doBuffer(Encoding.UTF8.GetBytes(code), "test"); }
+
+    // Lua calls o:name(...) as the game's scripts do.
+    public static object Call(object o, string name, params object[] args)
+    {
+        LuaFunction call = (LuaFunction)Lua("return function(o, name, ...) return o[name](o, ...) end");
+        return call.call(new[] { o, name }.Concat(args).ToArray());
+    }
 
     public static bool Logged(string line) { return Host.Logs.Contains(line); }
 

@@ -395,8 +395,6 @@ public class UITests
         Assert.True(main.enabled);
     }
 
-    static string Playing(Spine.AnimationState state) { return state.GetCurrent(0).ToString(); }
-
     [Fact]
     public void J41_SpineHelpersDressAndChangeAnimationsOnComplete()
     {
@@ -442,24 +440,24 @@ public class UITests
         });
         boom.state.SetAnimation(0, "boom", true);
         Host.Run(1.5f, 0.1f);
-        Assert.Equal("jump", Playing(a.GetComponent<SkeletonAnimation>().state));
-        Assert.Equal("stand", Playing(g.AnimationState));
+        Assert.Equal("jump", MiniGameTests.Playing(a.GetComponent<SkeletonAnimation>().state));
+        Assert.Equal("stand", MiniGameTests.Playing(g.AnimationState));
         Assert.True(g.AnimationState.GetCurrent(0).Loop);
-        Assert.Equal("wave", Playing(r.AnimationState));
-        Assert.Matches("^animation0[01]$", Playing(u.AnimationState));
+        Assert.Equal("wave", MiniGameTests.Playing(r.AnimationState));
+        Assert.Matches("^animation0[01]$", MiniGameTests.Playing(u.AnimationState));
         Assert.True(boom == null);
         Host.Run(1f, 0.1f);
-        Assert.Equal("idle", Playing(a.GetComponent<SkeletonAnimation>().state));
-        Assert.Equal("idle", Playing(r.AnimationState));
-        Assert.Equal("stand", Playing(g.AnimationState));
+        Assert.Equal("idle", MiniGameTests.Playing(a.GetComponent<SkeletonAnimation>().state));
+        Assert.Equal("idle", MiniGameTests.Playing(r.AnimationState));
+        Assert.Equal("stand", MiniGameTests.Playing(g.AnimationState));
 
         // The crew idles eight passes, then plays a variant; ResetIdle from Lua starts over.
         Host.Run(5f, 0.1f);
-        Assert.Equal("idle", Playing(crew.AnimationState));
+        Assert.Equal("idle", MiniGameTests.Playing(crew.AnimationState));
         Host.Run(1f, 0.1f);
-        Assert.Matches("^idle[12]$", Playing(crew.AnimationState));
+        Assert.Matches("^idle[12]$", MiniGameTests.Playing(crew.AnimationState));
         Lua("(...):ResetIdle()", crew.GetComponent<SkeletonGraphicCrewRandomIdle>());
-        Assert.Equal("idle", Playing(crew.AnimationState));
+        Assert.Equal("idle", MiniGameTests.Playing(crew.AnimationState));
     }
 
     [Fact]
