@@ -610,10 +610,6 @@ end
                 Assert.Empty(Host.Exceptions);
             }
         }
-        finally
-        {
-            SocketHelper.GetInstance().Close();
-            BattleMap.instance = null;
-        }
+        finally { BattleMap.instance = null; }
     }
 }

@@ -45,11 +45,7 @@ public class LuaTests
             socket.Connect("127.0.0.1:" + port);
             Boot.Until(() => Host.Logs.Exists(line => line.StartsWith("SocketError\t")));
         }
-        finally
-        {
-            socket.reciveEvent -= onPvp;
-            socket.Close();
-        }
+        finally { socket.reciveEvent -= onPvp; }
     }
 
     [Fact]

@@ -100,19 +100,15 @@ public class StartTests
     public void ReconnectingDropsWhatTheOldConnectionStillReports()
     {
         Boot.Start();
-        try
+        using (GameServer server = new GameServer(0))
         {
-            using (GameServer server = new GameServer(0))
-            {
-                SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
-                Boot.Until(() => Boot.Logged("SocketStateChanged\t1"));
-                SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
-                Boot.Until(() => Host.Logs.FindAll(line => line == "SocketStateChanged\t1").Count == 2);
-                Host.Run(0.5f);
-                Assert.DoesNotContain(Host.Logs, line => line.StartsWith("SocketError") || line == "SocketStateChanged\t0");
-            }
+            SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
+            Boot.Until(() => Boot.Logged("SocketStateChanged\t1"));
+            SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
+            Boot.Until(() => Host.Logs.FindAll(line => line == "SocketStateChanged\t1").Count == 2);
+            Host.Run(0.5f);
+            Assert.DoesNotContain(Host.Logs, line => line.StartsWith("SocketError") || line == "SocketStateChanged\t0");
         }
-        finally { SocketHelper.GetInstance().Close(); }
     }
 
     [Fact]
