@@ -100,7 +100,7 @@ public class SeaEncounterTests
         Host.Prefab("Float/camp", go =>
         {
             go.AddComponent<CircleCollider2D>().radius = 0.3f;
-            go.AddComponent<CampInformation>().bigCircleCollider2D = Sea.Circle<CircleCollider2D>(go, "big", 2);
+            go.AddComponent<CampInformation>().bigCircleCollider2D = Sea.Circle(go, "big", 2);
         });
         Host.Prefab("ShipModel/stranded", go => { go.AddComponent<StrandedShip>().ID = "wreck"; go.AddComponent<CircleCollider2D>().isTrigger = true; });
         Sea.Ship(new Vector3(-10, 0));

@@ -20,11 +20,11 @@ static class Sea
         return go;
     }
 
-    public static T Circle<T>(GameObject go, string name, float radius, bool trigger = true) where T : Collider2D
+    public static CircleCollider2D Circle(GameObject go, string name, float radius)
     {
-        T c = Node(name, go).AddComponent<T>();
-        c.isTrigger = trigger;
-        if (c is CircleCollider2D) (c as CircleCollider2D).radius = radius;
+        CircleCollider2D c = Node(name, go).AddComponent<CircleCollider2D>();
+        c.isTrigger = true;
+        c.radius = radius;
         return c;
     }
 
@@ -40,8 +40,8 @@ static class Sea
         Host.Prefab("Sea/ship", go =>
         {
             go.AddComponent<Rigidbody2D>();
-            Circle<CircleCollider2D>(go, "body", 0.3f);
-            Circle<CircleCollider2D>(go, "circle", 1.5f);
+            Circle(go, "body", 0.3f);
+            Circle(go, "circle", 1.5f);
         });
         Host.Prefab("SeaUI/NpcInformation", go =>
         {
@@ -60,15 +60,15 @@ static class Sea
         Host.Prefab("Camp/node", go =>
         {
             CampNode n = go.AddComponent<CampNode>();
-            n.smallCircle = Circle<CircleCollider2D>(go, "small", 1f);
-            n.bigCircle = Circle<CircleCollider2D>(go, "big", 3f);
+            n.smallCircle = Circle(go, "small", 1f);
+            n.bigCircle = Circle(go, "big", 3f);
             n.site = new[] { Node("site0", go).transform, Node("site1", go).transform };
         });
         Host.Prefab("Camp/harbour", go =>
         {
             Harbour n = go.AddComponent<Harbour>();
-            n.smallCircle = Circle<CircleCollider2D>(go, "small", 1f);
-            n.bigCircle = Circle<CircleCollider2D>(go, "big", 3f);
+            n.smallCircle = Circle(go, "small", 1f);
+            n.bigCircle = Circle(go, "big", 3f);
         });
         Host.Prefab("SeaUI/DialogBox", go =>
         {
@@ -85,7 +85,9 @@ static class Sea
         Host.Prefab(path, go => { go.AddComponent<T>(); go.AddComponent<CircleCollider2D>().radius = radius; });
     }
 
-    public static BattleMap Build(bool seaData = true, bool reset = true)
+    // The sea map in a fresh world (or in this one, for a booted game), with its sea data set; rock
+    // puts an island at the origin first, into the sea's grid.
+    public static BattleMap Build(bool reset = true, bool rock = false)
     {
         if (reset) World.Reset();
         Prefabs();
@@ -159,7 +161,8 @@ static class Sea
         lua.doBuffer(Encoding.UTF8.GetBytes("function OnSea(t, k, v, g) print('T', t, k, v, g) end"), "sea");
         map.SetTriggerCallback(lua.getFunction("OnSea"));
         Map = map;
-        if (seaData) map.SetSeaData(3000, 2000, 0.1f, 0.3f, 0.5f, 1f);
+        if (rock) Host.Load(() => Node("rock").AddComponent<BoxCollider2D>().tag = "Island");
+        map.SetSeaData(3000, 2000, 0.1f, 0.3f, 0.5f, 1f);
         return map;
     }
 
@@ -201,9 +204,7 @@ public class SeaMapTests
     [Fact]
     public void BuildTheSea()
     {
-        BattleMap map = Sea.Build(false);
-        Host.Load(() => Sea.Node("rock").AddComponent<BoxCollider2D>().tag = "Island");
-        map.SetSeaData(3000, 2000, 0.1f, 0.3f, 0.5f, 1f);
+        BattleMap map = Sea.Build(rock: true);
         GridManager grid = GridManager.GetInstance();
         Assert.Equal(new[] { 200, 150 }, new[] { grid.ways.GetLength(0), grid.ways.GetLength(1) });
         MazePoint rock = grid.PosToMazePoint(Vector3.zero);
@@ -315,7 +316,7 @@ public class SeaMapTests
         Host.Prefab("Float/camp", go =>
         {
             go.AddComponent<CircleCollider2D>();
-            go.AddComponent<CampInformation>().bigCircleCollider2D = Sea.Circle<CircleCollider2D>(go, "big", 2);
+            go.AddComponent<CampInformation>().bigCircleCollider2D = Sea.Circle(go, "big", 2);
         });
         Sea.Ship(Vector3.zero);
         map.AddIsland("Island", "isle", "isle1", "", new Vector3(5, 5), Vector3.zero, 1, 1, 0, false);

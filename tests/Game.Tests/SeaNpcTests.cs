@@ -33,9 +33,7 @@ public class SeaNpcTests
     [Fact]
     public void GridSearchAvoidsIslandsAndFleesOutward()
     {
-        BattleMap map = Sea.Build(false);
-        Host.Load(() => Sea.Node("rock").AddComponent<BoxCollider2D>().tag = "Island");
-        map.SetSeaData(3000, 2000, 0, 0, 0, 1);
+        Sea.Build(rock: true);
         GridManager grid = GridManager.GetInstance();
         System.Collections.Generic.List<Vector3> path;
         Assert.True(grid.OnSearch(grid.PosToMazePoint(new Vector3(-2, 0)), grid.PosToMazePoint(new Vector3(2, 0)), out path));
@@ -72,10 +70,8 @@ public class SeaNpcTests
     [Fact]
     public void TimidCampMonstersWanderAndFlee()
     {
-        BattleMap map = Sea.Build(false);
+        BattleMap map = Sea.Build(rock: true);
         Random.InitState(7);
-        Host.Load(() => Sea.Node("rock").AddComponent<BoxCollider2D>().tag = "Island");
-        map.SetSeaData(3000, 2000, 0, 0, 0, 1);
         PlayerShip ship = Sea.Ship(new Vector3(10, 6));
         map.SetShipAlertValue("taskSole", 3);
         Monster m = map.AddCampTaskMonster("task1", "taskSole", 1, "ship1");

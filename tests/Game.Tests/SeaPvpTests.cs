@@ -49,7 +49,7 @@ public class SeaPvpTests
     public void PvpShipsSailDrawnRoutesAndFollowTheServer()
     {
         Boot.Start();
-        BattleMap map = Sea.Build(true, false);
+        BattleMap map = Sea.Build(reset: false);
         Prefabs();
         using (GameServer server = new GameServer(0))
         {

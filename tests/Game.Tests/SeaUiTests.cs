@@ -86,13 +86,9 @@ public class SeaUiTests
     [Fact]
     public void SeaGridFileIsWritten()
     {
-        BattleMap map = Sea.Build();
+        Sea.Build(rock: true);
         SeaTriInfo info = null;
-        Host.Load(() =>
-        {
-            Sea.Node("rock").AddComponent<BoxCollider2D>().tag = "Island";
-            info = Sea.Node("tool").AddComponent<SeaTriInfo>();
-        });
+        Host.Load(() => info = Sea.Node("tool").AddComponent<SeaTriInfo>());
         Host.Step(0.02f);
         Directory.CreateDirectory(Application.dataPath);
         string file = Path.Combine(Application.dataPath, "Sea_7001grid.txt");
