@@ -565,51 +565,47 @@ end
     {
         Fight3D fight = Scene();
         // The PvP fight opens over the sea map, whose BattleMap keeps the PvP clock.
-        Host.Prefab("BattleMap", go => BattleMap.instance = go.AddComponent<BattleMap>());
-        try
+        Sea.Build(reset: false);
+        using (GameServer server = new GameServer(0))
+        using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
         {
-            using (GameServer server = new GameServer(0))
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            // The test's own client plays the server's fight in the room.
+            client.ReceiveTimeout = 5000;
+            StreamReader room = new StreamReader(client.GetStream());
+            StreamWriter send = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
+            SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
+            Boot.Until(() => Boot.Logged("SocketStateChanged\t1"));
+            Start(fight, FightJson("Monster1"), 30);
+            Expect(room, PvpMsg.StartFight, "p1|0");
+            // The server sends "name|fields" lines; frames step until what they make is seen. Frames
+            // go on while lines are on the way, and a shell or damage label lasts a second of play,
+            // so each is looked for as its line comes.
+            void Server(System.Func<bool> seen, params string[] lines)
             {
-                // The test's own client plays the server's fight in the room.
-                client.ReceiveTimeout = 5000;
-                StreamReader room = new StreamReader(client.GetStream());
-                StreamWriter send = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
-                SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
-                Boot.Until(() => Boot.Logged("SocketStateChanged\t1"));
-                Start(fight, FightJson("Monster1"), 30);
-                Expect(room, PvpMsg.StartFight, "p1|0");
-                // The server sends "name|fields" lines; frames step until what they make is seen. Frames
-                // go on while lines are on the way, and a shell or damage label lasts a second of play,
-                // so each is looked for as its line comes.
-                void Server(System.Func<bool> seen, params string[] lines)
-                {
-                    foreach (string line in lines)
-                        send.WriteLine((int)System.Enum.Parse<PvpMsg>(line.Substring(0, line.IndexOf('|'))) + line.Substring(line.IndexOf('|')));
-                    Boot.Until(seen);
-                }
-                Server(() => fight.rootFightItems.GetComponentInChildren<FightAttacker>() != null,
-                    PvpMsg.ServerTime + "|" + Time.realtimeSinceStartup, PvpMsg.BeginFight + "|p1|3000|3000|5|m1|2000|2000|5", PvpMsg.Attack + "|m1|p1|0||1|2|900|0");
-                Server(() => fight.rootUI.Find("FightDamageLabel(Clone)") != null, PvpMsg.Hurt + "|p1|900|83|2917|0");
-                Server(() => Log().EndsWith("disaster:p1:fire1"), PvpMsg.SkillCast + "|m1|Skill101|1|Skill102_1^Skill103_1|5|1",
-                    PvpMsg.SkillDone + "|p1|m1|Skill101|1", PvpMsg.BuffAdd + "|p1|Buff_burn", PvpMsg.BuffHurtState + "|p1|Buff_burn|30|2887|False",
-                    PvpMsg.AttributeChange + "|p1|attack|50", PvpMsg.Disaster + "|p1|fire|1|0|10");
-                Assert.Equal("playerInfo:p1:5.0,playerInfo:m1:5.0,hurt:p1:83,skillCast:m1:Skill101,skillQueue:m1:5.0,skillDone:m1:Skill101,"
-                    + "buffAdd:p1:Buff_burn,buffHurt:p1:Buff_burn,attrChange:p1:attack,disaster:p1:fire1", Log());
-
-                Boot.Call(fight, "CaskSkill", "Skill102");
-                Expect(room, PvpMsg.UseCard, "p1|Skill102");
-                UIFightDanger qte = fight.rootUI.GetComponentInChildren<UIFightDanger>();
-                Host.PointerDown(qte.gameObject, Vector2.zero);
-                Steps(() => Mathf.Abs(Mathf.DeltaAngle(qte.tfFinger.localEulerAngles.z, qte.tfArea.localEulerAngles.z)) <= 3);
-                Host.PointerUp(qte.gameObject, Vector2.zero);
-                Expect(room, PvpMsg.DisasterRelief, "p1|fire|1");
-                Server(() => !fight.isFight, PvpMsg.Die + "|m1|0.9|0");
-                Assert.EndsWith(",disasterRelief:p1:fire1,die:m1:", Log());
-                Assert.Null(fight.rootShip.GetComponentInChildren<FightShipDisaster>());
-                Assert.Empty(Host.Exceptions);
+                foreach (string line in lines)
+                    send.WriteLine((int)System.Enum.Parse<PvpMsg>(line.Substring(0, line.IndexOf('|'))) + line.Substring(line.IndexOf('|')));
+                Boot.Until(seen);
             }
+            Server(() => fight.rootFightItems.GetComponentInChildren<FightAttacker>() != null,
+                PvpMsg.ServerTime + "|" + Time.realtimeSinceStartup, PvpMsg.BeginFight + "|p1|3000|3000|5|m1|2000|2000|5", PvpMsg.Attack + "|m1|p1|0||1|2|900|0");
+            Server(() => fight.rootUI.Find("FightDamageLabel(Clone)") != null, PvpMsg.Hurt + "|p1|900|83|2917|0");
+            Server(() => Log().EndsWith("disaster:p1:fire1"), PvpMsg.SkillCast + "|m1|Skill101|1|Skill102_1^Skill103_1|5|1",
+                PvpMsg.SkillDone + "|p1|m1|Skill101|1", PvpMsg.BuffAdd + "|p1|Buff_burn", PvpMsg.BuffHurtState + "|p1|Buff_burn|30|2887|False",
+                PvpMsg.AttributeChange + "|p1|attack|50", PvpMsg.Disaster + "|p1|fire|1|0|10");
+            Assert.Equal("playerInfo:p1:5.0,playerInfo:m1:5.0,hurt:p1:83,skillCast:m1:Skill101,skillQueue:m1:5.0,skillDone:m1:Skill101,"
+                + "buffAdd:p1:Buff_burn,buffHurt:p1:Buff_burn,attrChange:p1:attack,disaster:p1:fire1", Log());
+
+            Boot.Call(fight, "CaskSkill", "Skill102");
+            Expect(room, PvpMsg.UseCard, "p1|Skill102");
+            UIFightDanger qte = fight.rootUI.GetComponentInChildren<UIFightDanger>();
+            Host.PointerDown(qte.gameObject, Vector2.zero);
+            Steps(() => Mathf.Abs(Mathf.DeltaAngle(qte.tfFinger.localEulerAngles.z, qte.tfArea.localEulerAngles.z)) <= 3);
+            Host.PointerUp(qte.gameObject, Vector2.zero);
+            Expect(room, PvpMsg.DisasterRelief, "p1|fire|1");
+            Server(() => !fight.isFight, PvpMsg.Die + "|m1|0.9|0");
+            Assert.EndsWith(",disasterRelief:p1:fire1,die:m1:", Log());
+            Assert.Null(fight.rootShip.GetComponentInChildren<FightShipDisaster>());
+            Assert.Empty(Host.Exceptions);
         }
-        finally { BattleMap.instance = null; }
     }
 }
