@@ -285,7 +285,7 @@ end
     }
 
     [Fact]
-    public void CardsTapsQteAndPauseChangeWhatTheFightReports()
+    public void CardsTapsAndPauseChangeWhatTheFightReports()
     {
         Fight3D fight = Scene();
         Host.Prefab("Fight3D/Card", go =>
@@ -327,17 +327,6 @@ end
         int ball = loaded.nextBallId;
         Steps(() => loaded.nextBallId == 0);
         Assert.NotNull(fight.rootFightItems.Find("Shell0000" + (ball + 1) + "(Clone)"));
-
-        // A fresh danger's QTE, released when the finger is on the zone, relieves it.
-        UIFightDanger qte = null;
-        Steps(() => (qte = fight.rootUI.GetComponentsInChildren<UIFightDanger>().FirstOrDefault(d => d.img.fillAmount < 0.2f)) != null);
-        int reliefs = Entries("disasterRelief:p1").Length;
-        Host.PointerDown(qte.gameObject, Vector2.zero);
-        Steps(() => Mathf.Abs(Mathf.DeltaAngle(qte.tfFinger.localEulerAngles.z, qte.tfArea.localEulerAngles.z)) <= 3);
-        Host.PointerUp(qte.gameObject, Vector2.zero);
-        Host.Step(1 / 30f);
-        Assert.True(qte == null);
-        Assert.True(Entries("disasterRelief:p1").Length > reliefs);
 
         Boot.Call(fight, "PauseFight");
         float time = fight.fc.GetTime();
@@ -488,7 +477,7 @@ end
     }
 
     [Fact]
-    public void QteTakesAFingerJustAcrossZeroAndDangerGlowKeepsItsColours()
+    public void QteTakesAFingerJustAcrossZero()
     {
         Fight3D fight = Scene();
         Start(fight, FightJson("Monster1"));
@@ -501,18 +490,6 @@ end
         Host.Step(1 / 30f);
         Assert.True(qte == null);
         Assert.Contains("disasterRelief:p1:fire1", Log());
-
-        UIDangerShow glow = new GameObject("glow").AddComponent<UIDangerShow>();
-        UIGradient top = glow.gameObject.AddComponent<UIGradient>(), bottom = glow.gameObject.AddComponent<UIGradient>();
-        bottom.topColor = Color.red;
-        bottom.bottomColor = Color.blue;
-        glow.arrUI1 = new[] { top };
-        glow.arrUI2 = new[] { bottom };
-        glow.time = 3;
-        Host.Run(0.5f);
-        Assert.Equal(new Color32(0, 0, 255, bottom.bottomColor.a), bottom.bottomColor);
-        Assert.InRange(bottom.bottomColor.a, 1, 127);
-        Assert.Equal(bottom.bottomColor.a, top.topColor.a);
     }
 
     [Fact]
@@ -595,12 +572,11 @@ end
             Assert.Equal("playerInfo:p1:5.0,playerInfo:m1:5.0,hurt:p1:83,skillCast:m1:Skill101,skillQueue:m1:5.0,skillDone:m1:Skill101,"
                 + "buffAdd:p1:Buff_burn,buffHurt:p1:Buff_burn,attrChange:p1:attack,disaster:p1:fire1", Log());
 
+            Assert.NotNull(fight.rootUI.GetComponentInChildren<UIFightDanger>());
+
             Boot.Call(fight, "CaskSkill", "Skill102");
             Expect(room, PvpMsg.UseCard, "p1|Skill102");
-            UIFightDanger qte = fight.rootUI.GetComponentInChildren<UIFightDanger>();
-            Host.PointerDown(qte.gameObject, Vector2.zero);
-            Steps(() => Mathf.Abs(Mathf.DeltaAngle(qte.tfFinger.localEulerAngles.z, qte.tfArea.localEulerAngles.z)) <= 3);
-            Host.PointerUp(qte.gameObject, Vector2.zero);
+            Boot.Call(fight, "DisasterRelief", "fire", 1);
             Expect(room, PvpMsg.DisasterRelief, "p1|fire|1");
             Server(() => !fight.isFight, PvpMsg.Die + "|m1|0.9|0");
             Assert.EndsWith(",disasterRelief:p1:fire1,die:m1:", Log());

@@ -8,7 +8,6 @@ public class SeaEncounterTests
     public void SailIntoMapObjects()
     {
         BattleMap map = Sea.Build();
-        Sea.Float<TreasureTrove>("Float/box");
         Sea.Float<AgaArea>("Float/alga", 1f);
         PlayerShip ship = Sea.Ship(new Vector3(-10, 0));
         map.AddTriggerCricle("trig1", 1, new Vector3(-7, 0), false);
@@ -70,7 +69,6 @@ public class SeaEncounterTests
     public void FloatsFlyToTheShip()
     {
         BattleMap map = Sea.Build();
-        Sea.Float<TreasureTrove>("Float/box");
         Sea.Float<FalseFlotage>("Float/false");
         PlayerShip ship = Sea.Ship(new Vector3(0, 0));
         map.AddFlotage("Float", "box", "box1", "boxSole", 0, new Vector3(6, 0), false);
@@ -97,11 +95,6 @@ public class SeaEncounterTests
     public void CampFloatsReportTheirRings()
     {
         BattleMap map = Sea.Build();
-        Host.Prefab("Float/camp", go =>
-        {
-            go.AddComponent<CircleCollider2D>().radius = 0.3f;
-            go.AddComponent<CampInformation>().bigCircleCollider2D = Sea.Circle(go, "big", 2);
-        });
         Host.Prefab("ShipModel/stranded", go => { go.AddComponent<StrandedShip>().ID = "wreck"; go.AddComponent<CircleCollider2D>().isTrigger = true; });
         Sea.Ship(new Vector3(-10, 0));
         map.AddFlotage("Float", "camp", "c1", "campSole", (int)FloatType.FloatCamp, new Vector3(0, 0), false);

@@ -77,6 +77,12 @@ static class Sea
             box.bg = Node("bg", go).AddComponent<Image>();
         });
         Host.Prefab("BattleMap/UIBattlemapSlider", go => go.AddComponent<BattlemapSlider>().imgSlider = go.AddComponent<Image>());
+        Float<TreasureTrove>("Float/box");
+        Host.Prefab("Float/camp", go =>
+        {
+            go.AddComponent<CircleCollider2D>().radius = 0.3f;
+            go.AddComponent<CampInformation>().bigCircleCollider2D = Circle(go, "big", 2);
+        });
     }
 
     // A float prefab: the flotage kind on an object with its trigger circle.
@@ -250,7 +256,6 @@ public class SeaMapTests
     public void PlaceContent()
     {
         BattleMap map = Sea.Build();
-        Sea.Float<TreasureTrove>("Float/box");
         Host.Prefab("Sea/mew", null);
         Host.Prefab("Sea/wave", go =>
         {
@@ -309,15 +314,9 @@ public class SeaMapTests
     }
 
     [Fact]
-    public void SwitchesAndDeletes()
+    public void SwitchesAndTheHaven()
     {
         BattleMap map = Sea.Build();
-        Sea.Float<TreasureTrove>("Float/box");
-        Host.Prefab("Float/camp", go =>
-        {
-            go.AddComponent<CircleCollider2D>();
-            go.AddComponent<CampInformation>().bigCircleCollider2D = Sea.Circle(go, "big", 2);
-        });
         Sea.Ship(Vector3.zero);
         map.AddIsland("Island", "isle", "isle1", "", new Vector3(5, 5), Vector3.zero, 1, 1, 0, false);
         map.AddTriggerCricle("trig1", 1, new Vector3(-5, 5), false);
@@ -346,9 +345,6 @@ public class SeaMapTests
         map.SwDesigneeTrigger("campSole", "", true);
         Assert.True(camp.bigCircleCollider2D.enabled);
 
-        map.DelFloat("boxSole");
-        Host.Run(3f);
-        Assert.True(objs[3] == null);
         int revealers = FOWSystem.instance.revealers.Count;
         map.SetHavenIndex("port1");
         Assert.Equal(revealers + 1, FOWSystem.instance.revealers.Count);

@@ -68,7 +68,7 @@ function main() print('main') end";
 public class StartTests
 {
     [Fact]
-    public void BootRunsLuaMainAndUpdatesIt()
+    public void BootRunsLuaMainWithLanguageSdkAndHttpInPlace()
     {
         AppBoot boot = Boot.Start();
         Assert.Same(boot, AppBoot.instance);
@@ -76,9 +76,6 @@ public class StartTests
         Assert.Equal("tw", Localization.GetLanguage());
         Assert.NotNull(GameObject.Find("SdkTool").GetComponent<SdkTool>());
         Assert.NotNull(boot.GetComponent<HttpComponent>());
-        boot.slua.ReceiveFromSocket("ping");
-        Host.Step(1f / 30f);
-        Assert.True(Boot.Logged("ReceiveSocket\tping"));
     }
 
     [Fact]

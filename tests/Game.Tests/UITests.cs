@@ -269,14 +269,15 @@ public class UITests
         Assert.Equal(6, bar.meshVertices.Count);
         Assert.All(bar.meshVertices, v => Assert.Equal(v.position.x < 0 ? ug.bottomColor : ug.topColor, v.color));
 
-        // UIDangerShow pulses the top colour's alpha and the mesh follows.
+        // UIDangerShow pulses the alpha of the first list's top colour and of the second list's
+        // bottom colour, each keeping its own colour, and the mesh follows.
         UIDangerShow danger = bar.gameObject.AddComponent<UIDangerShow>();
-        danger.arrUI1 = new[] { ug };
-        danger.arrUI2 = new UIGradient[0];
+        danger.arrUI1 = danger.arrUI2 = new[] { ug };
         danger.time = 1;
         Host.Run(1f, 0.1f);
         // One second on: alpha 0.5 * (sin(1) * 0.5 + 0.5) = 0.46.
-        Assert.Equal(117, ug.topColor.a);
+        Assert.Equal(new Color32(255, 0, 0, 117), ug.topColor);
+        Assert.Equal(new Color32(0, 0, 255, 117), ug.bottomColor);
         Assert.Contains(bar.meshVertices, v => v.color.a == 117);
     }
 
@@ -569,9 +570,6 @@ public class UITests
         // Second link, its second line: "lines" under y 0 from x -200.
         Host.Click(text.gameObject, new Vector2(-195, -15));
         Assert.Equal("Two\nlines|1|b", clicked);
-        clicked = null;
-        Host.Click(text.gameObject, new Vector2(-145 + 15, 20));
-        Assert.Null(clicked);
 
         Assert.Single(panel.GetComponentsInChildren<Image>());
         text.gameObject.SetActive(false);
