@@ -28,14 +28,6 @@ function Fight.Log() return table.concat(Fight.log, ',') end
 function Fight.Card(card, icon, f, id)
     card.dragEndHandler = function() f:CaskSkill(id) icon:SetTime(4, 4) end
 end
-function Fight.Wrappers(b)
-    local s = b.type .. b.playerId .. b.specialId .. b.ball .. b.fallStartTime .. b.fallTime
-    b.ball = 4
-    b.fallTime = 2.5
-    local t = FightReportSkillTrigger('p1', 'Seaman_aim')
-    t.triggerId = t.triggerId .. '!'
-    return s, t
-end
 ";
 
     // An enemy ship's skeleton: weapon, hit, fire and leak bones, and a second skin.
@@ -344,16 +336,23 @@ end
     [Fact]
     public void LuaReadsAndWritesSpecialBallAndTriggerReports()
     {
-        Fight3D fight = Scene();
-        Start(fight, FightJson("Monster1"));
+        // The fields of these two reports' own wrappers, and the trigger report made in Lua; the
+        // fields of FightReport itself are read by every fight test's report callback.
+        Boot.Start();
+        LuaFunction wrappers = (LuaFunction)Boot.Lua(@"return function(b)
+            local s = b.specialId .. b.ball .. b.fallStartTime .. b.fallTime
+            b.ball = 4
+            b.fallTime = 2.5
+            local t = FightReportSkillTrigger('p1', 'Seaman_aim')
+            t.triggerId = t.triggerId .. '!'
+            return s, t
+        end");
         FightReportSpecialBall ball = new FightReportSpecialBall("p1", 3, 2, 4.5f, 8f);
-        object[] r = (object[])LuaSvr.mainState.getTable("Fight").invoke("Wrappers", ball);
-        Assert.Equal("specialBallp1324.58.0", r[0]);
+        object[] r = (object[])wrappers.call(ball);
+        Assert.Equal("324.58.0", r[0]);
         Assert.Equal(4, ball.ball);
         Assert.Equal(2.5f, ball.fallTime);
-        FightReportSkillTrigger trigger = (FightReportSkillTrigger)r[1];
-        Assert.Equal("Seaman_aim!", trigger.triggerId);
-        Assert.Equal("skillTrigger", trigger.type);
+        Assert.Equal("Seaman_aim!", ((FightReportSkillTrigger)r[1]).triggerId);
     }
 
     [Fact]
