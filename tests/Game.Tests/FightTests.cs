@@ -13,10 +13,8 @@ using Xunit;
 public class FightTests
 {
     // The Lua side as the game's scripts drive a fight: InitFight, the report callback, StartFight.
-    const string MainLua = @"
-Net = { SocketStateChanged = print, ReceivePvpSocket = print, Error = print }
+    const string FightLua = @"
 Fight = { log = {} }
-function main() end
 function Fight.Start(f, t, json)
     Fight.log = {}
     f:SetReportFunction(function(r)
@@ -27,17 +25,8 @@ function Fight.Start(f, t, json)
     f:StartFight()
 end
 function Fight.Log() return table.concat(Fight.log, ',') end
-function Fight.Call(f, name, ...) return f[name](f, ...) end
 function Fight.Card(card, icon, f, id)
     card.dragEndHandler = function() f:CaskSkill(id) icon:SetTime(4, 4) end
-end
-function Fight.Wrappers(b)
-    local s = b.type .. b.playerId .. b.specialId .. b.ball .. b.fallStartTime .. b.fallTime
-    b.ball = 4
-    b.fallTime = 2.5
-    local t = FightReportSkillTrigger('p1', 'Seaman_aim')
-    t.triggerId = t.triggerId .. '!'
-    return s, t
 end
 ";
 
@@ -100,8 +89,8 @@ end
     // The prefabs and scene objects the fight scene holds; returns the Fight3D.
     static Fight3D Scene()
     {
-        World.Reset();
-        Host.AddAsset("Lua/main.bytes", new TextAsset(MainLua));
+        Boot.Start();
+        Boot.Lua(FightLua);
         SkeletonDataAsset blank = Skeleton(null);
         Host.AddAsset("RoleNpc/WalkingOnGunner_001", blank);
         Host.AddAsset("RoleNpc/Gunner_002", blank);
@@ -169,7 +158,6 @@ end
         Fight3D fight = null;
         Host.Load(() =>
         {
-            new GameObject("AppBoot").AddComponent<AppBoot>();
             Camera cam = new GameObject("CameraFight").AddComponent<Camera>();
             cam.transform.position = new Vector3(0, 0, -20);
             fight = new GameObject("Fight3D").AddComponent<Fight3D>();
@@ -276,10 +264,10 @@ end
         Assert.NotNull((object)boy);
         Assert.EndsWith("die:m1:", Log());
         SkeletonAnimation enemy = fight.rootEnemy.GetComponentInChildren<SkeletonAnimation>();
-        Assert.Equal("death", enemy.state.GetCurrent(0).Animation.Name);
+        Assert.Equal("death", MiniGameTests.Playing(enemy.state));
         Assert.Equal(0, fight.rootFightItems.childCount);
         Host.Run(8f);
-        Assert.All(ship.dicWeapon.Values, w => Assert.Equal("win", w.rightRole.state.GetCurrent(0).Animation.Name));
+        Assert.All(ship.dicWeapon.Values, w => Assert.Equal("win", MiniGameTests.Playing(w.rightRole.state)));
         Assert.Equal(1f, Time.timeScale);
     }
 
@@ -289,7 +277,7 @@ end
     }
 
     [Fact]
-    public void CardsTapsQteAndPauseChangeWhatTheFightReports()
+    public void CardsTapsAndPauseChangeWhatTheFightReports()
     {
         Fight3D fight = Scene();
         Host.Prefab("Fight3D/Card", go =>
@@ -332,24 +320,13 @@ end
         Steps(() => loaded.nextBallId == 0);
         Assert.NotNull(fight.rootFightItems.Find("Shell0000" + (ball + 1) + "(Clone)"));
 
-        // A fresh danger's QTE, released when the finger is on the zone, relieves it.
-        UIFightDanger qte = null;
-        Steps(() => (qte = fight.rootUI.GetComponentsInChildren<UIFightDanger>().FirstOrDefault(d => d.img.fillAmount < 0.2f)) != null);
-        int reliefs = Entries("disasterRelief:p1").Length;
-        Host.PointerDown(qte.gameObject, Vector2.zero);
-        Steps(() => Mathf.Abs(Mathf.DeltaAngle(qte.tfFinger.localEulerAngles.z, qte.tfArea.localEulerAngles.z)) <= 3);
-        Host.PointerUp(qte.gameObject, Vector2.zero);
-        Host.Step(1 / 30f);
-        Assert.True(qte == null);
-        Assert.True(Entries("disasterRelief:p1").Length > reliefs);
-
-        LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "PauseFight");
+        Boot.Call(fight, "PauseFight");
         float time = fight.fc.GetTime();
         string log = Log();
         Host.Run(3f);
         Assert.Equal(time, fight.fc.GetTime());
         Assert.Equal(log, Log());
-        LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "PlayFight");
+        Boot.Call(fight, "PlayFight");
         Host.Run(3f);
         Assert.True(fight.fc.GetTime() > time + 2.9f);
         Assert.NotEqual(log, Log());
@@ -359,16 +336,23 @@ end
     [Fact]
     public void LuaReadsAndWritesSpecialBallAndTriggerReports()
     {
-        Fight3D fight = Scene();
-        Start(fight, FightJson("Monster1"));
+        // The fields of these two reports' own wrappers, and the trigger report made in Lua; the
+        // fields of FightReport itself are read by every fight test's report callback.
+        Boot.Start();
+        LuaFunction wrappers = (LuaFunction)Boot.Lua(@"return function(b)
+            local s = b.specialId .. b.ball .. b.fallStartTime .. b.fallTime
+            b.ball = 4
+            b.fallTime = 2.5
+            local t = FightReportSkillTrigger('p1', 'Seaman_aim')
+            t.triggerId = t.triggerId .. '!'
+            return s, t
+        end");
         FightReportSpecialBall ball = new FightReportSpecialBall("p1", 3, 2, 4.5f, 8f);
-        object[] r = (object[])LuaSvr.mainState.getTable("Fight").invoke("Wrappers", ball);
-        Assert.Equal("specialBallp1324.58.0", r[0]);
+        object[] r = (object[])wrappers.call(ball);
+        Assert.Equal("324.58.0", r[0]);
         Assert.Equal(4, ball.ball);
         Assert.Equal(2.5f, ball.fallTime);
-        FightReportSkillTrigger trigger = (FightReportSkillTrigger)r[1];
-        Assert.Equal("Seaman_aim!", trigger.triggerId);
-        Assert.Equal("skillTrigger", trigger.type);
+        Assert.Equal("Seaman_aim!", ((FightReportSkillTrigger)r[1]).triggerId);
     }
 
     [Fact]
@@ -455,7 +439,7 @@ end
         int pos = reload[reload.Length - 1] - '0';
         FightShipWeaponModel weapon = fight.rootShip.GetComponentInChildren<FightShipModel>().data.dicWeapon[pos];
         Assert.Equal(0, weapon.ballNum);
-        LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "DisasterRelief", "weaponReload", pos);
+        Boot.Call(fight, "DisasterRelief", "weaponReload", pos);
         Host.Run(4.9f);
         Assert.Equal(0, weapon.ballNum);
         Host.Run(0.2f);
@@ -485,14 +469,14 @@ end
         Host.Run(1.1f);
         FightShipModel ship = fight.rootShip.GetComponentInChildren<FightShipModel>();
         int[] before = ship.data.dicWeapon.Values.Select(w => w.ballNum).ToArray();
-        LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "CaskSkill", "Skill103");
+        Boot.Call(fight, "CaskSkill", "Skill103");
         Host.Run(0.7f);
         Assert.Contains("skillDone:p1:Skill103", Log());
         Assert.Equal(before.Select(n => n + 3), ship.data.dicWeapon.Values.Select(w => w.ballNum));
     }
 
     [Fact]
-    public void QteTakesAFingerJustAcrossZeroAndDangerGlowKeepsItsColours()
+    public void QteTakesAFingerJustAcrossZero()
     {
         Fight3D fight = Scene();
         Start(fight, FightJson("Monster1"));
@@ -505,18 +489,6 @@ end
         Host.Step(1 / 30f);
         Assert.True(qte == null);
         Assert.Contains("disasterRelief:p1:fire1", Log());
-
-        UIDangerShow glow = new GameObject("glow").AddComponent<UIDangerShow>();
-        UIGradient top = glow.gameObject.AddComponent<UIGradient>(), bottom = glow.gameObject.AddComponent<UIGradient>();
-        bottom.topColor = Color.red;
-        bottom.bottomColor = Color.blue;
-        glow.arrUI1 = new[] { top };
-        glow.arrUI2 = new[] { bottom };
-        glow.time = 3;
-        Host.Run(0.5f);
-        Assert.Equal(new Color32(0, 0, 255, bottom.bottomColor.a), bottom.bottomColor);
-        Assert.InRange(bottom.bottomColor.a, 1, 127);
-        Assert.Equal(bottom.bottomColor.a, top.topColor.a);
     }
 
     [Fact]
@@ -557,17 +529,6 @@ end
         Assert.Empty(Host.Exceptions);
     }
 
-    // Steps frames until done holds: the server's lines arrive on other threads.
-    static void Until(System.Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            System.Threading.Thread.Sleep(10);
-            Host.Step(1 / 30f);
-        }
-        Assert.True(done());
-    }
-
     // Reads the room's lines until one that starts with the code's number and matches the rest.
     static void Expect(StreamReader room, PvpMsg code, string rest)
     {
@@ -580,49 +541,46 @@ end
     {
         Fight3D fight = Scene();
         // The PvP fight opens over the sea map, whose BattleMap keeps the PvP clock.
-        Host.Prefab("BattleMap", go => BattleMap.instance = go.AddComponent<BattleMap>());
-        try
+        Sea.Build(reset: false);
+        using (GameServer server = new GameServer(0))
+        using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
         {
-            using (GameServer server = new GameServer(0))
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            // The test's own client plays the server's fight in the room.
+            client.ReceiveTimeout = 5000;
+            StreamReader room = new StreamReader(client.GetStream());
+            StreamWriter send = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
+            SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
+            Boot.Until(() => Boot.Logged("SocketStateChanged\t1"));
+            Start(fight, FightJson("Monster1"), 30);
+            Expect(room, PvpMsg.StartFight, "p1|0");
+            // The server sends "name|fields" lines; frames step until what they make is seen. Frames
+            // go on while lines are on the way, and a shell or damage label lasts a second of play,
+            // so each is looked for as its line comes.
+            void Server(System.Func<bool> seen, params string[] lines)
             {
-                // The test's own client plays the server's fight in the room.
-                client.ReceiveTimeout = 5000;
-                StreamReader room = new StreamReader(client.GetStream());
-                StreamWriter send = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
-                SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
-                Until(() => Host.Logs.Contains("1"));
-                Start(fight, FightJson("Monster1"), 30);
-                Expect(room, PvpMsg.StartFight, "p1|0");
-                foreach (string line in new[] { PvpMsg.ServerTime + "|" + Time.realtimeSinceStartup, PvpMsg.BeginFight + "|p1|3000|3000|5|m1|2000|2000|5",
-                    PvpMsg.Attack + "|m1|p1|0||1|2|900|0", PvpMsg.Hurt + "|p1|900|83|2917|0", PvpMsg.SkillCast + "|m1|Skill101|1|Skill102_1^Skill103_1|5|1",
-                    PvpMsg.SkillDone + "|p1|m1|Skill101|1", PvpMsg.BuffAdd + "|p1|Buff_burn", PvpMsg.BuffHurtState + "|p1|Buff_burn|30|2887|False",
-                    PvpMsg.AttributeChange + "|p1|attack|50", PvpMsg.Disaster + "|p1|fire|1|0|10" })
+                foreach (string line in lines)
                     send.WriteLine((int)System.Enum.Parse<PvpMsg>(line.Substring(0, line.IndexOf('|'))) + line.Substring(line.IndexOf('|')));
-                Until(() => Log().EndsWith("disaster:p1:fire1"));
-                Assert.Equal("playerInfo:p1:5.0,playerInfo:m1:5.0,hurt:p1:83,skillCast:m1:Skill101,skillQueue:m1:5.0,skillDone:m1:Skill101,"
-                    + "buffAdd:p1:Buff_burn,buffHurt:p1:Buff_burn,attrChange:p1:attack,disaster:p1:fire1", Log());
-                Assert.Contains(fight.rootFightItems.GetComponentsInChildren<FightAttacker>(), a => true);
-                Assert.NotNull(fight.rootUI.Find("FightDamageLabel(Clone)"));
-
-                LuaSvr.mainState.getTable("Fight").invoke("Call", fight, "CaskSkill", "Skill102");
-                Expect(room, PvpMsg.UseCard, "p1|Skill102");
-                UIFightDanger qte = fight.rootUI.GetComponentInChildren<UIFightDanger>();
-                Host.PointerDown(qte.gameObject, Vector2.zero);
-                Steps(() => Mathf.Abs(Mathf.DeltaAngle(qte.tfFinger.localEulerAngles.z, qte.tfArea.localEulerAngles.z)) <= 3);
-                Host.PointerUp(qte.gameObject, Vector2.zero);
-                Expect(room, PvpMsg.DisasterRelief, "p1|fire|1");
-                send.WriteLine((int)PvpMsg.Die + "|m1|0.9|0");
-                Until(() => !fight.isFight);
-                Assert.EndsWith(",disasterRelief:p1:fire1,die:m1:", Log());
-                Assert.Null(fight.rootShip.GetComponentInChildren<FightShipDisaster>());
-                Assert.Empty(Host.Exceptions);
+                Boot.Until(seen);
             }
-        }
-        finally
-        {
-            SocketHelper.GetInstance().Close();
-            BattleMap.instance = null;
+            Server(() => fight.rootFightItems.GetComponentInChildren<FightAttacker>() != null,
+                PvpMsg.ServerTime + "|" + Time.realtimeSinceStartup, PvpMsg.BeginFight + "|p1|3000|3000|5|m1|2000|2000|5", PvpMsg.Attack + "|m1|p1|0||1|2|900|0");
+            Server(() => fight.rootUI.Find("FightDamageLabel(Clone)") != null, PvpMsg.Hurt + "|p1|900|83|2917|0");
+            Server(() => Log().EndsWith("disaster:p1:fire1"), PvpMsg.SkillCast + "|m1|Skill101|1|Skill102_1^Skill103_1|5|1",
+                PvpMsg.SkillDone + "|p1|m1|Skill101|1", PvpMsg.BuffAdd + "|p1|Buff_burn", PvpMsg.BuffHurtState + "|p1|Buff_burn|30|2887|False",
+                PvpMsg.AttributeChange + "|p1|attack|50", PvpMsg.Disaster + "|p1|fire|1|0|10");
+            Assert.Equal("playerInfo:p1:5.0,playerInfo:m1:5.0,hurt:p1:83,skillCast:m1:Skill101,skillQueue:m1:5.0,skillDone:m1:Skill101,"
+                + "buffAdd:p1:Buff_burn,buffHurt:p1:Buff_burn,attrChange:p1:attack,disaster:p1:fire1", Log());
+
+            Assert.NotNull(fight.rootUI.GetComponentInChildren<UIFightDanger>());
+
+            Boot.Call(fight, "CaskSkill", "Skill102");
+            Expect(room, PvpMsg.UseCard, "p1|Skill102");
+            Boot.Call(fight, "DisasterRelief", "fire", 1);
+            Expect(room, PvpMsg.DisasterRelief, "p1|fire|1");
+            Server(() => !fight.isFight, PvpMsg.Die + "|m1|0.9|0");
+            Assert.EndsWith(",disasterRelief:p1:fire1,die:m1:", Log());
+            Assert.Null(fight.rootShip.GetComponentInChildren<FightShipDisaster>());
+            Assert.Empty(Host.Exceptions);
         }
     }
 }

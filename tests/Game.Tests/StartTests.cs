@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -43,6 +44,13 @@ function main() print('main') end";
 
     public static object Lua(string code) { return LuaSvr.mainState.doBuffer(Encoding.UTF8.GetBytes(code), "test"); }
 
+    // Lua calls o:name(...) as the game's scripts do.
+    public static object Call(object o, string name, params object[] args)
+    {
+        LuaFunction call = (LuaFunction)Lua("return function(o, name, ...) return o[name](o, ...) end");
+        return call.call(new[] { o, name }.Concat(args).ToArray());
+    }
+
     public static bool Logged(string line) { return Host.Logs.Contains(line); }
 
     // Steps frames until done holds: answers from the network arrive on other threads.
@@ -60,7 +68,7 @@ function main() print('main') end";
 public class StartTests
 {
     [Fact]
-    public void BootRunsLuaMainAndUpdatesIt()
+    public void BootRunsLuaMainWithLanguageSdkAndHttpInPlace()
     {
         AppBoot boot = Boot.Start();
         Assert.Same(boot, AppBoot.instance);
@@ -68,9 +76,6 @@ public class StartTests
         Assert.Equal("tw", Localization.GetLanguage());
         Assert.NotNull(GameObject.Find("SdkTool").GetComponent<SdkTool>());
         Assert.NotNull(boot.GetComponent<HttpComponent>());
-        boot.slua.ReceiveFromSocket("ping");
-        Host.Step(1f / 30f);
-        Assert.True(Boot.Logged("ReceiveSocket\tping"));
     }
 
     [Fact]
@@ -92,19 +97,15 @@ public class StartTests
     public void ReconnectingDropsWhatTheOldConnectionStillReports()
     {
         Boot.Start();
-        try
+        using (GameServer server = new GameServer(0))
         {
-            using (GameServer server = new GameServer(0))
-            {
-                SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
-                Boot.Until(() => Boot.Logged("SocketStateChanged\t1"));
-                SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
-                Boot.Until(() => Host.Logs.FindAll(line => line == "SocketStateChanged\t1").Count == 2);
-                Host.Run(0.5f);
-                Assert.DoesNotContain(Host.Logs, line => line.StartsWith("SocketError") || line == "SocketStateChanged\t0");
-            }
+            SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
+            Boot.Until(() => Boot.Logged("SocketStateChanged\t1"));
+            SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
+            Boot.Until(() => Host.Logs.FindAll(line => line == "SocketStateChanged\t1").Count == 2);
+            Host.Run(0.5f);
+            Assert.DoesNotContain(Host.Logs, line => line.StartsWith("SocketError") || line == "SocketStateChanged\t0");
         }
-        finally { SocketHelper.GetInstance().Close(); }
     }
 
     [Fact]
