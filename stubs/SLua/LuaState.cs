@@ -305,7 +305,7 @@ return wrap,
         }
 
         // The generated wrappers (LuaObject subclasses with a static reg) first, then every other
-        // [CustomLuaClass] type by reflection.
+        // [CustomLuaClass] type, and Vector2, Vector3 and Color, by reflection.
         internal void bindAll()
         {
             List<MethodInfo> regs = new List<MethodInfo>();
@@ -327,6 +327,8 @@ return wrap,
                 }
             }
             foreach (MethodInfo reg in regs) reg.Invoke(null, new object[] { L });
+            // The engine's value types that the game's Lua-facing calls take, as SLua binds them.
+            custom.AddRange(new[] { typeof(UnityEngine.Vector2), typeof(UnityEngine.Vector3), typeof(UnityEngine.Color) });
             foreach (Type t in custom)
                 if (!classes.ContainsKey(t)) register(reflect(t));
         }

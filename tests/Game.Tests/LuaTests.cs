@@ -4,6 +4,7 @@ using SLua;
 using Spine.Unity;
 using Stubs;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class LuaTests
@@ -101,6 +102,33 @@ public class LuaTests
         UnityEngine.Object.Destroy(panel.gameObject);
         Host.Step(1f / 30f);
         Assert.True(Boot.Logged("panel closed"));
+    }
+
+    [Fact]
+    public void LuaBuildsTheVectorsAndColoursThatTheSeaAndTalkCallsTake()
+    {
+        Boot.Start();
+        BattleMap map = Sea.Build(reset: false);
+        UITalkMessage msg = new GameObject("talk", typeof(FightUIFollowTarget)).AddComponent<UITalkMessage>();
+        msg.txt = new GameObject("txt").AddComponent<Text>();
+        msg.txtName = new GameObject("name").AddComponent<Text>();
+        msg.imgHead = new GameObject("head").AddComponent<Image>();
+        GameObject target = new GameObject("captain");
+        target.transform.position = new Vector3(100, 50, 0);
+        LuaFunction f = (LuaFunction)Boot.Lua(@"return function(map, msg, target)
+            local V3, at = UnityEngine.Vector3, UnityEngine.Vector2(5, 6)
+            map:AddPath('m1', { V3(-6, -3), V3(-6, 3, 0) })
+            map:AddIsland('Island', 'isle', 'isle1', '', V3(at.x, at.y, 0), V3.zero, 2, 3, 0, false)
+            msg:SetData('Anne', 'AtlasHead', 'head_3', UnityEngine.Color(1, 0.5, 0, 1))
+            msg:FollowTarget(target, V3(0, 80, 0))
+            return map:AddMonster('mon1', 'monSole', 'm1', 0, false, 0, V3.zero, 0, 'ship1', 0)
+        end");
+        Monster m = (Monster)f.call(map, msg, target);
+        Host.Step(0.02f);
+        Assert.Equal(new[] { new Vector3(-6, -3), new Vector3(-6, 3) }, m.paths);
+        Assert.Equal(new Vector3(5, 6), map.rootIsland.GetChild(0).position);
+        Assert.Equal(new Color(1, 0.5f, 0, 1), msg.txt.color);
+        Assert.Equal(new Vector3(100, 130, 0), msg.transform.position);
     }
 
     [Fact]
