@@ -1,5 +1,5 @@
 /// <summary>
-/// NPC的性格: a Timid NPC flees from the player ship.
+/// An NPC's temper: a Timid NPC flees from the player ship.
 /// </summary>
 public enum AITypeEnum
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 实体基类: an object with a unique id that can take messages. soleID stays empty until the
+/// An object with a unique id that can take messages. soleID stays empty until the
 /// owner sets one, so CollisionModel.Start can make ids for objects nobody named.
 /// </summary>
 public class BaseGameEntity : MonoBehaviour

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// 玩家拖船: a drag (finger 0) that starts on the player ship draws a route, points minDis apart
+/// A drag (finger 0) that starts on the player ship draws a route, points minDis apart
 /// and cut short at islands; when the finger lifts the ship sails it with its ShipMove.
 /// Pause halts the ship and Resume sails on with what that Pause halted; Stop drops the route.
 /// </summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// 拖拽路线: the route a finger draws for a PvP ship; nodes are dropped from the front as the ship
+/// The route a finger draws for a PvP ship; nodes are dropped from the front as the ship
 /// walks them. A LineRenderer on the object, if any, shows the nodes.
 /// </summary>
 public class BattleMapShipDragLine : MonoBehaviour

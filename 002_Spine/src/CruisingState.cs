@@ -1,5 +1,5 @@
 /// <summary>
-/// 巡航: sails the route from the point nearest to the ship; ShipMove loops it by its loop type.
+/// Sails the route from the point nearest to the ship; ShipMove loops it by its loop type.
 /// </summary>
 public class CruisingState : State<SeaNpc>
 {
@@ -14,7 +14,7 @@ public class CruisingState : State<SeaNpc>
     }
 
     /// <summary>
-    /// 记住离开路线的位置, SearchPathState finds the way back to it.
+    /// Keeps where the ship left the route; SearchPathState finds the way back to it.
     /// </summary>
     public override void Exit(SeaNpc owner)
     {

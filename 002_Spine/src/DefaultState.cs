@@ -1,5 +1,5 @@
 /// <summary>
-/// 待机: the NPC stays where it is.
+/// The NPC stays where it is.
 /// </summary>
 public class DefaultState : State<SeaNpc>
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// 实体管理: the entities on the sea by soleID.
+/// The entities on the sea by soleID.
 /// </summary>
 public class EntityManager
 {

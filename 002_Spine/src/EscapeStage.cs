@@ -2,7 +2,7 @@ using UnityEngine;
 using AI;
 
 /// <summary>
-/// 逃跑: sails away from frightTar toward the sea's edge; once out of its reach (minAlertDis) it
+/// Sails away from frightTar toward the sea's edge; once out of its reach (minAlertDis) it
 /// goes back to wandering (acto) or to its route.
 /// </summary>
 public class EscapeStage : State<SeaNpc>

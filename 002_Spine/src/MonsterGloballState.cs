@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 全局状态: runs beside every state. A Timid NPC takes fright when the player ship comes within
-/// minAlertDis; messages mark a meeting, stop or resume the NPC.
+/// Runs beside every state. A Timid NPC takes fright when the player ship comes within
+/// minAlertDis.
 /// </summary>
 public class MonsterGloballState : State<SeaNpc>
 {
@@ -15,22 +15,5 @@ public class MonsterGloballState : State<SeaNpc>
             owner.frightTar = ship.gameObject;
             owner.SetFSM("EscapeStage");
         }
-    }
-
-    public override bool OnMessage(SeaNpc owner, Telegram telegram)
-    {
-        switch (telegram.msg)
-        {
-            case message_type.msg_meetEnemy:
-                owner.meetEnemy = true;
-                return true;
-            case message_type.msg_Pause:
-                owner.Stop();
-                return true;
-            case message_type.msg_Resume:
-                owner.Resume();
-                return true;
-        }
-        return false;
     }
 }

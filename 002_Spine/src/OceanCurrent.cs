@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// 洋流: a current along a route, drawn in the sea's colour. Init lays a trigger box over each
+/// A current along a route, drawn in the sea's colour. Init lays a trigger box over each
 /// span of path; the player ship sailing into one is carried along the curved route (pathPoints)
 /// from the nearest point to its end, faster by speedAcce. A frozen current carries nobody.
 /// </summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using AI;
 
 /// <summary>
-/// 追击: chases pursueTarget over the grid, planning again twice a second. After pursueTime
+/// Chases pursueTarget over the grid, planning again twice a second. After pursueTime
 /// seconds, or beyond maxAlertDis, it gives up: back to its route, else wandering (acto), else idle.
 /// </summary>
 public class PursueState : State<SeaNpc>

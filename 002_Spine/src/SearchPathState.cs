@@ -2,7 +2,7 @@ using UnityEngine;
 using AI;
 
 /// <summary>
-/// 寻路回到路线: sails the grid path to toPosAtPath, then cruises the route from there.
+/// Sails the grid path to toPosAtPath, then cruises the route from there.
 /// </summary>
 public class SearchPathState : State<SeaNpc>
 {

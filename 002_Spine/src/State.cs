@@ -1,5 +1,5 @@
 /// <summary>
-/// 状态基类: Enter on the way in, Execute every update, Exit on the way out.
+/// Enter on the way in, Execute every update, Exit on the way out.
 /// </summary>
 public abstract class State<T>
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// 状态机: the global state runs every update beside the current one. SetCurrentState only sets
+/// The global state runs every update beside the current one. SetCurrentState only sets
 /// the state; ChangeState exits the old one and enters the new one.
 /// </summary>
 public class StateMachine<T>

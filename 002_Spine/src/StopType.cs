@@ -1,5 +1,5 @@
 /// <summary>
-/// 冻结方式: a FOREVER freeze is sticky, an unfreeze BY_LOCK cannot release it (PlayerShip.Freeze,
+/// A FOREVER freeze is sticky, an unfreeze BY_LOCK cannot release it (PlayerShip.Freeze,
 /// SeaNpc.Freeze).
 /// </summary>
 public enum StopType

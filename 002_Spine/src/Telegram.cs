@@ -3,9 +3,5 @@
 /// </summary>
 public class Telegram
 {
-    public string sender;
-
-    public string receiver;
-
     public message_type msg;
 }

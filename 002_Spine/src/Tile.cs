@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 连连看的格子。type true means the cell holds a tile; idTex is the picture pairs are matched by.
+/// A link-game cell: type true means the cell holds a tile; idTex is the picture pairs are matched by.
 /// </summary>
 public class Tile : MonoBehaviour
 {
@@ -40,7 +40,7 @@ public class Tile : MonoBehaviour
     }
 
     /// <summary>
-    /// 消除：the cell becomes empty, so paths may pass it and it no longer counts as a tile.
+    /// Clears the cell: it becomes empty, so paths may pass it and it no longer counts as a tile.
     /// </summary>
     public void Del()
     {

@@ -2,7 +2,7 @@ using UnityEngine;
 using AI;
 
 /// <summary>
-/// 漫游: sails the grid to a random free cell, then on to another.
+/// Sails the grid to a random free cell, then on to another.
 /// </summary>
 public class WanderState : State<SeaNpc>
 {

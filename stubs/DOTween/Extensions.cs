@@ -64,21 +64,20 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Tweener Snapped(Tweener t, object target, bool snapping)
+        static Tweener On(Tweener t, object target)
         {
             t.target = target;
-            ((TweenerCore<Vector3>)t).options.snapping = snapping;
             return t;
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return Snapped(DOTween.To(() => target.position, x => target.position = x, endValue, duration), target, snapping);
+            return On(DOTween.To(() => target.position, x => target.position = x, endValue, duration), target);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return Snapped(DOTween.To(() => target.localPosition, x => target.localPosition = x, endValue, duration), target, snapping);
+            return On(DOTween.To(() => target.localPosition, x => target.localPosition = x, endValue, duration), target);
         }
 
         // Blendable: adds each frame's share of the rotation, so other tweens on the rotation still apply.
@@ -98,7 +97,7 @@ namespace DG.Tweening
         {
             Tweener t = Shake(duration, new Vector3(strength, strength, strength), true, vibrato, randomness, fadeOut,
                 () => target.localPosition, x => target.localPosition = x);
-            return Snapped(t, target, snapping);
+            return On(t, target);
         }
 
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
@@ -144,7 +143,6 @@ namespace DG.Tweening
         {
             Tweener t = DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration);
             t.target = target;
-            ((TweenerCore<Vector2>)t).options.snapping = snapping;
             return t;
         }
 

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -169,7 +168,6 @@ namespace DG.Tweening.Core
         readonly DOSetter<T> setter;
         readonly Func<T, T, float, T> lerp;
         internal T startValue, endValue;
-        internal VectorOptions options;
         // Set for shakes: the value by eased progress, as offsets from the start value.
         internal Func<T, float, T> path;
 
@@ -187,26 +185,12 @@ namespace DG.Tweening.Core
         {
             float e = Evaluate(ease, progress);
             T value = path != null ? path(startValue, e) : e == 1f ? endValue : lerp(startValue, endValue, e);
-            if (options.snapping) value = Snap(value);
             setter(value);
-        }
-
-        static T Snap(T value)
-        {
-            object v = value;
-            if (v is float) v = (float)Math.Round((float)v);
-            else if (v is Vector2) v = new Vector2((float)Math.Round(((Vector2)v).x), (float)Math.Round(((Vector2)v).y));
-            else if (v is Vector3) v = new Vector3((float)Math.Round(((Vector3)v).x), (float)Math.Round(((Vector3)v).y), (float)Math.Round(((Vector3)v).z));
-            return (T)v;
         }
     }
 }
 
-// The namespace the files import; here it holds a tween's snapping option.
+// The namespace the files import.
 namespace DG.Tweening.Plugins.Options
 {
-    public struct VectorOptions
-    {
-        public bool snapping;
-    }
 }

@@ -2,7 +2,6 @@
 // the helpers the generated wrappers (Lua_*) and LuaDelegation inherit, and the metamethods
 // through which Lua reaches C# objects and class tables.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using KeraLua;
@@ -279,18 +278,8 @@ namespace SLua
                     }
                     if (m != null && m.get != null) return m.get(l);
                 }
-                // Lists and arrays by C# index (from 0), dictionaries by key; otherwise nil.
                 lua.PushBoolean(true);
-                IDictionary d = o as IDictionary;
-                if (o is IList && lua.Type(2) == LuaType.Number)
-                    push(lua, ((IList)o)[(int)lua.ToInteger(2)]);
-                else if (d != null && match(lua, 2, dictTypes(o)[0]))
-                {
-                    object k = toObject(lua, 2, dictTypes(o)[0]);
-                    push(lua, d.Contains(k) ? d[k] : null);
-                }
-                else
-                    lua.PushNil();
+                lua.PushNil();
                 return 2;
             }
             catch (Exception e)
@@ -308,36 +297,14 @@ namespace SLua
                 object o = st.objectAt(lua, 1);
                 string key = lua.Type(2) == LuaType.String ? lua.ToString(2, false) : null;
                 LuaMember m = key != null ? st.findMember(o.GetType(), key, true) : null;
-                if (m != null && m.set != null)
-                {
-                    lua.Remove(2);
-                    return m.set(l);
-                }
-                if (o is IList && lua.Type(2) == LuaType.Number)
-                {
-                    Type t = o.GetType();
-                    Type elem = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : typeof(object);
-                    ((IList)o)[(int)lua.ToInteger(2)] = toObject(lua, 3, elem);
-                }
-                else if (o is IDictionary && m == null)
-                {
-                    Type[] kv = dictTypes(o);
-                    ((IDictionary)o)[toObject(lua, 2, kv[0])] = toObject(lua, 3, kv[1]);
-                }
-                else throw new Exception("can't set " + key + " of " + o.GetType().Name);
-                lua.PushBoolean(true);
-                return 1;
+                if (m == null || m.set == null) throw new Exception("can't set " + key + " of " + o.GetType().Name);
+                lua.Remove(2);
+                return m.set(l);
             }
             catch (Exception e)
             {
                 return error(l, e);
             }
-        }
-
-        static Type[] dictTypes(object o)
-        {
-            Type t = o.GetType();
-            return t.IsGenericType ? t.GetGenericArguments() : new Type[] { typeof(object), typeof(object) };
         }
 
         static int objToString(IntPtr l)

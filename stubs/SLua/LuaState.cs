@@ -210,11 +210,6 @@ return wrap,
             return p == IntPtr.Zero ? null : objs[Marshal.ReadInt32(p)];
         }
 
-        internal bool isObject(KLua l, int index)
-        {
-            return l.TestUserData(index, LuaObject.ObjectMeta) != IntPtr.Zero;
-        }
-
         internal void freeObject(KLua l, int index)
         {
             int slot = Marshal.ReadInt32(l.ToUserData(index));

@@ -11,7 +11,6 @@ namespace Spine
     public class AnimationStateData
     {
         internal SkeletonData skeletonData;
-        readonly Dictionary<(Animation, Animation), float> mixes = new Dictionary<(Animation, Animation), float>();
 
         public AnimationStateData(SkeletonData skeletonData)
         {
@@ -27,13 +26,6 @@ namespace Spine
             if (from == null) throw new ArgumentException("Animation not found: " + fromName, "fromName");
             Animation to = skeletonData.FindAnimation(toName);
             if (to == null) throw new ArgumentException("Animation not found: " + toName, "toName");
-            mixes[(from, to)] = duration;
-        }
-
-        public float GetMix(Animation from, Animation to)
-        {
-            float duration;
-            return mixes.TryGetValue((from, to), out duration) ? duration : DefaultMix;
         }
     }
 

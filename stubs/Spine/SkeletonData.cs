@@ -138,8 +138,8 @@ namespace Spine
         public string Name { get { return name; } }
     }
 
-    // Reads the parts of a skeleton JSON export the code uses (skins as the 3.6 object form or the
-    // later array form). Bone positions are multiplied by scale, as the runtime does.
+    // Reads the parts of a skeleton JSON export the code uses (skins in the 3.6 object form). Bone
+    // positions are multiplied by scale, as the runtime does.
     static class SkeletonJson
     {
         internal static SkeletonData Read(string json, float scale)
@@ -174,17 +174,7 @@ namespace Spine
                         data.slots.Add(new SlotData(data.slots.Count, Text(map, "name"), bone) { attachmentName = Text(map, "attachment") });
                     }
                 if (root.TryGetProperty("skins", out list))
-                {
-                    if (list.ValueKind == JsonValueKind.Object)
-                        foreach (JsonProperty skin in list.EnumerateObject()) ReadSkin(data, skin.Name, skin.Value);
-                    else
-                        foreach (JsonElement skin in list.EnumerateArray())
-                        {
-                            JsonElement attachments;
-                            if (!skin.TryGetProperty("attachments", out attachments)) attachments = default(JsonElement);
-                            ReadSkin(data, Text(skin, "name"), attachments);
-                        }
-                }
+                    foreach (JsonProperty skin in list.EnumerateObject()) ReadSkin(data, skin.Name, skin.Value);
                 if (root.TryGetProperty("animations", out list))
                     foreach (JsonProperty animation in list.EnumerateObject())
                         data.animations.Add(new Animation(animation.Name, LatestTime(animation.Value)));
@@ -195,14 +185,13 @@ namespace Spine
         static void ReadSkin(SkeletonData data, string name, JsonElement attachments)
         {
             Skin skin = new Skin(name);
-            if (attachments.ValueKind == JsonValueKind.Object)
-                foreach (JsonProperty slot in attachments.EnumerateObject())
-                {
-                    int slotIndex = data.FindSlotIndex(slot.Name);
-                    if (slotIndex < 0) throw new Exception("Slot not found: " + slot.Name);
-                    foreach (JsonProperty entry in slot.Value.EnumerateObject())
-                        skin.AddAttachment(slotIndex, entry.Name, ReadAttachment(entry.Value, entry.Name));
-                }
+            foreach (JsonProperty slot in attachments.EnumerateObject())
+            {
+                int slotIndex = data.FindSlotIndex(slot.Name);
+                if (slotIndex < 0) throw new Exception("Slot not found: " + slot.Name);
+                foreach (JsonProperty entry in slot.Value.EnumerateObject())
+                    skin.AddAttachment(slotIndex, entry.Name, ReadAttachment(entry.Value, entry.Name));
+            }
             data.skins.Add(skin);
             if (name == "default") data.defaultSkin = skin;
         }

@@ -142,15 +142,13 @@ public class LuaTests
             local a = T()
             a.skeletonJSON = json a.atlasAssets = {atlas} a.fromAnimation = {'idle'} a.toAnimation = {'run'} a.duration = {0.2}
             local loaded = a.IsLoaded
-            local data = a:GetSkeletonData(true)
-            return a, data, loaded, a.IsLoaded, T.CreateRuntimeInstance(json, {atlas}, true, 0.02), T.CreateRuntimeInstance(json, atlas, false, 0.03)
+            a:GetSkeletonData(true)
+            return a, loaded, a.IsLoaded, T.CreateRuntimeInstance(json, {atlas}, true, 0.02), T.CreateRuntimeInstance(json, atlas, false, 0.03)
         end");
         object[] r = (object[])f.call(json, atlas);
-        SkeletonDataAsset a = (SkeletonDataAsset)r[0], many = (SkeletonDataAsset)r[4], one = (SkeletonDataAsset)r[5];
-        Spine.SkeletonData data = (Spine.SkeletonData)r[1];
-        Assert.Equal(new object[] { false, true }, new[] { r[2], r[3] });
+        SkeletonDataAsset a = (SkeletonDataAsset)r[0], many = (SkeletonDataAsset)r[3], one = (SkeletonDataAsset)r[4];
+        Assert.Equal(new object[] { false, true }, new[] { r[1], r[2] });
         Assert.Equal(new[] { atlas }, a.atlasAssets);
-        Assert.Equal(0.2f, a.GetAnimationStateData().GetMix(data.FindAnimation("idle"), data.FindAnimation("run")));
         Assert.True(many.IsLoaded && !one.IsLoaded);
         Assert.Equal(new[] { atlas }, one.atlasAssets);
         Assert.Equal(0.03f, one.scale);

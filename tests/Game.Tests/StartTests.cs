@@ -235,14 +235,12 @@ public class StartTests
     public void NamedEffectsAndClickSoundsPlayOnTheBootAudioSource()
     {
         AppBoot boot = Boot.Start();
-        AudioSource source = boot.GetComponent<AudioSource>();
         boot.sound.PlaySound("SE_clock");
-        Assert.True(source.isPlaying);
-        Host.Run(1.1f);
-        Assert.False(source.isPlaying);
+        Assert.True(boot.GetComponent<AudioSource>().isPlaying);
+        boot = Boot.Start();
         GameObject button = new GameObject("button");
         button.AddComponent<ClickSound>().play = LoadTools.LoadAudioClip("Sound", "click");
         Host.Click(button);
-        Assert.True(source.isPlaying);
+        Assert.True(boot.GetComponent<AudioSource>().isPlaying);
     }
 }

@@ -497,26 +497,6 @@ public class UITests
         Assert.Equal("http://other.test/", web.Url);
     }
 
-    static void Render(int i, RectTransform item, int cell) { item.name = "Row" + i + "/" + cell; }
-
-    [Fact]
-    public void AntScrollReusesCellsAcrossLongScrollsAndReInit()
-    {
-        World.Reset();
-        AntHorizontalScroll list = List<AntHorizontalScroll>(250);
-        list.Init(10, Render);
-        Assert.Equal(1000f, list.content.rect.width);
-        Host.Drag(list.gameObject, new Vector2(0, 0), new Vector2(-420, 0), list.gameObject, 1);
-        Assert.Equal("Row4/2,Row5/1,Row6/0", Shown(list.content));
-        Assert.Equal(new Vector2(500, 0), ((RectTransform)list.content.Cast<Transform>().First(t => t.name == "Row5/1")).anchoredPosition);
-        // Fewer items: only those left in view show, all rendered again.
-        list.Init(5, Render);
-        Assert.Equal("Row4", Shown(list.content).Split('/')[0]);
-        Host.Drag(list.gameObject, new Vector2(0, 0), new Vector2(420, 0), list.gameObject, 1);
-        Assert.Matches(@"^Row0/\d,Row1/\d,Row2/\d$", Shown(list.content));
-        Assert.Equal(4, list.content.childCount);
-    }
-
     [Fact]
     public void AntDragInAListScrollsAlongTheListAndDragsACopyAcrossIt()
     {

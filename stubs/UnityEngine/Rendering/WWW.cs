@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): WWW and WWWForm. A WWW hands its request to
-// System.Net.Http.HttpClient at once (a POST when it has a form, else a GET; file:// addresses are
-// read from disk) and is a CustomYieldInstruction, so `yield return www` waits for the answer. No
-// code adds fields to a form, so a form's body is always empty (url-encoded, as Unity sends it).
+// System.Net.Http.HttpClient at once (a POST when it has a form, else a GET) and is a
+// CustomYieldInstruction, so `yield return www` waits for the answer. No code adds fields to a
+// form, so a form's body is always empty (url-encoded, as Unity sends it).
 using System;
-using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -34,11 +33,6 @@ namespace UnityEngine
             Answer answer = new Answer();
             try
             {
-                if (url.StartsWith("file://"))
-                {
-                    answer.bytes = await File.ReadAllBytesAsync(new Uri(url).LocalPath);
-                    return answer;
-                }
                 HttpRequestMessage message = new HttpRequestMessage(post ? HttpMethod.Post : HttpMethod.Get, url);
                 if (post)
                 {
