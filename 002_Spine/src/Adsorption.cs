@@ -22,7 +22,7 @@ public class Adsorption: MonoBehaviour
            end = BattleMap.instance.playerShip.transform.position;
         }
 
-        middle = new Vector3((start.x+ end.y)/2, start.y+ .1f, 0);
+        middle = new Vector3((start.x+ end.x)/2, start.y+ .1f, 0);
         Destroy(gameObject, 1 / speed);
         deathTime = 0;
     }

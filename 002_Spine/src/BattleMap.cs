@@ -367,6 +367,11 @@ public class BattleMap : MonoBehaviour {
         {
             GameObject parents = LoadTools.LoadGameObject("Sea", "ship");
             GameObject mode = LoadTools.LoadGameObject("ShipModel", modeName, parents);
+            if (mode == null)
+            {
+                Debug.LogError("离线玩家路径舰船模型为空");
+                return null;
+            }
             if (_mgrSeaPath.monsterWays.ContainsKey(pathID))
             {
                 ways = _mgrSeaPath.monsterWays[pathID];
@@ -475,7 +480,7 @@ public class BattleMap : MonoBehaviour {
     {
         Monster m = _mgrMonster.GetMonsterFromSoleID(soleID);
         print(m);
-        if (m != null)
+        if (m != null && _mgrSeaPath.monsterWays.ContainsKey(pathID))
         {
             m.SetPath(_mgrSeaPath.monsterWays[pathID], moveToPath, moveType, pathIndex);
         }
@@ -686,7 +691,11 @@ public class BattleMap : MonoBehaviour {
 
     public void CameraFollow( string id, float delay)
     {
-        cameraDrag.CameraFollow(_mgrMonster.GetMonsterFromSoleID(id).gameObject, delay);
+        Monster m = _mgrMonster.GetMonsterFromSoleID(id);
+        if (m != null)
+        {
+            cameraDrag.CameraFollow(m.gameObject, delay);
+        }
     }
 
     public void CameraMoveToMonster(string id, float delay)

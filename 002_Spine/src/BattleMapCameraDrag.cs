@@ -247,6 +247,7 @@ public class BattleMapCameraDrag : MonoBehaviour
     {
         if (isMoveing)
         {
+            mPressed = beginDrag = false;
             return;
         }
         if (dragEnable && beginDrag)
@@ -304,7 +305,7 @@ public class BattleMapCameraDrag : MonoBehaviour
             }
             else
             {
-                target.DOMove(target.transform.position - constrain, 0.5f);
+                moveToPos = target.DOMove(target.transform.position - constrain, 0.5f);
                 _enableTween = true;
                 mMomentum = Vector2.zero;
             }

@@ -108,6 +108,8 @@ public class BattleMapShipMove : MonoBehaviour {
     public void PathClear () {
         _path.Clear ();
         _stop = true;
+        _stepTime = 0;
+        _stepNeedTime = 0;
     }
 
     public void PathAdd (Vector3 v) {

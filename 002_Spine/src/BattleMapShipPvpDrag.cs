@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Records a finger-drawn path from this ship and walks a position along it at shipMove.speed. It
@@ -77,7 +78,7 @@ public class BattleMapShipPvpDrag : MonoBehaviour {
         // Sends "playerId|x|y" at most once per stepMaxTime real seconds, and only while a segment
         // is being walked. Real time is used, so it is unaffected by time scale.
         if (Time.realtimeSinceStartup - _lastTime > shipMove.stepMaxTime) {
-            SocketHelper.SendMsg(PvpMsg.UpdatePos, playerId + "|" + _position.x + "|" + _position.y);
+            SocketHelper.SendMsg(PvpMsg.UpdatePos, playerId + "|" + _position.x.ToString(CultureInfo.InvariantCulture) + "|" + _position.y.ToString(CultureInfo.InvariantCulture));
             _lastTime = Time.realtimeSinceStartup;
         }
     }

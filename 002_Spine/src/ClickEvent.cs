@@ -9,7 +9,7 @@ public class ClickEvent : MonoBehaviour,IPointerClickHandler
         AppBoot.instance.slua.SendEvent("ClickEvent",gameObject.name);
         // Removes only this component, so the event fires once even though both a UI click and a
         // tap can trigger it.
-        GameObject.Destroy(this);
+        GameObject.DestroyImmediate(this);
     }
 
     void Awake() {
@@ -24,7 +24,7 @@ public class ClickEvent : MonoBehaviour,IPointerClickHandler
         // A tap counts only if it picked this exact object.
         if (gesture.pickedObject == gameObject) {
             AppBoot.instance.slua.SendEvent("ClickEvent",gameObject.name);
-            GameObject.Destroy(this);
+            GameObject.DestroyImmediate(this);
         }
     }
 }

@@ -142,7 +142,7 @@ public class Fight3D : MonoBehaviour
         if (fightShip == null)
         {
             fightShip = godcObjship.AddComponent<FightShipSpine>();
-            skeletonAnimation.Skeleton.SetSkin(skeletonAnimation.Skeleton.Data.skins.Items[1].name);
+            if (skeletonAnimation != null) skeletonAnimation.Skeleton.SetSkin(skeletonAnimation.Skeleton.Data.skins.Items[1].name);
         }
 
         _dicPlayerShip[fightPlayerData.userData.userID] = fightShip;

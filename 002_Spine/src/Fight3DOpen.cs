@@ -17,6 +17,8 @@ public class Fight3DOpen : MonoBehaviour
     [DoNotToLua]
     public GameObject objShipFar;
 
+    private float _timeScale = 1;
+
     /// <summary>
     /// 创建舰船放在近处
     /// </summary>
@@ -32,11 +34,14 @@ public class Fight3DOpen : MonoBehaviour
         objShip.transform.localPosition = localPosition;
         SkeletonAnimation sa = objShip.GetComponent<SkeletonAnimation>();
         sa.state.SetAnimation(0, skeletonAnimation, true);
-        sa.Skeleton.SetSkin(sa.Skeleton.Data.skins.Items[star].name);
+        if (sa.Skeleton.Data.skins.Items.Length > star)
+        {
+            sa.Skeleton.SetSkin(sa.Skeleton.Data.skins.Items[star].name);
+        }
 
         objShipNear.GetComponent<Animator>().Play(animator, 0, float.NegativeInfinity);
 
-        Time.timeScale = 0.5f;
+        Time.timeScale = _timeScale = 0.5f;
     }
 
     /// <summary>
@@ -73,7 +78,7 @@ public class Fight3DOpen : MonoBehaviour
         }
         else
         {
-            Time.timeScale = 1;
+            Time.timeScale = _timeScale;
         }
     }
 

@@ -82,8 +82,8 @@ public class FightDirectionalWave : MonoBehaviour {
 		}
 		var _dataposition = position - _instance.transform.position;
 
-		var zPos = (int)_dataposition.z / _instance.gridSize + 1;
-		var xPos = (int)_dataposition.x / _instance.gridSize + 1;
+		var zPos = (int)_dataposition.z / _instance.gridSize;
+		var xPos = (int)_dataposition.x / _instance.gridSize;
 		var loca = zPos * _instance.width + xPos;
 		if (loca < 0 || loca >= _instance.vertices.Length) {
 			return 0;

@@ -120,7 +120,6 @@ public class FightSailor : MonoBehaviour {
 
 	//移动  
 	public void MoveTo(Vector3 v, float bound, TweenCallback callback){
-		var time = (v - transform.localPosition).magnitude / (speed * bound);
 		if (pos == 1) {
 			if (v.x > 0) {
 				transform.localPosition = Right;
@@ -129,6 +128,7 @@ public class FightSailor : MonoBehaviour {
 			}
 			pos = 0;
 		}
+		var time = (v - transform.localPosition).magnitude / (speed * bound);
 		gameObject.SetActive (true);
 		if (v.x < transform.localPosition.x) {
 			transform.localEulerAngles = new Vector3 (0, 180, 0);

@@ -201,6 +201,8 @@ public class FightShipModel : FightShip {
         }
         else if (disaster == "sailor") {
             dicWeapon[pos].SailorCure();
+            data.dicWeapon[pos].brokenStartTime = 0;
+            data.dicWeapon[pos].brokenEndTime = 0;
         }
         else if (disaster == "drunken")  {
             dicWeapon[pos].SailorDrunkenEnd();

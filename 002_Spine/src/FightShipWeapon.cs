@@ -40,6 +40,12 @@ public class FightShipWeapon : MonoBehaviour
         skinnedMeshRenderer.materials = m;
     }
 
+    void OnDestroy()
+    {
+        foreach (Material mat in skinnedMeshRenderer.materials)
+            Destroy(mat);
+    }
+
     public void SetGunner(FightSoldierGunnerData v)
     {
         if (v == null)
@@ -82,7 +88,7 @@ public class FightShipWeapon : MonoBehaviour
         if (_isBroken)
         {
             _colorA += Time.deltaTime * 360;
-            material.SetColor("_Color", new Color(1, 0, 0, (Mathf.Sin(_colorA) * 75 + 75) / 255));
+            material.SetColor("_Color", new Color(1, 0, 0, (Mathf.Sin(_colorA * Mathf.Deg2Rad) * 75 + 75) / 255));
         }
 
         if (_isBroken && !data.isRepairing)

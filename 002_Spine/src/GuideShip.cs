@@ -31,6 +31,7 @@ public class GuideShip : MonoBehaviour {
         }
         if(t > 3f){
             meshRenderer.materials = oldMaterial;
+            Destroy(material);
             Destroy(this);
         }
     }

@@ -66,13 +66,16 @@ public class HttpComponent : MonoBehaviour {
 
 		yield return www;
 
-		// On error only a log line is written and the callback is not called.
+		// On error a log line is written and the callback gets null.
 		if (!string.IsNullOrEmpty (www.error)) {
 			Debug.Log (_requestData.url + " | " + www.error);
+			if (_requestData.callback != null)
+				_requestData.callback(null);
 		} else {
 			if (_requestData.callback != null)
 				_requestData.callback(www.bytes);
 		}
+		www.Dispose();
 
 		// Clear before NextRequest, or the queue would stay blocked.
 		_requestData = null;

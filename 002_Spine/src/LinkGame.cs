@@ -154,6 +154,7 @@ public class LinkGame : MonoBehaviour
         win = false;
         tileA = null;
         warningSound = false;
+        oldGameTime = 1f;
 
         gameTime = totalTime;
         objStart.SetActive(false);
@@ -162,8 +163,9 @@ public class LinkGame : MonoBehaviour
         HideLine();
         Spawn();
 
-        // Check is started by name so that Compare can stop and restart it with
+        // Check is started by name so that Compare, and a restart, can stop and restart it with
         // StopCoroutine("Check").
+        StopCoroutine("Check");
         StartCoroutine("Check");
     }
 

@@ -64,7 +64,7 @@ public static class Tools
         float totalDampening = Mathf.Pow(dampeningFactor, ms);
         // Distance covered while the velocity decays, which is the integral of the factor over ms.
         // The example above gives about 15.9 times velocity before the 0.06 scale.
-        Vector2 movement = velocity * ((totalDampening - 1f) / Mathf.Log(dampeningFactor));
+        Vector2 movement = dampeningFactor == 1f ? velocity * ms : velocity * ((totalDampening - 1f) / Mathf.Log(dampeningFactor));
         velocity = velocity * totalDampening;
         return movement * 0.06f;
     }

@@ -130,7 +130,7 @@ public class Monster : SeaNpc
     {
         if (death)
             return;
-        base.ShipExitTrigger(other, collider);
+        base.ShipStayTrigger(other, collider);
         if (collider.name == "circle")
         {
             if (attitude != 1)

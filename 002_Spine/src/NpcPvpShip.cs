@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using System.Collections;
 
@@ -89,7 +90,7 @@ public class NpcPvpShip : CollisionModel {
             else if (code == 25)
             {
 
-                SetBornPos(float.Parse(arrReceiveData[2]), float.Parse(arrReceiveData[3]));
+                SetBornPos(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture), float.Parse(arrReceiveData[3], CultureInfo.InvariantCulture));
                 gameObject.layer = LayerMask.NameToLayer("Default");
             }
             else if (code == 33)
@@ -99,12 +100,12 @@ public class NpcPvpShip : CollisionModel {
             }
             else if (code == 37)
             {
-                shipMove.SetSpeed(float.Parse(arrReceiveData[2]) / 100f);
+                shipMove.SetSpeed(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture) / 100f);
             }
             else if (code == 32)
             {
 
-                Vector3 pos = new Vector3(float.Parse(arrReceiveData[2]), float.Parse(arrReceiveData[3]), 0);
+                Vector3 pos = new Vector3(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture), float.Parse(arrReceiveData[3], CultureInfo.InvariantCulture), 0);
                 shipMove.MoveTo(pos, 1);
             }
         }

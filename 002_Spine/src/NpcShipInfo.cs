@@ -82,7 +82,7 @@ public class NpcShipInfo : MonoBehaviour
 
 	public void Hide(bool hide) {
 		if (!lockHide) {
-			gameObject.SetActive(hide);
+			gameObject.SetActive(!hide);
 		}
 	}
 }

@@ -129,6 +129,7 @@ public class NumberSumGame : MonoBehaviour
             // The spawn interval never drops below 0.8 seconds.
             creatTime = Mathf.Max(0.8f, creatTime);
             yield return new WaitForSeconds(creatTime);
+            if (gameOver) break;
             // Stops once fewer than two tiles are free or no number is left on the board.
             if (allEmptyNum.Count > 1 && allEmptyNum.Count < x*y)
             {

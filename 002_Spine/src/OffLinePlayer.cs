@@ -97,7 +97,7 @@ public class OffLinePlayer : SeaNpc
         if (death)
             return;
 
-        base.ShipExitTrigger(other, collider);
+        base.ShipStayTrigger(other, collider);
         if (collider is CircleCollider2D)
         {
             if (attitude != 1)

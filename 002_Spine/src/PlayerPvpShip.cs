@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using System.Collections;
 
@@ -105,7 +106,7 @@ public class PlayerPvpShip : CollisionModel {
             else if (code == 25)
             {
                 //出生
-                SetBornPos(float.Parse(arrReceiveData[2]), float.Parse(arrReceiveData[3]));
+                SetBornPos(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture), float.Parse(arrReceiveData[3], CultureInfo.InvariantCulture));
                 LoadTools.ChangeLayer(gameObject, 0);
                 if (isPlayer)
                 {
@@ -137,7 +138,7 @@ public class PlayerPvpShip : CollisionModel {
             }
             else if (code == 37)
             {
-                shipMove.SetSpeed(float.Parse(arrReceiveData[2]) / 100f);
+                shipMove.SetSpeed(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture) / 100f);
             }
             else if (code == 38)
             {
@@ -159,7 +160,7 @@ public class PlayerPvpShip : CollisionModel {
             else if (code == 32)
             {
 
-                Vector3 pos = new Vector3(float.Parse(arrReceiveData[2]), float.Parse(arrReceiveData[3]), 0);
+                Vector3 pos = new Vector3(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture), float.Parse(arrReceiveData[3], CultureInfo.InvariantCulture), 0);
                 shipMove.MoveTo(pos, 1);
             }
 

@@ -22,6 +22,7 @@ public class SkeletonGraphicCrewRandomIdle : MonoBehaviour
     void Start()
     {
         _skeletonGraphic = GetComponent<SkeletonGraphic>();
+        _skeletonGraphic.AnimationState.Complete -= AnimationCompleteHandler;
         _skeletonGraphic.AnimationState.Complete += AnimationCompleteHandler;
 
         Idle();

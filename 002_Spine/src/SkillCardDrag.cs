@@ -18,6 +18,7 @@ public class SkillCardDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
     {
         if(_isDraging)
         {
+            eventData.pointerDrag = null;
             return;
         }
         _isDraging = true;

@@ -86,6 +86,7 @@ public class Squirrel : MonoBehaviour {
 
 	public void Die() {
 		die = true;
+		startMove = false;
 		skeSquirrel.transform.localScale = new Vector3((Random.Range(0,2) - 0.5f)*2, 1);
 		skeSquirrel.AnimationState.SetAnimation(0, "death", false);
 	}

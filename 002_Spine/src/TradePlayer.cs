@@ -50,7 +50,7 @@ public class TradePlayer : SeaNpc
 		{
 			return;
 		}
-		base.ShipExitTrigger(other, collider);
+		base.ShipStayTrigger(other, collider);
 		if (collider is CircleCollider2D && attitude != 1)
 		{
 			float dis = Vector3.Distance(other.transform.position, transform.position) - 0.56f;

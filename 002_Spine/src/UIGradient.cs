@@ -15,6 +15,8 @@ public class UIGradient : BaseMeshEffect
     /// </summary>
     public override void ModifyMesh(VertexHelper vh)
     {
+        if (!IsActive())
+            return;
         List<UIVertex> vertexList = new List<UIVertex>();
         vh.GetUIVertexStream(vertexList);
         int count = vertexList.Count;

@@ -14,6 +14,7 @@ public class UISea : MonoBehaviour {
 
     public float windSpeed = 1;
     public LayerMask beaconMask = 0;
+    private Vector3 vv = Vector3.zero;
 
     void Start() {
     }
@@ -67,7 +68,6 @@ public class UISea : MonoBehaviour {
             Vector2 a = new Vector2(transform.position.x + _dir.x * 10000, transform.position.y + _dir.y * 10000);
             var h = Physics2D.Linecast(a, new Vector2(transform.position.x, transform.position.y), beaconMask);
             if (h.transform != null) {
-                Vector3 vv = Vector3.zero;
                 Vector3 target = transform.InverseTransformPoint(h.point) - _dir.normalized * offset;
 
                 // Snap into place on first show, then smooth afterwards.

@@ -272,7 +272,7 @@ public class UISquirrel : MonoBehaviour {
 			runways[i] = rect;
 		}
 
-		for (int i = 0; i < Random.Range(startMinNum, startMaxNum + 1); i++) {
+		for (int i = 0, n = Random.Range(startMinNum, startMaxNum + 1); i < n; i++) {
 			RefreshSquirrel();
 		}
 

@@ -514,14 +514,14 @@ end
         Assert.Equal("star1", near.Skeleton.Skin.Name);
         Assert.Equal(new Vector3(2, 0, 0), near.transform.localPosition);
         Assert.True(open.objShipNear.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("sail"));
-        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0.5f, Time.timeScale);
         Host.Touch(0, new Vector2(100, 100), TouchPhase.Began);
         Host.Step(1 / 30f);
         Assert.Equal(5f, Time.timeScale);
         Host.Touch(0, new Vector2(100, 100), TouchPhase.Ended);
         Host.Step(1 / 30f);
         Host.Step(1 / 30f);
-        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0.5f, Time.timeScale);
         float y = ship.localPosition.y;
         Host.Run(0.3f);
         Assert.NotEqual(0f, y);

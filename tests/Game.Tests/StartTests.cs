@@ -139,12 +139,12 @@ public class StartTests
             bool wwwMissing = false;
             HTTPResponse found = null, missing = null;
             HttpComponent.WWW(url + "ok", null, b => www = b);
-            HttpComponent.WWW(url + "missing", null, b => wwwMissing = true);
+            HttpComponent.WWW(url + "missing", null, b => wwwMissing = b == null);
             HttpComponent.Https(new HTTPRequest(url + "ok", (q, r) => found = r));
             HttpComponent.Https(new HTTPRequest(url + "missing", (q, r) => missing = r));
             Boot.Until(() => found != null && missing != null && Boot.Logged(url + "missing | 404 Not Found"));
             Assert.Equal("pong", Encoding.UTF8.GetString(www));
-            Assert.False(wwwMissing);
+            Assert.True(wwwMissing);
             Assert.Equal(200, found.StatusCode);
             Assert.Equal("pong", found.GetResponseText());
             Assert.Null(found.Error);

@@ -145,7 +145,7 @@ namespace AI
                         int y = j + searchGapY[k];
 
                         //如果探测点超出列表则跳过
-                        if (x < 0 || x > ways.GetLength(0) - 1 || y < 0 || y >= ways.GetLength(1) - 1)
+                        if (x < 0 || x > ways.GetLength(0) - 1 || y < 0 || y > ways.GetLength(1) - 1)
                         {
                             continue;
                         }
@@ -192,7 +192,7 @@ namespace AI
         public Vector3 GetCanMovePos(Vector3 origin)
         {
             // The origin's entry is taken out and put back with the same value, so randomPathIndex
-            // ends as it was. The pick itself draws from all of canMovePaths.
+            // ends as it was. The pick skips the origin's own place in canMovePaths.
             MazePoint vector = PosToMazePoint(origin);
             int curIndex = 0;
             bool removed = false;
@@ -205,7 +205,8 @@ namespace AI
        
             // Int Random.Range excludes the upper bound. With no free cells, index 0 is out of
             // range and this throws.
-            Vector3 pos = canMovePaths[UnityEngine.Random.Range(0, canMovePaths.Count)];
+            int pick = UnityEngine.Random.Range(0, canMovePaths.Count - (removed ? 1 : 0));
+            Vector3 pos = canMovePaths[removed && pick >= curIndex && pick + 1 < canMovePaths.Count ? pick + 1 : pick];
 
             if (removed && !randomPathIndex.ContainsKey(vector.x * 10000 + vector.y))
             {

@@ -387,6 +387,7 @@ namespace Fight
                 target.hp = 1;
             }
 
+            if (damage < 0) return damageToHp;
             target.DoTriggerHp("damageHurt", damageToHp);
             //被攻击计算
             BuffCount(target, 3);

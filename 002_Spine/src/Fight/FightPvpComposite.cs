@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Fight
@@ -65,13 +66,13 @@ namespace Fight
                             {
                                 list.Add(skill[i].Split('_')[0] + "_" + skill[i].Split('_')[1]);
                             }
-                            _listReport.Add(new FightReportSkillQueue(msg[1], list, float.Parse(msg[5])
-                                , float.Parse(msg[6])));
+                            _listReport.Add(new FightReportSkillQueue(msg[1], list, float.Parse(msg[5], CultureInfo.InvariantCulture)
+                                , float.Parse(msg[6], CultureInfo.InvariantCulture)));
                         }
                         else
                         {
-                            _listReport.Add(new FightReportSkillQueue(msg[1], new List<string>(), float.Parse(msg[5])
-                                , float.Parse(msg[6])));
+                            _listReport.Add(new FightReportSkillQueue(msg[1], new List<string>(), float.Parse(msg[5], CultureInfo.InvariantCulture)
+                                , float.Parse(msg[6], CultureInfo.InvariantCulture)));
                         }
                         break;
                     }
@@ -88,19 +89,19 @@ namespace Fight
                     }
                 case PvpMsg.Die:
                     {
-                        _listReport.Add(new FightReportDie(msg[1], float.Parse(msg[2]), float.Parse(msg[3])));
+                        _listReport.Add(new FightReportDie(msg[1], float.Parse(msg[2], CultureInfo.InvariantCulture), float.Parse(msg[3], CultureInfo.InvariantCulture)));
                         break;
                     }
                 case PvpMsg.BeginFight:
                     {
-                        _listReport.Add(new FightReportPlayerInfo(msg[1], int.Parse(msg[2]), int.Parse(msg[3]), float.Parse(msg[4])));
-                        _listReport.Add(new FightReportPlayerInfo(msg[5], int.Parse(msg[6]), int.Parse(msg[7]), float.Parse(msg[8])));
+                        _listReport.Add(new FightReportPlayerInfo(msg[1], int.Parse(msg[2]), int.Parse(msg[3]), float.Parse(msg[4], CultureInfo.InvariantCulture)));
+                        _listReport.Add(new FightReportPlayerInfo(msg[5], int.Parse(msg[6]), int.Parse(msg[7]), float.Parse(msg[8], CultureInfo.InvariantCulture)));
                         break;
                     }
                 case PvpMsg.WeaponInfo:
                     {
-                        _listReport.Add(new FightReportWeaponInfo(msg[1], int.Parse(msg[2]), float.Parse(msg[3]),
-                            float.Parse(msg[4]), int.Parse(msg[5]), int.Parse(msg[6]), float.Parse(msg[7])));
+                        _listReport.Add(new FightReportWeaponInfo(msg[1], int.Parse(msg[2]), float.Parse(msg[3], CultureInfo.InvariantCulture),
+                            float.Parse(msg[4], CultureInfo.InvariantCulture), int.Parse(msg[5]), int.Parse(msg[6]), float.Parse(msg[7], CultureInfo.InvariantCulture)));
                         break;
                     }
                 case PvpMsg.SkillCDFull:
@@ -112,7 +113,7 @@ namespace Fight
                             list.Add(skill[i].Split('_')[0] + "_" + skill[i].Split('_')[1]);
                         }
                         _listReport.Add(new FightReportSkillQueue(msg[1],list,
-                            float.Parse(msg[3]), float.Parse(msg[4])));
+                            float.Parse(msg[3], CultureInfo.InvariantCulture), float.Parse(msg[4], CultureInfo.InvariantCulture)));
                         break;
                     }
                 case PvpMsg.BuffAdd:
@@ -139,18 +140,18 @@ namespace Fight
                     }
                 case PvpMsg.AttributeChange:
                     {
-                        _listReport.Add(new FightReportAttributeChange(msg[1],msg[2],float.Parse(msg[3])));
+                        _listReport.Add(new FightReportAttributeChange(msg[1],msg[2],float.Parse(msg[3], CultureInfo.InvariantCulture)));
                         break;
                     }
                 case PvpMsg.Disaster:
                     {
                         _listReport.Add(new FightReportDisaster(msg[1], msg[2],int.Parse(msg[3])
-                            ,float.Parse(msg[4]),float.Parse(msg[5])));
+                            ,float.Parse(msg[4], CultureInfo.InvariantCulture),float.Parse(msg[5], CultureInfo.InvariantCulture)));
                         break;
                     }case PvpMsg.SpecialBall:
                     {
                         _listReport.Add(new FightReportSpecialBall(msg[1],int.Parse(msg[2]),int.Parse(msg[3])
-                            ,float.Parse(msg[4]),float.Parse(msg[5])));
+                            ,float.Parse(msg[4], CultureInfo.InvariantCulture),float.Parse(msg[5], CultureInfo.InvariantCulture)));
                         break;
                     }case PvpMsg.DisasterRelief:
                     {
@@ -159,7 +160,7 @@ namespace Fight
                     }
                 case PvpMsg.ServerTime:
                     {
-                        SetServerTime(float.Parse(msg[1]));
+                        SetServerTime(float.Parse(msg[1], CultureInfo.InvariantCulture));
                         break;
                     }
             }

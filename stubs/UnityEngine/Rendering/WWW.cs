@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW : CustomYieldInstruction
+    public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
 
@@ -59,6 +59,9 @@ namespace UnityEngine
         public string error { get { return isDone ? request.Result.error : null; } }
 
         public byte[] bytes { get { return isDone ? request.Result.bytes : new byte[0]; } }
+
+        // The answer is already read into memory, so nothing is left to release.
+        public void Dispose() { }
     }
 
     public sealed class WWWForm { }
