@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net.Sockets;
 using System.Linq;
@@ -402,7 +403,7 @@ end
     public void BuffsLastTheirTimeTheirOwnersShotsOrTheHitsTaken()
     {
         Fight3D fight = Scene();
-        Start(fight, FightJson("Monster1", ",\"HP\":90000", ",\"HP\":90000", None, None, None));
+        Start(fight, FightJson("Monster1", ",\"HP\":90000,\"Dodge\":100", ",\"HP\":90000", None, None, None));
         FightComposite fc = (FightComposite)fight.fc;
         FightCompositeRole p1 = fc.GetRole("p1"), m1 = fc.GetRole("m1");
         m1.BuffAdd("Buff_burn", "p1");
@@ -422,6 +423,15 @@ end
         Assert.Contains("buffRemove:m1:Buff_burn", Log());
         Host.Run(1f);
         Assert.Equal(1f, p1.attribute.mpSpeed);
+
+        // A healing card is no hit taken: the healed caster's guard keeps its count.
+        p1.BuffAdd("Buff_guard", "p1");
+        p1.hp = 1000;
+        fight.CaskSkill("Skill102");
+        Host.Run(0.6f);
+        Assert.Contains("skillHurt:p1:Skill102", Log());
+        Assert.True(p1.hp > 1000);
+        Assert.Equal(0, p1.listBuff.Single(b => b.buffId == "Buff_guard").num);
     }
 
     [Fact]
@@ -444,6 +454,14 @@ end
         Assert.Equal(0, weapon.ballNum);
         Host.Run(0.2f);
         Assert.Equal(10, weapon.ballNum);
+        // A sailor cured before its end takes its broken time off the weapon.
+        FightShipWeaponModel gun = fight.rootShip.GetComponentInChildren<FightShipModel>().data.dicWeapon[2];
+        p1.AddDanger("sailor", 2, fight.fc.GetTime(), fight.fc.GetTime() + 20);
+        Host.Step(1 / 30f);
+        Assert.NotEqual(0, gun.brokenEndTime);
+        Boot.Call(fight, "DisasterRelief", "sailor", 2);
+        Host.Step(1 / 30f);
+        Assert.Equal(0, gun.brokenEndTime);
     }
 
     [Fact]
@@ -542,6 +560,9 @@ end
         Fight3D fight = Scene();
         // The PvP fight opens over the sea map, whose BattleMap keeps the PvP clock.
         Sea.Build(reset: false);
+        // The server's numbers keep their dots under a comma-decimal locale too.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         using (GameServer server = new GameServer(0))
         using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
         {
@@ -563,7 +584,9 @@ end
                 Boot.Until(seen);
             }
             Server(() => fight.rootFightItems.GetComponentInChildren<FightAttacker>() != null,
-                PvpMsg.ServerTime + "|" + Time.realtimeSinceStartup, PvpMsg.BeginFight + "|p1|3000|3000|5|m1|2000|2000|5", PvpMsg.Attack + "|m1|p1|0||1|2|900|0");
+                PvpMsg.ServerTime + "|" + Time.realtimeSinceStartup.ToString(CultureInfo.InvariantCulture), PvpMsg.BeginFight + "|p1|3000|3000|5|m1|2000|2000|5", PvpMsg.Attack + "|m1|p1|0||1|2|900|0");
+            // The fight's clock counts from the server's time.
+            Assert.InRange(fight.fc.GetTime(), 0f, 5f);
             Server(() => fight.rootUI.Find("FightDamageLabel(Clone)") != null, PvpMsg.Hurt + "|p1|900|83|2917|0");
             Server(() => Log().EndsWith("disaster:p1:fire1"), PvpMsg.SkillCast + "|m1|Skill101|1|Skill102_1^Skill103_1|5|1",
                 PvpMsg.SkillDone + "|p1|m1|Skill101|1", PvpMsg.BuffAdd + "|p1|Buff_burn", PvpMsg.BuffHurtState + "|p1|Buff_burn|30|2887|False",
@@ -582,5 +605,6 @@ end
             Assert.Null(fight.rootShip.GetComponentInChildren<FightShipDisaster>());
             Assert.Empty(Host.Exceptions);
         }
+        CultureInfo.CurrentCulture = culture;
     }
 }

@@ -77,9 +77,19 @@ public class LuaTests
         LuaTable panel = (LuaTable)Boot.Lua("return { name = 'bag' }");
         boot.slua.UIStart(panel);
         boot.slua.SpaceStart(panel);
-        GameObject button = new GameObject("btnBag");
+        Camera cam = new GameObject("cam").AddComponent<Camera>();
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 0, -10);
+        GameObject button = new GameObject("btnBag", typeof(BoxCollider2D));
         button.AddComponent<ClickEvent>();
+        // A tap on the button and a UI click on it in the same frame send one event.
+        Vector2 at = cam.WorldToScreenPoint(Vector3.zero);
+        Host.Touch(0, at, TouchPhase.Began);
+        Host.Step(0.02f);
+        Host.Touch(0, at, TouchPhase.Ended);
         Host.Click(button);
+        Host.Step(0.02f);
+        Assert.Single(Host.Logs, "Call\tClickEvent\tbtnBag");
         new GameObject("ui").AddComponent<HideUIControl>();
         Host.Key(KeyCode.Space, true);
         Host.Run(6f);

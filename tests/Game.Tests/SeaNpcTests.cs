@@ -21,6 +21,7 @@ public class SeaNpcTests
         Sea.Put(m.transform.position.x + 1.6f, m.transform.position.y);
         Assert.True(m.shipInfo.obgAlert.activeSelf);
         Sea.Put(m.transform.position.x, m.transform.position.y);
+        Assert.True(m.hitBoat);
         Assert.False(ship.shipMove.startMove);
         map.KillDesigneeMonster("monSole", true);
         Host.Run(3.5f);
@@ -132,6 +133,8 @@ public class SeaNpcTests
         Host.Run(1f);
         Sea.Put(p.transform.position.x + 1.7f, p.transform.position.y);
         Assert.IsType<PursueState>(p.GetFSM().CurrentState());
+        Host.Step(0.02f);
+        Assert.True(p.hitBoat);
         Host.Run(2f, 1f / 60);
         Assert.False(p.moveOnPath.startMove);
         Sea.Put(p.transform.position.x + 5, p.transform.position.y);
@@ -160,6 +163,7 @@ public class SeaNpcTests
         Sea.Put(t.transform.position.x + 1.7f, t.transform.position.y);
         Sea.Put(t.transform.position.x + 1.2f, t.transform.position.y);
         Assert.InRange(t.shipInfo.imgAlert.fillAmount, 0.2f, 0.5f);
+        Assert.True(t.hitBoat);
         ViceFleet escort = t.allViceFleet[0];
         Sea.Put(escort.transform.position.x, escort.transform.position.y);
         Vector3 held = t.transform.position;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Stubs;
 using UnityEngine;
@@ -51,6 +52,9 @@ public class SeaPvpTests
         Boot.Start();
         BattleMap map = Sea.Build(reset: false);
         Prefabs();
+        // Positions go over the wire with dots under a comma-decimal locale too.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         using (GameServer server = new GameServer(0))
         {
             SocketHelper.GetInstance().Connect("127.0.0.1:" + server.Port);
@@ -81,7 +85,7 @@ public class SeaPvpTests
             Sea.Drag(Sea.Screen(new Vector3(x, 0)), Sea.Screen(new Vector3(x, 0.5f)), Sea.Screen(new Vector3(x, 1.5f)), Sea.Screen(new Vector3(x, 3)));
             Boot.Until(() => me.transform.position.y > 2.5f);
             string first = Host.Logs.Skip(from).First(l => l.StartsWith("ReceivePvpSocket\t32|p1|"));
-            Assert.InRange(float.Parse(first.Split('|')[3]), 0f, 0.3f);
+            Assert.InRange(float.Parse(first.Split('|')[3], CultureInfo.InvariantCulture), 0f, 0.3f);
 
             Server("37|n1|300", () => npc.shipMove.speed != 1);
             Assert.Equal(3, npc.shipMove.speed);
@@ -100,6 +104,7 @@ public class SeaPvpTests
             Assert.True(npc == null);
             Assert.Single(map.rootTrigger.GetComponentsInChildren<Transform>(), t => t.name == "fire(Clone)");
         }
+        CultureInfo.CurrentCulture = culture;
         Assert.Empty(Host.Exceptions);
     }
 }
