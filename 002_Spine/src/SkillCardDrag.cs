@@ -8,7 +8,7 @@ public class SkillCardDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 {
     /// <summary>
     /// Static, so only the first card to begin a drag sets the flag and fires dragStartHandler
-    /// until that drag ends.
+    /// until that drag ends; another card's drag is dropped at its start.
     /// </summary>
     private static bool _isDraging=false;
 
