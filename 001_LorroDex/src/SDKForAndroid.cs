@@ -8,7 +8,7 @@ namespace LorroDex
 		AndroidJavaClass jc;
 		AndroidJavaObject jo;
 
-		public SDKForAndroid() : base()
+		public SDKForAndroid()
 		{
 			// The current activity is fetched once here. Every call below invokes the Java method
 			// of that name on it, so the activity must define Init, Login, Pay and the rest.

@@ -21,7 +21,7 @@ namespace LorroDex
 
         }
         public abstract void Buy(string goodsId);
-        public virtual void LogInfo(string goodsId)
+        public virtual void LogInfo(string info)
         {
         }
         public virtual void Rating()
