@@ -26,7 +26,7 @@ public class MiniGameTests
         (go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(call);
     }
 
-    // ---- J26 link pairs ----
+    // ---- link pairs ----
 
     class Link
     {
@@ -237,7 +237,7 @@ public class MiniGameTests
         Assert.True(audio.isPlaying);
     }
 
-    // ---- J25 bead riddle ----
+    // ---- bead riddle ----
 
     [Fact]
     public void BeadGameWinsOnlyWithTheBeadsStrungInOrder()
@@ -283,7 +283,7 @@ public class MiniGameTests
         Assert.True(g.objGameOver.activeSelf);
     }
 
-    // ---- J27 merge ----
+    // ---- merge ----
 
     static NumberGame NumberScene(int startTiles)
     {
@@ -375,7 +375,7 @@ public class MiniGameTests
         Assert.Equal(2, Tiles(g));
     }
 
-    // ---- J28 sum to 36 ----
+    // ---- sum to 36 ----
 
     static NumberSumGame SumScene(int pairs, float totalTime = 120f)
     {
@@ -474,7 +474,7 @@ public class MiniGameTests
         Assert.Empty(Filled(g));
     }
 
-    // ---- J29 lights-out picture ----
+    // ---- lights-out picture ----
 
     static PicturePuzzleGame PuzzleScene()
     {
@@ -550,7 +550,7 @@ public class MiniGameTests
         Assert.Equal("0", g.texGameTime.text);
     }
 
-    // ---- J30 squirrel shooting ----
+    // ---- squirrel shooting ----
 
     internal static SkeletonGraphic Spine(string name, Transform parent)
     {
@@ -657,7 +657,7 @@ public class MiniGameTests
         Assert.Equal(score, g.score);
     }
 
-    // ---- J31 treasure dig ----
+    // ---- treasure dig ----
 
     [Fact]
     public void TreasureDigTellsHowFarAndFindsTheTreasure()
