@@ -36,7 +36,7 @@ public class AdapterScreen : MonoBehaviour
 		{
 			// Example: aspect 2.0 against 1.78 gives a viewport width of 0.89 starting at x 0.055.
 			float widthScale = 1-(aspect - standardAspect)/aspect;
-			targetCamera.GetComponent<Camera>().rect = new Rect((1-widthScale)*0.5f,0,widthScale,1);
+			targetCamera.rect = new Rect((1-widthScale)*0.5f,0,widthScale,1);
 		}
 	}
 	
@@ -48,7 +48,7 @@ public class AdapterScreen : MonoBehaviour
 			// Example: aspect 1.5 gives heightScale about 0.157, a viewport y of 0.079 and a
 			// height of 0.843.
 			float heightScale = (ratio - 1/standardAspect)/ratio;
-			targetCamera.GetComponent<Camera>().rect = new Rect(0,heightScale*0.5f,1,1-heightScale);
+			targetCamera.rect = new Rect(0,heightScale*0.5f,1,1-heightScale);
 		}
 	}
 }

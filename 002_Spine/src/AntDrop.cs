@@ -15,11 +15,11 @@ public class AntDrop : MonoBehaviour, IDropHandler,IPointerEnterHandler, IPointe
 	{
 		if (eventData.pointerDrag == null)
 			return;
-		AntDrag draging = eventData.pointerDrag.GetComponent<AntDrag> ();
+		AntDrag drag = eventData.pointerDrag.GetComponent<AntDrag> ();
 		// Drops from list scrolls are ignored: only an AntDrag currently carrying a copy reports
 		// this target's name.
-		if (draging != null && draging.callback != null && draging.IsDrag) {
-			draging.callback.Invoke (dropName);
+		if (drag != null && drag.callback != null && drag.IsDrag) {
+			drag.callback.Invoke (dropName);
 		}
 	}
 

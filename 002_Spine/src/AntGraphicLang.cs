@@ -8,11 +8,11 @@ public class AntGraphicLang : MonoBehaviour
 	void Awake ()
 	{
 		SkeletonGraphic anim = GetComponent<SkeletonGraphic> ();
-		string name = anim.SkeletonDataAsset.name;
-		Debug.Log (Localization.GetLanguage () + " " + name);
+		string assetName = anim.SkeletonDataAsset.name;
+		Debug.Log (Localization.GetLanguage () + " " + assetName);
 		// The language prefab is looked up by the current skeleton data asset's name, so both must
 		// share that name.
-		GameObject prefab = LoadTools.LoadPrefab ("Lang_" + Localization.GetLanguage (), name);
+		GameObject prefab = LoadTools.LoadPrefab ("Lang_" + Localization.GetLanguage (), assetName);
 		Debug.Log (prefab);
 		SkeletonGraphic newAnim = prefab == null ? null : prefab.GetComponent<SkeletonGraphic> ();
 		SkeletonDataAsset skeletonDataAsset = newAnim == null ? null : newAnim.skeletonDataAsset;

@@ -12,9 +12,9 @@ public class AntSkeletonLang : MonoBehaviour
 		}
 
 		SkeletonAnimation anim = GetComponent<SkeletonAnimation> ();
-		string name = anim.SkeletonDataAsset.name;
-		SkeletonDataAsset prefab = LoadTools.LoadSkeletonDataAsset ("Lang_" + Localization.GetLanguage (), name);
-		if (prefab == null) {
+		string assetName = anim.SkeletonDataAsset.name;
+		SkeletonDataAsset langDataAsset = LoadTools.LoadSkeletonDataAsset ("Lang_" + Localization.GetLanguage (), assetName);
+		if (langDataAsset == null) {
 			Debug.LogFormat ("not find {0},{1}", "Lang_" + Localization.GetLanguage (), this.name);
 			return;
 		}
@@ -23,9 +23,9 @@ public class AntSkeletonLang : MonoBehaviour
 		// are replaced.
 		SkeletonDataAsset skeletonDataAsset = Object.Instantiate(anim.SkeletonDataAsset);
 		for (int i = 0; i < skeletonDataAsset.atlasAssets.Length; i++) {
-			for (int j = 0; j < prefab.atlasAssets.Length; j++) {
-				if (skeletonDataAsset.atlasAssets [i].name == prefab.atlasAssets [j].name)
-					skeletonDataAsset.atlasAssets [i] = prefab.atlasAssets [j];
+			for (int j = 0; j < langDataAsset.atlasAssets.Length; j++) {
+				if (skeletonDataAsset.atlasAssets [i].name == langDataAsset.atlasAssets [j].name)
+					skeletonDataAsset.atlasAssets [i] = langDataAsset.atlasAssets [j];
 			}
 		}
 

@@ -128,11 +128,11 @@ public class BattleMap : MonoBehaviour {
         for (int i = 0; i < boundsMR.Length; ++i)
         {
             float cosV = Mathf.Cos(i * 90 * Mathf.Deg2Rad);
-            float xVal = Mathf.Sin(i * 90 * Mathf.Deg2Rad);
-            boundsBox[i].transform.position = new Vector2((seaWith + 2) * 0.5f * cosV + xVal * 0.5f, (seaHeight + 2) * 0.5f * xVal - cosV * 0.5f);
+            float sinV = Mathf.Sin(i * 90 * Mathf.Deg2Rad);
+            boundsBox[i].transform.position = new Vector2((seaWith + 2) * 0.5f * cosV + sinV * 0.5f, (seaHeight + 2) * 0.5f * sinV - cosV * 0.5f);
             boundsBox[i].transform.localScale = new Vector3(i % 2 * (seaWith + 3) + (i + 1) % 2 * (seaHeight + 3), 2, 1);
 
-            boundsMR[i].transform.position = new Vector2((seaWith + 2) * 0.5f * cosV, (seaHeight + 2) * 0.5f * xVal);
+            boundsMR[i].transform.position = new Vector2((seaWith + 2) * 0.5f * cosV, (seaHeight + 2) * 0.5f * sinV);
             boundsMR[i].transform.localScale = new Vector3(i % 2 * (seaWith + 2) + (i + 1) % 2 * (seaHeight + 2), 0.05f, 1);
             boundsMR[i].material.SetTextureScale("_MainTex", new Vector2(boundsMR[i].transform.localScale.x * 2 / 0.32f, 1));
         }
@@ -141,8 +141,8 @@ public class BattleMap : MonoBehaviour {
         for (int i = 0; i < 4; ++i)
         {
             float cosV = Mathf.Cos(i * 90 * Mathf.Deg2Rad);
-            float xVal = Mathf.Sin(i * 90 * Mathf.Deg2Rad);
-            boundsSR[i].transform.position = new Vector2((seaWith + 2f * offset) * 0.5f * cosV, (seaHeight + 2f * offset) * 0.5f * xVal);
+            float sinV = Mathf.Sin(i * 90 * Mathf.Deg2Rad);
+            boundsSR[i].transform.position = new Vector2((seaWith + 2f * offset) * 0.5f * cosV, (seaHeight + 2f * offset) * 0.5f * sinV);
             boundsSR[i].transform.localScale = new Vector3(i % 2 * seaWith + (i + 1) % 2 * seaHeight, offset, 1);
         }
 
@@ -151,8 +151,8 @@ public class BattleMap : MonoBehaviour {
         {
             float sqrt2 = Mathf.Sqrt(2);
             float cosV = Mathf.Cos((45 + i * 90) * Mathf.Deg2Rad) * sqrt2;
-            float xVal = Mathf.Sin((45 + i * 90) * Mathf.Deg2Rad) * sqrt2;
-            boundsSR[i].transform.position = new Vector2((seaWith + 2f * offset) * 0.5f * cosV, (seaHeight + 2f * offset) * 0.5f * xVal);
+            float sinV = Mathf.Sin((45 + i * 90) * Mathf.Deg2Rad) * sqrt2;
+            boundsSR[i].transform.position = new Vector2((seaWith + 2f * offset) * 0.5f * cosV, (seaHeight + 2f * offset) * 0.5f * sinV);
         }
 
     }
@@ -174,10 +174,10 @@ public class BattleMap : MonoBehaviour {
     public void CreatSeaMew(string objMoudule, string objName)
     {
 
-        GameObject islel = LoadTools.LoadGameObject(objMoudule, objName);
-        islel.transform.parent = rootIsland;
-        islel.transform.position = new Vector3(UnityEngine.Random.Range(-seaWith, seaWith), UnityEngine.Random.Range(-seaHeight, seaHeight), UnityEngine.Random.Range(-0.1f, -3f));
-        ShipMove move = islel.AddComponent<ShipMove>();
+        GameObject seaMew = LoadTools.LoadGameObject(objMoudule, objName);
+        seaMew.transform.parent = rootIsland;
+        seaMew.transform.position = new Vector3(UnityEngine.Random.Range(-seaWith, seaWith), UnityEngine.Random.Range(-seaHeight, seaHeight), UnityEngine.Random.Range(-0.1f, -3f));
+        ShipMove move = seaMew.AddComponent<ShipMove>();
         move.loopType = ShipMove.LoopType.random;
         move.closeLoop = true;
         move.speed = UnityEngine.Random.Range(0.3f, 1.0f);
@@ -190,7 +190,7 @@ public class BattleMap : MonoBehaviour {
     }
     public void CreatWave(string objMoudule, string objName)
     {
-        GameObject islel = LoadTools.LoadGameObject(objMoudule, objName, rootIsland.gameObject);
+        LoadTools.LoadGameObject(objMoudule, objName, rootIsland.gameObject);
 
     }
     public void CreatWarFog(float viewSize)
@@ -336,11 +336,10 @@ public class BattleMap : MonoBehaviour {
 
     public void AddIsland(string objMoudule, string objName, string id, string isleName, Vector3 position, Vector3 offset, float width, float height, float angle, bool hideInGame)
     {
-        GameObject islel = null;
-        islel = LoadTools.LoadGameObject(objMoudule, objName);
-        islel.layer = LayerMask.NameToLayer("MapIsland");
+        GameObject island = LoadTools.LoadGameObject(objMoudule, objName);
+        island.layer = LayerMask.NameToLayer("MapIsland");
 
-        this._mgrIsland.CreatIsle(islel, id, isleName, position, offset, width, height, angle, hideInGame);
+        this._mgrIsland.CreatIsle(island, id, isleName, position, offset, width, height, angle, hideInGame);
 
 
         if (!string.IsNullOrEmpty(isleName))
@@ -455,9 +454,9 @@ public class BattleMap : MonoBehaviour {
     }
     private bool FindCanMovePos(out Vector3 pos, float minDis, Vector3 tarPos)
     {
-        int v = (int)(minDis / GridManager.GetInstance().width);
+        int minCells = (int)(minDis / GridManager.GetInstance().width);
         pos = tarPos;
-        for (int i = v; i < v + 10; ++i)
+        for (int i = minCells; i < minCells + 10; ++i)
         {
             int angle = UnityEngine.Random.Range(0, 360);
             for (int j = angle; j < 360 + angle; j += 20)
@@ -553,8 +552,8 @@ public class BattleMap : MonoBehaviour {
     }
     public void AddFlotage(string objMoudule, string objName, string id, string soleID, int type, Vector3 position, bool hideInGame)
     {
-        GameObject circle = LoadTools.LoadGameObject(objMoudule, objName);
-        this._mgrFlotage.CreatSeaFlotage(circle, id, soleID, type, position, hideInGame);
+        GameObject flotage = LoadTools.LoadGameObject(objMoudule, objName);
+        this._mgrFlotage.CreatSeaFlotage(flotage, id, soleID, type, position, hideInGame);
     }
     public BattlemapSlider AddFlotageSlider(string soleID, float prograss, float increase)
     {
@@ -565,15 +564,15 @@ public class BattleMap : MonoBehaviour {
         }
         GameObject slider = LoadTools.LoadGameObject("BattleMap", "UIBattlemapSlider", this.rootUI.gameObject);
         slider.transform.position = f.transform.position;
-        var component = slider.GetComponent<BattlemapSlider>();
-        component.SetData(prograss, increase);
-        return component;
+        var battlemapSlider = slider.GetComponent<BattlemapSlider>();
+        battlemapSlider.SetData(prograss, increase);
+        return battlemapSlider;
     }
 
     public void AddRandomFlotage(string objMoudule, string objName, string id, string soleID, int type)
     {
-        GameObject circle = LoadTools.LoadGameObject(objMoudule, objName);
-        this._mgrFlotage.CreatRandomSeaFlotage(circle, id, soleID, type);
+        GameObject flotage = LoadTools.LoadGameObject(objMoudule, objName);
+        this._mgrFlotage.CreatRandomSeaFlotage(flotage, id, soleID, type);
     }
 
     public void LoadIsland(string path, string name, Vector3 position, float angle)

@@ -403,14 +403,14 @@ public class BattleMapCameraDrag : MonoBehaviour
             offset = Vector2.zero;
         }
         speed = 1 / speed;
-        Vector3 temp = offset;
+        Vector3 startOffset = offset;
         float moveTime = 0;
         while (followTarget != null)
         {
             if (!beginDrag)
             {
                 moveTime += Time.deltaTime * speed;
-                offset = Vector2.Lerp(temp, Vector2.zero, moveTime);
+                offset = Vector2.Lerp(startOffset, Vector2.zero, moveTime);
                 Vector3 pos = GetClampVector(followTarget.transform.position.x + offset.x, followTarget.transform.position.y + offset.y);
                 target.transform.position = pos;
             }
@@ -440,14 +440,14 @@ public class BattleMapCameraDrag : MonoBehaviour
     {
         float frustumHeight = Mathf.Abs(zDepth);
         float angle = mainCrma.fieldOfView * 0.5f * Mathf.Deg2Rad;
-        float num2 = mainCrma.aspect;
+        float aspect = mainCrma.aspect;
         float w_2_z = frustumHeight * Mathf.Tan(angle);
         float angle2 = (mainCrma.fieldOfView * 0.5f + fieldView) * Mathf.Deg2Rad;
         float w_2_z2 = frustumHeight * Mathf.Tan(angle2);
-        float num3 = w_2_z * num2;
+        float halfWidth = w_2_z * aspect;
 
-        minPox = new Vector3(dragArea.x + num3, dragArea.y + w_2_z2 - offsetY, mainCrma.transform.position.z);
-        maxPox = new Vector3(dragArea.x + dragArea.width - num3, dragArea.y + dragArea.height - w_2_z2 - offsetY, mainCrma.transform.position.z);
+        minPox = new Vector3(dragArea.x + halfWidth, dragArea.y + w_2_z2 - offsetY, mainCrma.transform.position.z);
+        maxPox = new Vector3(dragArea.x + dragArea.width - halfWidth, dragArea.y + dragArea.height - w_2_z2 - offsetY, mainCrma.transform.position.z);
     }
 
     public void SetMinMaxPos(float depthZ)
@@ -458,13 +458,13 @@ public class BattleMapCameraDrag : MonoBehaviour
 
     public Vector3 GetTouchToWorldPoint(Vector3 position3D)
     {
-        float a = -UnityEngine.Camera.main.transform.position.z;
+        float depth = -UnityEngine.Camera.main.transform.position.z;
 
-        Vector3 v = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(position3D.x, position3D.y, a));
+        Vector3 v = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(position3D.x, position3D.y, depth));
         float xangle = Mathf.Atan((v.x - UnityEngine.Camera.main.transform.position.x) / (v.z - UnityEngine.Camera.main.transform.position.z)) * Mathf.Rad2Deg;
         float yangle = Mathf.Atan((v.y - UnityEngine.Camera.main.transform.position.y) / (v.z - UnityEngine.Camera.main.transform.position.z)) * Mathf.Rad2Deg;
-        v.x = a * Mathf.Tan(xangle * Mathf.Deg2Rad) + UnityEngine.Camera.main.transform.position.x;
-        v.y = a * Mathf.Tan(yangle * Mathf.Deg2Rad) + UnityEngine.Camera.main.transform.position.y;
+        v.x = depth * Mathf.Tan(xangle * Mathf.Deg2Rad) + UnityEngine.Camera.main.transform.position.x;
+        v.y = depth * Mathf.Tan(yangle * Mathf.Deg2Rad) + UnityEngine.Camera.main.transform.position.y;
         v.z = 0;
         return v;
     }
@@ -510,11 +510,11 @@ public class BattleMapCameraDrag : MonoBehaviour
         {
             time += Time.deltaTime * speed;
             var z = Mathf.Lerp(minzDepth, maxzDepth, time);
-            var minAngle = Mathf.Lerp(maxFieldView, minFieldView, time);
+            var angle = Mathf.Lerp(maxFieldView, minFieldView, time);
 
-            target.transform.localEulerAngles = new Vector3(minAngle, 0, 0);
-            float pointY = Mathf.Abs(z) * Mathf.Sin(minAngle * Mathf.Deg2Rad);
-            float pointZ = z * Mathf.Cos(minAngle * Mathf.Deg2Rad);
+            target.transform.localEulerAngles = new Vector3(angle, 0, 0);
+            float pointY = Mathf.Abs(z) * Mathf.Sin(angle * Mathf.Deg2Rad);
+            float pointZ = z * Mathf.Cos(angle * Mathf.Deg2Rad);
             target.transform.position = point + new Vector3(0, pointY, pointZ);
             yield return 0;
         }
@@ -537,11 +537,11 @@ public class BattleMapCameraDrag : MonoBehaviour
         {
             time += Time.deltaTime * speed;
             var z = Mathf.Lerp(maxzDepth, minzDepth, time);
-            var minAngle = Mathf.Lerp(minFieldView, maxFieldView, time);
+            var angle = Mathf.Lerp(minFieldView, maxFieldView, time);
 
-            target.transform.localEulerAngles = new Vector3(minAngle, 0, 0);
-            float pointY = Mathf.Abs(z) * Mathf.Sin(minAngle * Mathf.Deg2Rad);
-            float pointZ = z * Mathf.Cos(minAngle * Mathf.Deg2Rad);
+            target.transform.localEulerAngles = new Vector3(angle, 0, 0);
+            float pointY = Mathf.Abs(z) * Mathf.Sin(angle * Mathf.Deg2Rad);
+            float pointZ = z * Mathf.Cos(angle * Mathf.Deg2Rad);
             target.transform.position = point + new Vector3(0, pointY, pointZ);
 
             yield return 0;

@@ -73,7 +73,7 @@ public class BattleMapEffectMgr
         {
             // Sixteen factors of 1 to 256 overflow long and wrap, since C# arithmetic is unchecked
             // by default.
-            i *= ((int)b + 1);
+            i *= (b + 1);
         }
         return string.Format("{0:x}", i - DateTime.Now.Ticks);
     }

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using size_t = System.Int32;
-using tag_FVector3D = UnityEngine.Vector3;
-using tagCMapMonster = Monster;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,7 +29,7 @@ public class BattleMapMonsterMgr
         mode.transform.localEulerAngles = new Vector3(0, 0, -90);
         mode.transform.parent = root;
 
-        tagCMapMonster _monster = mode.AddComponent<tagCMapMonster>();
+        Monster _monster = mode.AddComponent<Monster>();
         _monster.ID = id;
         _monster.position = position;
         _monster.pathIndex = pathIndex;
@@ -59,12 +56,12 @@ public class BattleMapMonsterMgr
     /// 创建一个营地怪
     /// </summary>
 
-    public tagCMapMonster CreatCampMonster(GameObject mode, string id, string soleID, Vector3[] path, float speed)
+    public Monster CreatCampMonster(GameObject mode, string id, string soleID, Vector3[] path, float speed)
     {
         mode.transform.localEulerAngles = new Vector3(0, 0, -90);
         mode.transform.parent = root;
 
-        tagCMapMonster _monster = mode.AddComponent<tagCMapMonster>();
+        Monster _monster = mode.AddComponent<Monster>();
         _monster.ID = id;
         _monster.position = mode.transform.position;
         _monster.paths = path;
@@ -92,7 +89,7 @@ public class BattleMapMonsterMgr
     {
         // Walks backward and re-checks the count, so the index stays in range if a monster's Reset
         // shrinks the list.
-        for (size_t i = allMonster.Count - 1; i >= 0; --i)
+        for (int i = allMonster.Count - 1; i >= 0; --i)
         {
             if (i < allMonster.Count)
                 allMonster[i].Reset();
@@ -104,7 +101,7 @@ public class BattleMapMonsterMgr
     /// </summary>
     public void Hide()
     {
-        for (size_t i = 0; i < allMonster.Count; i++)
+        for (int i = 0; i < allMonster.Count; i++)
         {
             allMonster[i].Hide();
         }
@@ -117,7 +114,7 @@ public class BattleMapMonsterMgr
     {
         // Hidden monsters are skipped, and the first visible match wins. If none matches, this
         // returns null.
-        for (size_t i = 0; i < allMonster.Count; i++)
+        for (int i = 0; i < allMonster.Count; i++)
         {
             if (allMonster[i].hide)
                 continue;
@@ -132,7 +129,7 @@ public class BattleMapMonsterMgr
     /// </summary>
     public Monster GetMonsterFromSoleID(string id)
     {
-        for (size_t i = 0; i < allMonster.Count; i++)
+        for (int i = 0; i < allMonster.Count; i++)
         {
             if (string.Equals(allMonster[i].soleID, id))
                 return allMonster[i];

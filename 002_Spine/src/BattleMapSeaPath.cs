@@ -1,5 +1,4 @@
 using System;
-using size_t = System.Int32;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,7 +37,7 @@ public class BattleMapSeaPath : MonoBehaviour
 		Gizmos.DrawWireCube(points[points.Length-1], size);
 
 		Gizmos.color = color2;
-		for (size_t i = 1; i < points.Length-1; i++)
+		for (int i = 1; i < points.Length-1; i++)
 			Gizmos.DrawWireSphere(points[i], radius);
 
 		// Curves need at least two points, so shorter paths always fall back to straight lines.

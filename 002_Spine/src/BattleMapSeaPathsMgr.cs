@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using tagFVector3 = UnityEngine.Vector3;
-using size_t = System.Int32;
 /// <summary>
 /// 路线管理信息类
 /// </summary>
@@ -43,7 +41,7 @@ internal  class BattleMapSeaPathsMgr
     /// <summary>
     /// key和点集合，传入创建路径
     /// </summary>
-    public void CreatPath(string wayName, tagFVector3[] point)
+    public void CreatPath(string wayName, Vector3[] point)
     {
         // "pathpm" must be tested before "pathp", because every "pathpm" name also starts with
         // "pathp". For example, "pathpm1" becomes a trade route, "pathp1" an offline-player route
@@ -90,7 +88,7 @@ internal  class BattleMapSeaPathsMgr
     /// <param name="pathType">路径类型: {0:曲线, 1:线段}</param>
     /// <param name="points">路径自身路径点序列</param>
     /// <returns></returns>
-    public UnityEngine.Vector3[] CreatPath(string pathName, int pathType, tagFVector3[] points)
+    public UnityEngine.Vector3[] CreatPath(string pathName, int pathType, Vector3[] points)
     {
         // Neither case changes anything, so the points come back as the same array for any
         // pathType.

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using size_t = System.Int32;
-using tag_FVector3D = UnityEngine.Vector3;
 public class BattleOfflinePlayerMgr
 {
     /// <summary>
@@ -59,7 +57,7 @@ public class BattleOfflinePlayerMgr
     /// </summary>
     public OffLinePlayer GetPlayerFromId(string id)
     {
-        for (size_t i = 0; i < allOffLinePlayer.Count; i++)
+        for (int i = 0; i < allOffLinePlayer.Count; i++)
         {
             if (allOffLinePlayer[i].hide)
                 continue;
@@ -74,7 +72,7 @@ public class BattleOfflinePlayerMgr
     /// </summary>
     public TradePlayer GetTradePlayerFromId(string id)
     {
-        for (size_t i = 0; i < allTradePlayerr.Count; i++)
+        for (int i = 0; i < allTradePlayerr.Count; i++)
         {
             if (allTradePlayerr[i].soleID == id)
                 return allTradePlayerr[i];

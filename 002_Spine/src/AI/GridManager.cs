@@ -75,9 +75,9 @@ namespace AI
                 for (int j = 0; j < ways.GetLength(1); j++)
                 {
                     //获取世界坐标位置
-                    Vector3 vector = GetGridPosition(i, j);
+                    Vector3 cellPos = GetGridPosition(i, j);
                     //获取该位置的碰撞体数组
-                    Collider2D[] colliders = Physics2D.OverlapCircleAll(vector, 0.03f);
+                    Collider2D[] colliders = Physics2D.OverlapCircleAll(cellPos, 0.03f);
 
                     //默认设置一个可移动 可反弹
                     ways[i, j] = 2;
@@ -103,20 +103,18 @@ namespace AI
                     //防止pcaman卡在障碍缝隙
                     if (canClose)
                     {
-                        canMovePaths.Add(vector);
+                        canMovePaths.Add(cellPos);
                         // moveWays keeps only cells more than 10 from every edge; on a 40 by 30
                         // grid that is i 11..29 and j 11..19.
                         if (i > 10 && i < ways.GetLength(0) - 10 && j > 10 && j < ways.GetLength(1) - 10)
                         {
-                            moveWays.Add(vector);
+                            moveWays.Add(cellPos);
                         }
-
-                        int constdta = randomPathIndex.Count;
 
                         // The key packs the cell as i*10000+j, so (3, 42) gives 30042; keys stay
                         // distinct only while j is below 10000. The value is the cell's order
                         // among free cells.
-                        randomPathIndex.Add(i * 10000 + j, constdta);
+                        randomPathIndex.Add(i * 10000 + j, randomPathIndex.Count);
 
                     }
                 }
@@ -193,13 +191,13 @@ namespace AI
         {
             // The origin's entry is taken out and put back with the same value, so randomPathIndex
             // ends as it was. The pick skips the origin's own place in canMovePaths.
-            MazePoint vector = PosToMazePoint(origin);
+            MazePoint originCell = PosToMazePoint(origin);
             int curIndex = 0;
             bool removed = false;
-            if (randomPathIndex.ContainsKey(vector.x * 10000 + vector.y))
+            if (randomPathIndex.ContainsKey(originCell.x * 10000 + originCell.y))
             {
-                curIndex = randomPathIndex[vector.x * 10000 + vector.y];
-                randomPathIndex.Remove(vector.x * 10000 + vector.y);
+                curIndex = randomPathIndex[originCell.x * 10000 + originCell.y];
+                randomPathIndex.Remove(originCell.x * 10000 + originCell.y);
                 removed = true;
             }
        
@@ -208,9 +206,9 @@ namespace AI
             int pick = UnityEngine.Random.Range(0, canMovePaths.Count - (removed ? 1 : 0));
             Vector3 pos = canMovePaths[removed && pick >= curIndex && pick + 1 < canMovePaths.Count ? pick + 1 : pick];
 
-            if (removed && !randomPathIndex.ContainsKey(vector.x * 10000 + vector.y))
+            if (removed && !randomPathIndex.ContainsKey(originCell.x * 10000 + originCell.y))
             {
-                randomPathIndex.Add(vector.x * 10000 + vector.y, curIndex);
+                randomPathIndex.Add(originCell.x * 10000 + originCell.y, curIndex);
             }
 
             return pos;
@@ -377,7 +375,7 @@ namespace AI
             // When no route is found, path is empty, never null.
             path = new List<Vector3>();
             // A cell is passable when bit 1 is clear: 6 is open, while 7 and 1 are blocked.
-            MazeMap.MazeContent result = mMap.OnSearchAStar(start, end, e => (((Grid)e).V & 1) == 0== true);
+            MazeMap.MazeContent result = mMap.OnSearchAStar(start, end, e => (((Grid)e).V & 1) == 0);
             if(result == null)
             {
                 Debug.Log("No Way");

@@ -103,19 +103,19 @@ namespace AI
         /// </summary>
         public void LoopWithRT(Func<MazeContent,bool> func)
         {
-            bool isE = false;
+            bool stop = false;
 
             for (int i = 0; i < maxLine; i++)
             {
                 for (int j = 0; j < maxColumn; j++)
                 {
-                    isE = func.Invoke(map[i, j]);
-                    if (isE)
+                    stop = func.Invoke(map[i, j]);
+                    if (stop)
                     {
                         break;
                     }
                 }
-                if (isE)
+                if (stop)
                 {
                     break;
                 }
