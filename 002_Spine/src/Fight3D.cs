@@ -110,12 +110,12 @@ public class Fight3D : MonoBehaviour
         FightAttributionShip fightAttributionShip = new FightAttributionShip();
         fightAttributionShip.Init(fightPlayerData.shipData);
         FightCompositePvpEnemy fightCompositePvpEnemy = new FightCompositePvpEnemy(fightPlayerData.userData.userID, fightAttributionShip, targetId, hpBouns);
-        GameObject godcObjship = LoadTools.LoadGameObject("ShipSpine", fightPlayerData.shipData.ShipID, rootEnemy.gameObject);
-        SkeletonAnimation skeletonAnimation = godcObjship.GetComponentInChildren<SkeletonAnimation>();
+        GameObject gameObjectShip = LoadTools.LoadGameObject("ShipSpine", fightPlayerData.shipData.ShipID, rootEnemy.gameObject);
+        SkeletonAnimation skeletonAnimation = gameObjectShip.GetComponentInChildren<SkeletonAnimation>();
         skeletonAnimation.state.SetAnimation(0, "walk", true);
         skeletonAnimation.Skeleton.SetSkin(skeletonAnimation.Skeleton.Data.skins.Items[1].name);
 
-        FightShipSpine fightShipSpine = godcObjship.AddComponent<FightShipSpine>();
+        FightShipSpine fightShipSpine = gameObjectShip.AddComponent<FightShipSpine>();
 
         _dicPlayerShip[fightCompositePvpEnemy.id] = fightShipSpine;
 
@@ -132,16 +132,16 @@ public class Fight3D : MonoBehaviour
     {
         FightAttributionShip fightAttributionShip = new FightAttributionShip();
         fightAttributionShip.Init(fightPlayerData.shipData);
-        GameObject godcObjship = LoadTools.LoadGameObject("ShipSpine", fightPlayerData.shipData.ShipID, rootEnemy.gameObject);
-        SkeletonAnimation skeletonAnimation = godcObjship.GetComponentInChildren<SkeletonAnimation>();
+        GameObject gameObjectShip = LoadTools.LoadGameObject("ShipSpine", fightPlayerData.shipData.ShipID, rootEnemy.gameObject);
+        SkeletonAnimation skeletonAnimation = gameObjectShip.GetComponentInChildren<SkeletonAnimation>();
         if (skeletonAnimation != null)
         {
             skeletonAnimation.state.SetAnimation(0, "walk", true);
         }
-        FightShip fightShip = godcObjship.GetComponent<FightShip>();
+        FightShip fightShip = gameObjectShip.GetComponent<FightShip>();
         if (fightShip == null)
         {
-            fightShip = godcObjship.AddComponent<FightShipSpine>();
+            fightShip = gameObjectShip.AddComponent<FightShipSpine>();
             if (skeletonAnimation != null) skeletonAnimation.Skeleton.SetSkin(skeletonAnimation.Skeleton.Data.skins.Items[1].name);
         }
 
@@ -572,9 +572,9 @@ public class Fight3D : MonoBehaviour
 
     private LuaFunction _luaReportFun;
 
-    public void SetReportFunction(LuaFunction luaHurtFun)
+    public void SetReportFunction(LuaFunction luaReportFun)
     {
-        _luaReportFun = luaHurtFun;
+        _luaReportFun = luaReportFun;
     }
 
     private void DoReport(FightReportAttack report)

@@ -9,7 +9,7 @@ public class FightAttacker : MonoBehaviour
 
     private float _a, _b;
 
-    private bool flag;
+    private bool hasLanded;
 
     private GameObject _prefabHit;
     private Transform _rootHit;
@@ -19,7 +19,7 @@ public class FightAttacker : MonoBehaviour
     {
         // The hit spawns the frame after the arc passes dua, where the projectile last stood, and
         // then the projectile removes itself.
-        if (flag)
+        if (hasLanded)
         {
             GameObject go= GameObject.Instantiate(_prefabHit, _rootHit);
             go.transform.position = transform.position;
@@ -37,7 +37,7 @@ public class FightAttacker : MonoBehaviour
         transform.position = Vector3.Lerp(p1, p2, dt / dua) + new Vector3(0, _a * dt * dt + _b * dt, 0);
         if (dt > dua)
         {
-            flag = true;
+            hasLanded = true;
         }
     }
 

@@ -68,15 +68,15 @@ public struct FightAttributionShip
     {
         object c = new FightAttributionShip();
         FieldInfo[] fields = _type.GetFields();
-        foreach (var i in fields)
+        foreach (var field in fields)
         {
-            if (i.FieldType == _typeInt)
+            if (field.FieldType == _typeInt)
             {
-                i.SetValue(c, (int)i.GetValue(a) + (int)i.GetValue(b));
+                field.SetValue(c, (int)field.GetValue(a) + (int)field.GetValue(b));
             }
             else
             {
-                i.SetValue(c, (float)i.GetValue(a) + (float)i.GetValue(b));
+                field.SetValue(c, (float)field.GetValue(a) + (float)field.GetValue(b));
             }
         }
         return (FightAttributionShip)c;
@@ -86,15 +86,15 @@ public struct FightAttributionShip
     {
         object c = new FightAttributionShip();
         FieldInfo[] fields = _type.GetFields();
-        foreach (var i in fields)
+        foreach (var field in fields)
         {
-            if (i.FieldType == _typeInt)
+            if (field.FieldType == _typeInt)
             {
-                i.SetValue(c, (int)((int)i.GetValue(a) * b));
+                field.SetValue(c, (int)((int)field.GetValue(a) * b));
             }
             else
             {
-                i.SetValue(c, (float)i.GetValue(a) * b);
+                field.SetValue(c, (float)field.GetValue(a) * b);
             }
         }
         return (FightAttributionShip)c;

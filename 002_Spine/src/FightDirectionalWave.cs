@@ -80,14 +80,14 @@ public class FightDirectionalWave : MonoBehaviour {
 		if (_instance == null) {
 			return 0;
 		}
-		var _dataposition = position - _instance.transform.position;
+		var localPosition = position - _instance.transform.position;
 
-		var zPos = (int)_dataposition.z / _instance.gridSize;
-		var xPos = (int)_dataposition.x / _instance.gridSize;
-		var loca = zPos * _instance.width + xPos;
-		if (loca < 0 || loca >= _instance.vertices.Length) {
+		var zPos = (int)localPosition.z / _instance.gridSize;
+		var xPos = (int)localPosition.x / _instance.gridSize;
+		var vertexIndex = zPos * _instance.width + xPos;
+		if (vertexIndex < 0 || vertexIndex >= _instance.vertices.Length) {
 			return 0;
 		}
-		return _instance.vertices [loca].y;
+		return _instance.vertices [vertexIndex].y;
 	}
 }

@@ -40,7 +40,7 @@ public class FightMonsterOctopusSpine : FightShip {
 	}
 
 	private void AttackLeftHit(){
-		var prefab = LoadTools.LoadGameObject ("FightItems","Boss01_attack_L",Fight3D.instance.rootFightItems.gameObject);
+		LoadTools.LoadGameObject ("FightItems","Boss01_attack_L",Fight3D.instance.rootFightItems.gameObject);
 	}
 
 	private void AttackRight(){
@@ -49,7 +49,7 @@ public class FightMonsterOctopusSpine : FightShip {
 	}
 
 	private void AttackRightHit(){
-		var prefab = LoadTools.LoadGameObject ("FightItems","Boss01_attack_R",Fight3D.instance.rootFightItems.gameObject);
+		LoadTools.LoadGameObject ("FightItems","Boss01_attack_R",Fight3D.instance.rootFightItems.gameObject);
 	}
 
 	public override FightCompositeRole CreateComposite (string id, FightAttributionShip attribute, string targetId, float hpBound)

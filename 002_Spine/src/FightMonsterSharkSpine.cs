@@ -36,15 +36,15 @@ public class FightMonsterSharkSpine : FightShip {
 		base.ShowReport (report,endPosition,prefabHit,rootHit);
 		var index = report.weaponIndex % 3;
 		listSoldier [index].Translator.Animator.Play ("attack");
-		var s = listSoldier[index].transform.position;
-		var itemAss = LoadTools.LoadGameObject ("FightItems","SharkArms"+(index+1),Fight3D.instance.rootFightItems.gameObject);
-		var ass = itemAss.GetComponent<FightAttacker>();
+		var startPosition = listSoldier[index].transform.position;
+		var armsObject = LoadTools.LoadGameObject ("FightItems","SharkArms"+(index+1),Fight3D.instance.rootFightItems.gameObject);
+		var attacker = armsObject.GetComponent<FightAttacker>();
 		prefabHit = null;
 		if (report.isHit) {
 			prefabHit = LoadTools.LoadPrefab ("FightItems","SharkArmsHit"+(index+1));
 		}else{
 			prefabHit = LoadTools.LoadPrefab ("FightItems","Enemy_Miss0Hit");
 		}
-		ass.SetData (s,endPosition,prefabHit,rootHit);
+		attacker.SetData (startPosition,endPosition,prefabHit,rootHit);
 	}
 }

@@ -187,14 +187,14 @@ public class FightSailor : MonoBehaviour {
 	private void MoveCabin(Action callback, float waitTime){
 		SetAnimation ("run");
 		if (transform.localPosition.x < 0) {
-			MoveTo (new Vector3 (-6.5F, 0, -3.5f), 1, delegate { 
+			MoveTo (LEFT, 1, delegate { 
 				pos = 1;
 				Wait(waitTime, delegate{
 					callback();	
 				});
 			});
 		} else {
-			MoveTo (new Vector3 (6.5F, 0, -3.5f), 1, delegate { 
+			MoveTo (Right, 1, delegate { 
 				pos = 1;
 				Wait(waitTime, delegate{
 					callback();	

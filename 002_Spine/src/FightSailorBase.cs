@@ -130,13 +130,13 @@ public class FightSailorBase : MonoBehaviour {
 	private void MoveCabin(Action callback, float waitTime){
 		SetAnimation ("run");
 		if (transform.localPosition.x < 0) {
-			MoveTo (new Vector3 (-6.5F, 0, -3.5f), 4, delegate { 
+			MoveTo (LEFT, 4, delegate { 
 				pos = 0;
 				gameObject.layer = 0;
 				Wait(waitTime, callback);
 			});
 		} else {
-			MoveTo (new Vector3 (6.5F, 0, -3.5f), 4, delegate { 
+			MoveTo (Right, 4, delegate { 
 				pos = 0;
 				gameObject.layer = 0;
 				Wait(waitTime, callback);

@@ -13,11 +13,11 @@ public class FightShip : MonoBehaviour {
     }
 
     public virtual Vector3 GetRandomMissPosition(){
-        float num = Random.Range(-2f, 2f);
-        float missPositionX = num + num / Mathf.Abs(num) * 10;
+        float offset = Random.Range(-2f, 2f);
+        float missPositionX = offset + offset / Mathf.Abs(offset) * 10;
 
-        num = Random.Range(-2f, 2f);
-        float missPositionZ = num + num / Mathf.Abs(num) * 5;
+        offset = Random.Range(-2f, 2f);
+        float missPositionZ = offset + offset / Mathf.Abs(offset) * 5;
         return this.transform.position + new Vector3(missPositionX, 0, missPositionZ);
     }
 

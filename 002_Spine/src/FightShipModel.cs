@@ -62,18 +62,18 @@ public class FightShipModel : FightShip {
         fightSailorSpecialBall.SetData(report.specialId, report.ball, report.fallStartTime, report.fallTime);
     }
 
-    public FightShipWeapon AddWeapont(int index, string path, string name, FightShipWeaponModel fightCompositeWeapon, FightSoldierGunnerData gunnerData)
+    public FightShipWeapon AddWeapont(int index, string path, string name, FightShipWeaponModel weaponModel, FightSoldierGunnerData gunnerData)
     {
         GameObject rootWeaponChild = rootWeapon.GetChild(index).gameObject;
         GameObject item = LoadTools.LoadGameObject(path, name, rootWeaponChild);
         FightShipWeapon fightShipWeapon = item.GetComponent<FightShipWeapon>();
-        fightShipWeapon.data = fightCompositeWeapon;
+        fightShipWeapon.data = weaponModel;
         fightShipWeapon.SetGunner(gunnerData);
 
         dicWeapon.Add(index, fightShipWeapon);
 
         UIFightWeapon uiFightWeapon = LuaTools.LoadUI("Fight3D", "UIWeapon", Fight3D.instance.rootUI).GetComponent<UIFightWeapon>();
-        uiFightWeapon.data = fightCompositeWeapon;
+        uiFightWeapon.data = weaponModel;
         uiFightWeapon.transform.position = item.transform.position + new Vector3(0, 2.0f, 0);
 
         dicWeaponUI.Add(index, uiFightWeapon);
@@ -272,8 +272,8 @@ public class FightShipModel : FightShip {
         if (data.dicWeapon[index].reloadEndTime < data.dicWeapon[index].lastFireTime && report.reloadTime > data.dicWeapon[index].lastFireTime) {
             GameObject item = LoadTools.LoadGameObject("RoleNpc", "fatSailor", rootNpc.gameObject);
             item.name = "carryball_" + index;
-            FightSailorCannonBoy fightSailorBase = item.AddComponent<FightSailorCannonBoy>();
-            fightSailorBase.ReloadTo(rootNpc.InverseTransformPoint(dicWeapon[index].paodan.transform.position), report.reloadTime - Fight3D.instance.fc.GetTime());
+            FightSailorCannonBoy cannonBoy = item.AddComponent<FightSailorCannonBoy>();
+            cannonBoy.ReloadTo(rootNpc.InverseTransformPoint(dicWeapon[index].paodan.transform.position), report.reloadTime - Fight3D.instance.fc.GetTime());
         }
 
         data.dicWeapon[index].lastFireTime = report.lastFireTime;

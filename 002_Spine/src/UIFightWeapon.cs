@@ -31,16 +31,16 @@ public class UIFightWeapon : MonoBehaviour {
         else
         {
             objCd.SetActive(true);
-            float f = data.lastFireTime + data.fireCd;
+            float cdEndTime = data.lastFireTime + data.fireCd;
             if (data.isRepairing)
             {
                 float offsetTime = Mathf.Min((data.lastFireTime + data.fireCd), data.brokenEndTime) - Mathf.Max(data.brokenStartTime, data.lastFireTime);
                 if (offsetTime > 0)
                 {
-                    f += offsetTime / 2f;
+                    cdEndTime += offsetTime / 2f;
                 }
             }
-            imgCd.fillAmount = 1-(f - time) / data.fireCd;
+            imgCd.fillAmount = 1-(cdEndTime - time) / data.fireCd;
         }
 
         if (data.nextBallId !=0)

@@ -332,9 +332,8 @@ namespace Fight
             }
 
             int damageToHp = DoDamage(role, damage);
-            FightReportDisasterHurt fightReportDisasterHurt = new FightReportDisasterHurt(role.id,
+            return new FightReportDisasterHurt(role.id,
                 fightCompositeShipDanger.type, fightCompositeShipDanger.pos, damageToHp, role.hp);
-            return fightReportDisasterHurt;
         }
 
         public FightCompositePlayer GetPlayer()
@@ -601,8 +600,7 @@ namespace Fight
 
         private float CalculateShipDodge(float speed, float dodge)
         {
-            float dodgeValue = dodge * 0.01f;
-            return dodgeValue;
+            return dodge * 0.01f;
         }
 
         /// <summary>

@@ -32,25 +32,25 @@ namespace Fight
                 switch(_actionIndex)
                 {
                     case 0:
-                    var attribtuion = GetBall();
-                    attribtuion.mustHit = 1;
+                    var ball = GetBall();
+                    ball.mustHit = 1;
                     if(UnityEngine.Random.Range(0f, 1f) < 0.5f)
                     {
-                        listReport.Add(new FightReportAttack(id, targetId, 0, attribtuion, 0, 6));
+                        listReport.Add(new FightReportAttack(id, targetId, 0, ball, 0, 6));
                     } else {
-                        listReport.Add(new FightReportAttack(id, targetId, 1, attribtuion, 0, 7));
+                        listReport.Add(new FightReportAttack(id, targetId, 1, ball, 0, 7));
                     }
                     break;
                     case 1:
                     listReport.Add(new FightReportSkillCast(id, "OctopusSkill1", 1));
                     
                     var fc = Fight3D.instance.fc as FightComposite;
-                    float testtime = time + 10 * (1 - fc.GetPlayer().attribute.fixSailorTime / 100f);
-                    fc.AddDanger(targetId, "sailor", 0, time, testtime);
-                    fc.AddDanger(targetId, "sailor", 1, time, testtime);
-                    fc.AddDanger(targetId, "sailor", 2, time, testtime);
-                    fc.AddDanger(targetId, "sailor", 3, time, testtime);
-                    fc.AddDanger(targetId, "sailor", 4, time, testtime);
+                    float endTime = time + FightComposite.DisasterTime * (1 - fc.GetPlayer().attribute.fixSailorTime / 100f);
+                    fc.AddDanger(targetId, "sailor", 0, time, endTime);
+                    fc.AddDanger(targetId, "sailor", 1, time, endTime);
+                    fc.AddDanger(targetId, "sailor", 2, time, endTime);
+                    fc.AddDanger(targetId, "sailor", 3, time, endTime);
+                    fc.AddDanger(targetId, "sailor", 4, time, endTime);
                     break;
                     case 2:
                     if(UnityEngine.Random.Range(0f, 1f) < 0.5f)  
@@ -67,8 +67,8 @@ namespace Fight
                     listReport.Add(new FightReportSkillCast(id, "OctopusSkill4", 1));
                     
                     fc = Fight3D.instance.fc as FightComposite;
-                    testtime = time + 10 * (1 - fc.GetPlayer().attribute.fixLeakingTime / 100f);
-                    fc.AddDanger(targetId, "leaking", 0, time, testtime);
+                    endTime = time + FightComposite.DisasterTime * (1 - fc.GetPlayer().attribute.fixLeakingTime / 100f);
+                    fc.AddDanger(targetId, "leaking", 0, time, endTime);
                     break;
                 }
                 _actionIndex = (_actionIndex + 1) % 5;

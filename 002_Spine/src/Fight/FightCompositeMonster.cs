@@ -37,7 +37,7 @@ namespace Fight
             for (int i = listDanger.Count - 1; i > -1; i--)
             {
                 var danger = listDanger[i];
-                if (time > danger.startTime + 10)
+                if (time > danger.startTime + FightComposite.DisasterTime)
                 {
                     listDanger.RemoveAt(i);
                     listReport.Add(new FightReportDisasterRelief(id, danger.type, danger.pos));

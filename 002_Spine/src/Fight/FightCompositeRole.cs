@@ -217,7 +217,7 @@ namespace Fight
 
             if (FightComposite.Random(0, 100) < 5 * (1 - (float)attribute.weaponDefense / 100))
             {
-                AddDanger("weapon", weapon.index, time,time + 10 * (1 - (float)attribute.fixWeaponTime / 100));
+                AddDanger("weapon", weapon.index, time,time + FightComposite.DisasterTime * (1 - (float)attribute.fixWeaponTime / 100));
             }
             fightComposite.BuffCount(this, 4);
         }
@@ -551,14 +551,14 @@ namespace Fight
                     }
                 case "clearWeapon"://清除所有正在维修
                     {
-                        var t = new List<FightCompositeShipDanger>();
+                        var weaponDangers = new List<FightCompositeShipDanger>();
                         foreach (var pair in _dicWeaponDanger)
                         {
-                            t.Add(pair.Value);
+                            weaponDangers.Add(pair.Value);
                         }
-                        for (var i = t.Count - 1; i > -DefaultConst.mark1; i--)
+                        for (var i = weaponDangers.Count - 1; i > -DefaultConst.mark1; i--)
                         {
-                            DisasterRelief(Fight3D.instance.fc.GetTime(), t[i].type, t[i].pos);
+                            DisasterRelief(Fight3D.instance.fc.GetTime(), weaponDangers[i].type, weaponDangers[i].pos);
                         }
                         break;
                     }

@@ -202,9 +202,9 @@ namespace Fight
             SocketHelper.SendMsg(PvpMsg.UseCard, mainPlayerId + "|" + skillId);
         }
 
-        public void WeaponBallClick(int pos, int type)
+        public void WeaponBallClick(int pos, int ball)
         {
-            SocketHelper.SendMsg(PvpMsg.Disaster, mainPlayerId + "|" + pos + "|" + type);
+            SocketHelper.SendMsg(PvpMsg.Disaster, mainPlayerId + "|" + pos + "|" + ball);
         }
         public void WeaponRepairClick(int pos)
         {
