@@ -38,7 +38,7 @@ public class BattleMapShipPvpDrag : MonoBehaviour {
     void OnArrivePointHandler () {
         customLine.DelNode ();
         if (customLine.listNode.Count <= 1) {
-            touch.gameObject.SetActive (false);
+            touch.SetActive (false);
         }
     }
 
@@ -93,14 +93,14 @@ public class BattleMapShipPvpDrag : MonoBehaviour {
         _stepNeedTime = 0;
         _listPath.Clear ();
         customLine.Clear ();
-        touch.gameObject.SetActive (false);
+        touch.SetActive (false);
     }
 
     public void Clear () {
         _stepNeedTime = 0;
         _listPath.Clear ();
         customLine.Clear ();
-        touch.gameObject.SetActive (false);
+        touch.SetActive (false);
     }
 
     public virtual void LineAddPoint (Vector3 point) {
@@ -212,7 +212,7 @@ public class BattleMapShipPvpDrag : MonoBehaviour {
         }
         // Puts the marker on the last point with z brought to 0.
         touch.transform.position = firstPoint + Vector3.back * firstPoint.z;
-        touch.gameObject.SetActive (true);
+        touch.SetActive (true);
     }
 
     public Vector3 GetTouchToWorldPoint (Vector3 position3D) {
@@ -221,12 +221,12 @@ public class BattleMapShipPvpDrag : MonoBehaviour {
         // Atan followed by Tan cancel out. x and y become the camera offset scaled by dist over
         // the camera-to-point z distance, i.e. the touch ray stretched to the sea camera's depth.
         // The result always has z = 0.
-        float ok = Mathf.Atan ((pos.x - Camera.main.transform.position.x) / (pos.z - Camera.main.transform.position.z));
-        float disy = Mathf.Atan ((pos.y - Camera.main.transform.position.y) / (pos.z - Camera.main.transform.position.z));
-        float aa_rad = ok * Mathf.Rad2Deg;
-        float aa_rad_y = disy * Mathf.Rad2Deg;
-        pos.x = dist * Mathf.Tan (aa_rad * Mathf.Deg2Rad) + Camera.main.transform.position.x;
-        pos.y = dist * Mathf.Tan (aa_rad_y * Mathf.Deg2Rad) + Camera.main.transform.position.y;
+        float xRad = Mathf.Atan ((pos.x - Camera.main.transform.position.x) / (pos.z - Camera.main.transform.position.z));
+        float yRad = Mathf.Atan ((pos.y - Camera.main.transform.position.y) / (pos.z - Camera.main.transform.position.z));
+        float xangle = xRad * Mathf.Rad2Deg;
+        float yangle = yRad * Mathf.Rad2Deg;
+        pos.x = dist * Mathf.Tan (xangle * Mathf.Deg2Rad) + Camera.main.transform.position.x;
+        pos.y = dist * Mathf.Tan (yangle * Mathf.Deg2Rad) + Camera.main.transform.position.y;
         pos.z = 0;
         return pos;
     }

@@ -20,12 +20,12 @@ public class CampInformation : CampFlotage
         moveOnPath.loopType = ShipMove.LoopType.loop;
         moveOnPath.reverse = false;
         moveOnPath.closeLoop = false;
-        OceanCurrent oe = BattleMap.instance.GetOceanCurrent(soleID);
-        if (oe != null)
+        OceanCurrent oceanCurrent = BattleMap.instance.GetOceanCurrent(soleID);
+        if (oceanCurrent != null)
         {
-            var ran = UnityEngine.Random.Range(0, oe.pathPoints.Count);
-            transform.position = oe.pathPoints[ran];
-            moveOnPath.Move(oe.pathPoints.ToArray(), ran);
+            var startIndex = UnityEngine.Random.Range(0, oceanCurrent.pathPoints.Count);
+            transform.position = oceanCurrent.pathPoints[startIndex];
+            moveOnPath.Move(oceanCurrent.pathPoints.ToArray(), startIndex);
         }
     }
 
@@ -35,11 +35,11 @@ public class CampInformation : CampFlotage
 
         if (collider == bigCircleCollider2D)
         {
-            BattleMap.instance.Trigger(19, ID, soleID, (int)type);
+            BattleMap.instance.Trigger(19, ID, soleID, type);
         }
         else
         {
-            BattleMap.instance.Trigger(21, ID, soleID, (int)type);
+            BattleMap.instance.Trigger(21, ID, soleID, type);
         }
         return false;
     }

@@ -97,19 +97,19 @@ public class Factions : MonoBehaviour
     /// momentum. Returns true if the camera was out of bounds.
     /// </summary>
     public bool ConstrainToBounds(bool immediate) {
-        Vector3 vector = Vector3.zero;
+        Vector3 overshoot = Vector3.zero;
 
         if (myCamera.transform.position.x < minPos_x) {
-            vector.x = myCamera.transform.position.x - minPos_x;
+            overshoot.x = myCamera.transform.position.x - minPos_x;
         }
 
         if (myCamera.transform.position.x > maxPos_x) {
-            vector.x = myCamera.transform.position.x - maxPos_x;
+            overshoot.x = myCamera.transform.position.x - maxPos_x;
         }
 
-        if (vector.sqrMagnitude > 0f) {
+        if (overshoot.sqrMagnitude > 0f) {
             if (immediate) {
-                myCamera.transform.position -= vector;
+                myCamera.transform.position -= overshoot;
 
             } else {
                 mMomentum = Vector2.zero;

@@ -19,7 +19,7 @@ public class MilitaryMateriel : CampFlotage
      
     public override bool ShipEnterTrigger(PlayerShip other, UnityEngine.Collider2D collider)
     {
-        BattleMap.instance.Trigger(19, ID, soleID, (int)type);
+        BattleMap.instance.Trigger(19, ID, soleID, type);
         return false;
     }
 }

@@ -73,7 +73,7 @@ public class NpcPvpShip : CollisionModel {
     void ReciveEventHandler(string[] arrReceiveData)
     {
 
-        if (int.Parse(arrReceiveData[0]) == 24)
+        if (int.Parse(arrReceiveData[0]) == (int)PvpMsg.NoticeRoomClose)
         {
             shipMove.enabled = false;
         }
@@ -83,26 +83,26 @@ public class NpcPvpShip : CollisionModel {
             int code = int.Parse(arrReceiveData[0]);
 
 
-            if (code == 26)
+            if (code == (int)PvpMsg.PlayerState)
             {
                 SetState(int.Parse(arrReceiveData[2]));
             }
-            else if (code == 25)
+            else if (code == (int)PvpMsg.ReLive)
             {
 
                 SetBornPos(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture), float.Parse(arrReceiveData[3], CultureInfo.InvariantCulture));
                 gameObject.layer = LayerMask.NameToLayer("Default");
             }
-            else if (code == 33)
+            else if (code == (int)PvpMsg.Hide)
             {
 
 
             }
-            else if (code == 37)
+            else if (code == (int)PvpMsg.ChangeSpeed)
             {
                 shipMove.SetSpeed(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture) / 100f);
             }
-            else if (code == 32)
+            else if (code == (int)PvpMsg.UpdatePos)
             {
 
                 Vector3 pos = new Vector3(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture), float.Parse(arrReceiveData[3], CultureInfo.InvariantCulture), 0);

@@ -72,12 +72,12 @@ public class NpcShipInfo : MonoBehaviour
 	///     改变损坏等级颜色
 	/// </summary>
 	public void ChangeFlagColor(int r, int g, int b, int a, bool changeAlpha = true) {
-		float originalAlpha = imgCircle.color.a;
+		float alpha = imgCircle.color.a;
 		if(changeAlpha) {
-			originalAlpha = a / 255f;
+			alpha = a / 255f;
 		}
-		imgCircle.color = new Color(r / 255f, g / 255f, b / 255f, originalAlpha);
-		imgStar.color = new Color(imgStar.color.r, imgStar.color.g, imgStar.color.b, originalAlpha);
+		imgCircle.color = new Color(r / 255f, g / 255f, b / 255f, alpha);
+		imgStar.color = new Color(imgStar.color.r, imgStar.color.g, imgStar.color.b, alpha);
 	}
 
 	public void Hide(bool hide) {

@@ -80,7 +80,7 @@ public class PlayerPvpShip : CollisionModel {
     void ReciveEventHandler(string[] arrReceiveData)
     {
 
-        if (int.Parse(arrReceiveData[0]) == 24)
+        if (int.Parse(arrReceiveData[0]) == (int)PvpMsg.NoticeRoomClose)
         {
             shipMove.enabled = false;
         }
@@ -89,21 +89,21 @@ public class PlayerPvpShip : CollisionModel {
             if (arrReceiveData.Length < 2 || arrReceiveData[1] != pvpPlayerId) return;
             int code = int.Parse(arrReceiveData[0]);
 
-            if (code == 9)
+            if (code == (int)PvpMsg.OnDragStart)
             {
             }
-            else if (code == 7)
+            else if (code == (int)PvpMsg.NoticeBattleBegin)
             {
 
                 Stop();
             }
 
 
-            else if (code == 26)
+            else if (code == (int)PvpMsg.PlayerState)
             {
                 SetState(int.Parse(arrReceiveData[2]));
             }
-            else if (code == 25)
+            else if (code == (int)PvpMsg.ReLive)
             {
                 //出生
                 SetBornPos(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture), float.Parse(arrReceiveData[3], CultureInfo.InvariantCulture));
@@ -114,7 +114,7 @@ public class PlayerPvpShip : CollisionModel {
                 }
 
             }
-            else if (code == 33)
+            else if (code == (int)PvpMsg.Hide)
             {
 
                 if (!isPlayer)
@@ -136,11 +136,11 @@ public class PlayerPvpShip : CollisionModel {
                     }
                 }
             }
-            else if (code == 37)
+            else if (code == (int)PvpMsg.ChangeSpeed)
             {
                 shipMove.SetSpeed(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture) / 100f);
             }
-            else if (code == 38)
+            else if (code == (int)PvpMsg.WithWuzi)
             {
                 while(objTip.transform.childCount>0)
                 {
@@ -157,7 +157,7 @@ public class PlayerPvpShip : CollisionModel {
                     objCompass.SetActive(false);
                 }
             }
-            else if (code == 32)
+            else if (code == (int)PvpMsg.UpdatePos)
             {
 
                 Vector3 pos = new Vector3(float.Parse(arrReceiveData[2], CultureInfo.InvariantCulture), float.Parse(arrReceiveData[3], CultureInfo.InvariantCulture), 0);

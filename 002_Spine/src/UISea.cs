@@ -14,7 +14,7 @@ public class UISea : MonoBehaviour {
 
     public float windSpeed = 1;
     public LayerMask beaconMask = 0;
-    private Vector3 vv = Vector3.zero;
+    private Vector3 arrowVelocity = Vector3.zero;
 
     void Start() {
     }
@@ -65,15 +65,15 @@ public class UISea : MonoBehaviour {
             Vector3 _dir = BattleMap.instance.playerShip.transform.position - BattleMap.instance.cameraSea.transform.position;
             // The line starts 10000 times the direction away, so it reaches this transform from
             // beyond any beaconMask collider.
-            Vector2 a = new Vector2(transform.position.x + _dir.x * 10000, transform.position.y + _dir.y * 10000);
-            var h = Physics2D.Linecast(a, new Vector2(transform.position.x, transform.position.y), beaconMask);
-            if (h.transform != null) {
-                Vector3 target = transform.InverseTransformPoint(h.point) - _dir.normalized * offset;
+            Vector2 lineStart = new Vector2(transform.position.x + _dir.x * 10000, transform.position.y + _dir.y * 10000);
+            var hit = Physics2D.Linecast(lineStart, new Vector2(transform.position.x, transform.position.y), beaconMask);
+            if (hit.transform != null) {
+                Vector3 target = transform.InverseTransformPoint(hit.point) - _dir.normalized * offset;
 
                 // Snap into place on first show, then smooth afterwards.
                 if (arrow.activeSelf) {
                     arrow.transform.localPosition = Vector3.SmoothDamp(arrow.transform.localPosition,
-                        new Vector3(Mathf.RoundToInt(target.x), Mathf.RoundToInt(target.y), 0), ref vv, smoothTime);
+                        new Vector3(Mathf.RoundToInt(target.x), Mathf.RoundToInt(target.y), 0), ref arrowVelocity, smoothTime);
                 } else {
                     // Positions are rounded to whole units.
                     arrow.transform.localPosition = new Vector3(Mathf.RoundToInt(target.x), Mathf.RoundToInt(target.y), 0);
