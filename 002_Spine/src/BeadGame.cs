@@ -153,17 +153,17 @@ public class BeadGame : MonoBehaviour
             // Each position must hold the matching id.
             if (gameBead.Count == 6)
             {
-                int index = 0;
+                int misplaced = 0;
                 for (int i = 0; i < 6; i++)
                 {
                     // 检测珠子顺序是否正确
                     if (gameBead[i].id != i)
                     {
-                        index = 1;
+                        misplaced = 1;
                         break;
                     }
                 }
-                if (index == 0)
+                if (misplaced == 0)
                 {
                     objGameOver.SetActive(true);
                 }

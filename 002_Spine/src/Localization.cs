@@ -51,14 +51,14 @@ public class Localization
 		PlayerPrefs.Save ();
 		char[] splitLine = new char[]{ '\n' };
 		char[] splitCell = new char[]{ '=' };
-		string[] strArray = txt.Split (splitLine, StringSplitOptions.None);
+		string[] lines = txt.Split (splitLine, StringSplitOptions.None);
 		dic = new Dictionary<string, string> (); // 语言类型，语言词典
 		string key = string.Empty;
 		string value = string.Empty;
-		for (int i = 0; i < strArray.Length; i++) {
+		for (int i = 0; i < lines.Length; i++) {
 			// A line without '=' continues the previous value, joined with a newline.
-			if (strArray [i].IndexOf ("=") == -1) {
-				value += "\n" + strArray [i];
+			if (lines [i].IndexOf ("=") == -1) {
+				value += "\n" + lines [i];
 			} else {
 				// Each new key stores the previous entry; Add throws on a duplicate key, and text
 				// before the first key is dropped.
@@ -66,7 +66,7 @@ public class Localization
 					dic.Add (key, value.TrimEnd ());
 				// Only the first '=' splits, so values may contain '='; for "a=b=c" the key is "a"
 				// and the value "b=c".
-				string[] cells = strArray [i].Split (splitCell, 2, StringSplitOptions.RemoveEmptyEntries);
+				string[] cells = lines [i].Split (splitCell, 2, StringSplitOptions.RemoveEmptyEntries);
 				key = cells [0];
 				if (cells.Length > 1) {
 					value = cells [1];

@@ -36,10 +36,9 @@ public class NumberGame : MonoBehaviour
         CreatNum();
 
         // The swipe handler is attached at runtime to dragArea as an EventTrigger BeginDrag entry.
-        UnityEngine.Events.UnityAction< BaseEventData> callBack = new UnityEngine.Events.UnityAction<BaseEventData>(OnBeginDrag);
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.BeginDrag;
-        entry.callback.AddListener(callBack);
+        entry.callback.AddListener(OnBeginDrag);
         EventTrigger trigger = dragArea.AddComponent<EventTrigger>();
         trigger.triggers.Add(entry);
     }

@@ -35,11 +35,11 @@ public class UIMap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHan
                 GameObject point = UnityEngine.Object.Instantiate(prefab);
                 point.transform.SetParent(rootMap);
                 point.transform.localScale = Vector3.one;
-                int vv = i % 8;
-                int uu = i / 8;
+                int column = i % 8;
+                int row = i / 8;
                 // The grid is centred on the root with 512-unit cells. Example: i=0 gives (-1792,
                 // 1792) and i=63 gives (1792, -1792), so rows go downward.
-                point.transform.localPosition = new Vector3((vv - 4) * 512 + 256, (uu - 4) * -512 - 256);
+                point.transform.localPosition = new Vector3((column - 4) * 512 + 256, (row - 4) * -512 - 256);
                 Image img = point.GetComponent<Image>();
                 img.sprite = sprite;
                 img.SetNativeSize();
@@ -68,11 +68,11 @@ public class UIMap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHan
             // Skip the frame the second finger lands, because _lastTouchDistance is still 0 then.
             if (touch1.phase != TouchPhase.Began) {
                 float dis = Vector2.Distance(touch0.position, touch1.position);
-                float dis2 = dis - _lastTouchDistance;
-                if (dis2 != 0) {
+                float distanceChange = dis - _lastTouchDistance;
+                if (distanceChange != 0) {
                     // A pinch moves the scale by a fixed 0.25 per frame, however far the fingers
                     // travel.
-                    Scroll(dis2 > 0 ? 0.25f : -0.25f);
+                    Scroll(distanceChange > 0 ? 0.25f : -0.25f);
                 }
             }
 
@@ -92,12 +92,12 @@ public class UIMap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHan
     /// Scale is clamped to [0.6, 3.09]. Reaching 3.09 fades imgMap out and raises UIMapShow. Input
     /// stays locked until the fade ends.
     /// </summary>
-    void Scroll(float x) {
+    void Scroll(float step) {
         if (!_enableScale) {
             return;
         }
 
-        float scale = _retfImgMap.localScale.x + x;
+        float scale = _retfImgMap.localScale.x + step;
         // Leaving big mode uses up the step: the scale stays at 3.09 and only imgMap fades back
         // in.
         if (_isBig && scale < 3.09f) {
@@ -143,7 +143,7 @@ public class UIMap : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHan
     public void OnDrag(PointerEventData eventData) {
         // Pan with one finger only, so a pinch does not also drag.
         if (Input.touchCount <= 1) {
-            SetMaoPosition((Vector2) (_retfImgMap.anchoredPosition + eventData.delta));
+            SetMaoPosition(_retfImgMap.anchoredPosition + eventData.delta);
         }
     }
 

@@ -409,15 +409,15 @@ public class UISquirrel : MonoBehaviour {
 			squirrel = CreatNewSquirrel();
 		}
 		int moveDir = Random.Range(0, 2);
-		int i = Random.Range(0, squirrelPosY.Length);
-		squirrel.transform.SetParent(runways[i].transform);
+		int runway = Random.Range(0, squirrelPosY.Length);
+		squirrel.transform.SetParent(runways[runway].transform);
 		squirrel.gameObject.SetActive(true);
 		squirrel.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2((moveDir % 2) * max_x + ((moveDir + 1) % 2) * min_x, 0);
 		squirrel.moveDir = moveDir;
-		squirrel.runWay = i;
+		squirrel.runWay = runway;
 		squirrel.speedType = Random.Range(0, squirrelSpeed.Length);
 		squirrel.moveSpeed = squirrelSpeed[squirrel.speedType];
-		squirrel.transform.localScale = Vector3.one * (1-(squirrelPosY[i]-min_y)/(max_y-min_y)*0.5f);
+		squirrel.transform.localScale = Vector3.one * (1-(squirrelPosY[runway]-min_y)/(max_y-min_y)*0.5f);
 		squirrel.StartMove();
 		moveSquirrelList.Add(squirrel);
 		squirrel.gameObject.name = "squirrel" + moveSquirrelList.Count;
@@ -430,8 +430,7 @@ public class UISquirrel : MonoBehaviour {
 	private Squirrel CreatNewSquirrel() {
 		GameObject obj = Instantiate<GameObject>(objSquirrel);
 		obj.transform.SetParent(bottomNode);
-		Squirrel ss = obj.AddComponent<Squirrel>();
-		return ss;
+		return obj.AddComponent<Squirrel>();
 	}
 
 	/// <summary>

@@ -34,8 +34,8 @@ public class UITreasure : MonoBehaviour
     private float height;
     private void Start()
     {
-        float si =  UnityEngine.Random.Range(0, 360) * Mathf.Deg2Rad;
-        treasureSite = new Vector2(Mathf.Cos(si) * radius, Mathf.Sin(si) * radius * rate);
+        float radian =  UnityEngine.Random.Range(0, 360) * Mathf.Deg2Rad;
+        treasureSite = new Vector2(Mathf.Cos(radian) * radius, Mathf.Sin(radian) * radius * rate);
         treasurePoint.GetComponent<RectTransform>().anchoredPosition = treasureSite;
         treasureSite += Vector3.up * (-146 + Screen.height / 2);
         height = Screen.width * 0.5f / Mathf.Tan(angle * Mathf.Deg2Rad);
@@ -78,9 +78,9 @@ public class UITreasure : MonoBehaviour
                     dir = 1;
                 }
                 npc.transform.localScale = new Vector3(dir, 1, 1);
-                float t =Vector3.Distance(npc.transform.localPosition, oldPos) / speed;
-                var o = npc.transform.DOLocalMove(oldPos+ new Vector3(dir* offest_x, offest_y),t);
-                o.OnComplete(RunComplete);
+                float duration =Vector3.Distance(npc.transform.localPosition, oldPos) / speed;
+                var tween = npc.transform.DOLocalMove(oldPos+ new Vector3(dir* offest_x, offest_y),duration);
+                tween.OnComplete(RunComplete);
                 stage = 1;
             }
         }
@@ -156,28 +156,28 @@ public class UITreasure : MonoBehaviour
         Gizmos.color = Color.red;
         for (int i = 0; i <= 10; i++)
         {
-            Vector3 start = transform.position + Vector3.right * width * i - Vector3.up * (float)Screen.height / 2;
-            float angle_2 = height - (float)Screen.height;
+            Vector3 start = transform.position + Vector3.right * width * i - Vector3.up * Screen.height / 2;
+            float angle_2 = height - Screen.height;
             float jiao = this.angle * (width * i / (width * 10)) ;
-            Vector3 end = new Vector3(start.x - (float)Screen.height * Mathf.Tan(jiao * Mathf.Deg2Rad), (float)Screen.height);
+            Vector3 end = new Vector3(start.x - Screen.height * Mathf.Tan(jiao * Mathf.Deg2Rad), Screen.height);
             Gizmos.DrawLine(start, end);
         }
 
         for (int i = 0; i <= 10; i++)
         {
-            Vector3 start = transform.position + Vector3.right * width * -i - Vector3.up * (float)Screen.height / 2;
+            Vector3 start = transform.position + Vector3.right * width * -i - Vector3.up * Screen.height / 2;
             float jiao = this.angle * (width * -i / (width * 10));
-            Vector3 end = new Vector3(start.x - (float)Screen.height * Mathf.Tan(jiao * Mathf.Deg2Rad), (float)Screen.height);
+            Vector3 end = new Vector3(start.x - Screen.height * Mathf.Tan(jiao * Mathf.Deg2Rad), Screen.height);
             Gizmos.DrawLine(start, end);
         }
 
         for (int i = 0; i <= 20; i++)
         {
-            Vector3 start = transform.position + Vector3.up * width * Mathf.Pow(i, field) - Vector3.right * (float)Screen.width - Vector3.up * (float)Screen.height  / 2 ;
-            float angle_2 = height - (float)Screen.height;
+            Vector3 start = transform.position + Vector3.up * width * Mathf.Pow(i, field) - Vector3.right * Screen.width - Vector3.up * Screen.height  / 2 ;
+            float angle_2 = height - Screen.height;
            float jiao = this.angle * (width * i / (width * 10)) ;
 
-            Vector3 end = transform.position + Vector3.up * width * Mathf.Pow(i, field) + Vector3.right * (float)Screen.width - Vector3.up * (float)Screen.height / 2;
+            Vector3 end = transform.position + Vector3.up * width * Mathf.Pow(i, field) + Vector3.right * Screen.width - Vector3.up * Screen.height / 2;
             Gizmos.DrawLine(start, end);
         }
     }
