@@ -46,7 +46,7 @@ public class Haven : CollisionModel, IFOWRevealer {
     /// Moves the map's x/y onto the fog system's x/z plane: (3,5,0) becomes (3,0,5).
     /// </summary>
     public Vector3 GetPosition () {
-        Vector3 p = transform.transform.position;
+        Vector3 p = transform.position;
         p.z = p.y;
         p.y = 0;
         return p;

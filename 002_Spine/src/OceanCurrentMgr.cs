@@ -16,11 +16,10 @@ public class OceanCurrentMgr {
     /// component.
     /// </summary>
     public void AddOceanCurrent(GameObject mode, string pathID, Vector3[] path, float r, float g, float b, float a, bool hide) {
-        var p = mode;
-        p.transform.parent = root;
-        p.transform.localPosition = Vector3.zero;
+        mode.transform.parent = root;
+        mode.transform.localPosition = Vector3.zero;
 
-        var oc = p.GetComponent<OceanCurrent>();
+        var oc = mode.GetComponent<OceanCurrent>();
         oc.hide = hide;
         oc.path = path;
         oc.ID = pathID;
@@ -29,7 +28,7 @@ public class OceanCurrentMgr {
         allOceanCurrent.Add(oc);
         // The suffix is the count after adding, so the first current gets "1" appended to its
         // name.
-        p.name = p.name + allOceanCurrent.Count;
+        mode.name = mode.name + allOceanCurrent.Count;
     }
 
     /// <summary>

@@ -236,9 +236,9 @@ public class PlayerPvpShip : CollisionModel {
         pvpDrag.shipMove = shipMove;
         objDrag.SetActive(true);
         shipMove.isPlayer = true;
-        GameObject path = LoadTools.LoadGameObject("BattleMap", "customLine", BattleMap.instance.rootMonster.gameObject);
-        path.name = pvpPlayerId + "_customLine";
-        pvpDrag.customLine = path.GetComponent<BattleMapShipDragLine>();
+        GameObject customLine = LoadTools.LoadGameObject("BattleMap", "customLine", BattleMap.instance.rootMonster.gameObject);
+        customLine.name = pvpPlayerId + "_customLine";
+        pvpDrag.customLine = customLine.GetComponent<BattleMapShipDragLine>();
     }
 
     public void SetBornPos(float x, float y)

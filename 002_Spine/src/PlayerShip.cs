@@ -307,7 +307,7 @@ public class PlayerShip : CollisionModel, IFOWRevealer
 
 	public Vector3 GetPosition()
 	{
-		Vector3 pos = transform.transform.position;
+		Vector3 pos = transform.position;
 		pos.z = pos.y;
 		pos.y = 0;
 		return pos;

@@ -83,7 +83,7 @@ public class PortNpcIdle : MonoBehaviour
 
         Vector3 dis = pos - transform.position;
         float d = dis.magnitude;
-        float v = d / speed;
+        float duration = d / speed;
 
         // Mirrors the sprite so it faces its direction of travel.
         if (dis.x >= 0)
@@ -94,7 +94,7 @@ public class PortNpcIdle : MonoBehaviour
         {
             transform.localScale = new Vector3(-1, 1, 1);
         }
-        Tween(pos, v);
+        Tween(pos, duration);
         SetAnim("walk", true);
     }
 
@@ -107,12 +107,12 @@ public class PortNpcIdle : MonoBehaviour
         }
     }
 
-    void Tween(Vector3 destination, float v)
+    void Tween(Vector3 destination, float duration)
     {
         // Killing without completing keeps the old OnComplete from firing and starting a second
         // behaviour.
         KillTween();
-        _tween = this.transform.DOMove(destination, v);
+        _tween = this.transform.DOMove(destination, duration);
         _tween.SetEase(Ease.Linear);
         _tween.OnComplete(OnMoveComplete);
     }

@@ -8,7 +8,7 @@ public class Poseidon : Flotage
 
     public override bool ShipEnterTrigger(PlayerShip other, Collider2D collider)
     {
-        BattleMap.instance.Trigger(11, ID, soleID, (int)type);
+        BattleMap.instance.Trigger(11, ID, soleID, type);
         other.Pause();
         return true;
     }

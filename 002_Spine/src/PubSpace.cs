@@ -37,7 +37,7 @@ public class PubSpace : MonoBehaviour
         // SpringDampen while held.
         if (!mPressed && mMomentum.magnitude > 0.01f)
         {
-            myCamera.transform.position += (Vector3)Tools.SpringDampen(ref mMomentum, 9f, delta);
+            myCamera.transform.position += Tools.SpringDampen(ref mMomentum, 9f, delta);
             ConstrainToBounds(true);
         }
         else Tools.SpringDampen(ref mMomentum, 9f, delta);

@@ -39,8 +39,7 @@ public class SLuaMoudule
         // missing asset yields null.
         TextAsset text = LoadTools.LoadTextAsset("Lua", Path.GetFileName(fn) + ".bytes");
         if (text == null) return null;
-        byte[] charBytes = text.bytes;
-        return charBytes  ;
+        return text.bytes;
     }
      
 

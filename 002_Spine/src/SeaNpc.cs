@@ -246,8 +246,7 @@ public class SeaNpc : CollisionModel
         MazePoint start = GridManager.GetInstance().PosToMazePoint(transform.position);
         MazePoint end = GridManager.GetInstance().PosToMazePoint(GridManager.GetInstance().GetCanMovePos());
         List<Vector3> path;
-        bool b = FindPath(start, end, out path);
-        if (b)
+        if (FindPath(start, end, out path))
         {
             moveOnPath.Move(SWS.WaypointManager.GetCurvedPoints(path.ToArray()), 0);
         }
@@ -259,8 +258,7 @@ public class SeaNpc : CollisionModel
     public void ActoMove(MazePoint start, MazePoint end)
     {
         List<Vector3> path;
-        bool b = FindPath(start, end, out path);
-        if (b)
+        if (FindPath(start, end, out path))
         {
             moveOnPath.Move(SWS.WaypointManager.GetCurvedPoints(path.ToArray()), 0);
         }

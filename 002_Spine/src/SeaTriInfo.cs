@@ -85,8 +85,7 @@ public class SeaTriInfo : MonoBehaviour {
     {
         // The grid is centred on the origin, with x growing right and y growing down. With maxLine
         // 4, maxColumn 4 and size 1, cell (0,0) is at (-1.5, 1.5).
-        Vector3 pos = new Vector3(-maxLine / 2f * width + x * width + width/2, maxColumn / 2f * height - y * height - height/2, 0);
-        return pos;
+        return new Vector3(-maxLine / 2f * width + x * width + width/2, maxColumn / 2f * height - y * height - height/2, 0);
     }
 
     void OnDrawGizmosSelected()
