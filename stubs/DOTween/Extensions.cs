@@ -89,8 +89,7 @@ namespace DG.Tweening
                 target.localRotation = target.localRotation * Quaternion.Euler(x - done);
                 done = x;
             }, byValue, duration);
-            t.target = target;
-            return t;
+            return On(t, target);
         }
 
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
@@ -104,8 +103,7 @@ namespace DG.Tweening
         {
             Tweener t = Shake(duration, strength, false, vibrato, randomness, fadeOut,
                 () => target.localEulerAngles, x => target.localRotation = Quaternion.Euler(x));
-            t.target = target;
-            return t;
+            return On(t, target);
         }
 
         // A shake runs through random offsets from the start value, each roughly opposite the last,
@@ -141,23 +139,17 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
-            Tweener t = DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration);
-            t.target = target;
-            return t;
+            return On(DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration), target);
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
-            Tweener t = DOTween.To(() => target.fillAmount, x => target.fillAmount = x, endValue, duration);
-            t.target = target;
-            return t;
+            return On(DOTween.To(() => target.fillAmount, x => target.fillAmount = x, endValue, duration), target);
         }
 
         public static Tweener DOColor(this Image target, Color endValue, float duration)
         {
-            Tweener t = DOTween.To(() => target.color, x => target.color = x, endValue, duration);
-            t.target = target;
-            return t;
+            return On(DOTween.To(() => target.color, x => target.color = x, endValue, duration), target);
         }
 
         public static int DOKill(this Component target, bool complete = false)
